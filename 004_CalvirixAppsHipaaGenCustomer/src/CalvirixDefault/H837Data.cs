@@ -1,0 +1,33 @@
+using Calvirix.Apps.DataDef;
+using System.Collections.Generic;
+
+namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault
+{
+    public class H837Data
+    {
+        public static CxEdiFile837P Read(I837Reader reader)
+        {
+            // Reads every section through the reader and then validates the assembled file.
+            // Billing providers start as an empty dictionary here, never read.
+            var data = new CxEdiFile837P();
+
+            data.Envelop = reader.ReadEdiEnvelop();
+            data.Submitter = reader.ReadSubmitter();
+            data.Receiver = reader.ReadReceiver();
+            data.BillingProviders = new Dictionary<string, List<C7Subscriber>>();
+            data.Subscribers = reader.ReadSubscribers();
+            // Passing null as the default patient means a reader that dereferences it will fail
+            // here, and Text837ReaderPatient does for every row.
+            data.Patients = reader.ReadPatients(null);
+            data.PayerTable = reader.ReadPayers();
+
+            data.ProviderTable = reader.ReadProviders();
+
+            // Validation runs last so that it sees payers and providers together with the patients
+            // that refer to them by code.
+            data.Validate();
+
+            return data;
+        }
+    }
+}

@@ -1,0 +1,3 @@
+namespace Calvirix.Edi.Bin
+{
+}

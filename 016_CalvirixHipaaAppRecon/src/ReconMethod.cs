@@ -1,0 +1,14 @@
+namespace Calvirix.Hipaa.App.Recon {
+	/// <summary>
+	/// How a claim line is matched back to its source.
+	/// </summary>
+	internal enum ReconMethod {
+		None,
+
+		ControlNo,
+
+		LineNo,
+
+		Sequence
+	}
+}

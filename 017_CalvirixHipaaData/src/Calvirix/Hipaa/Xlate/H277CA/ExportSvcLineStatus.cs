@@ -1,0 +1,95 @@
+namespace Calvirix.Hipaa.Xlate.H277CA
+{
+    using App.Def;
+    using Data;
+    using Data.NJ277CA;
+    using System;
+    using System.Collections.Generic;
+
+    internal class ExportSvcLineStatus
+    {
+        // ******************************************************************
+        public static List<ObjectRow> Execute(
+            NJ277Claim claim)
+        {
+            // More than one service-line status in a claim throws, so each claim yields at most
+            // one line row.
+            if(claim.SvcLineStatus.Count > 1)
+            {
+                throw new Exception("More than one svc line claim status in one claim:" + claim.SvcLineStatus.Count.ToString());
+            }
+
+            List<ObjectRow> rows = new List<ObjectRow>();
+            int lineCount = 0;
+            if (claim.SvcLineStatus.Count == 0)
+            {
+                ObjectRow row = new ObjectRow();
+                // The placeholder row has 21 cells: "0" plus 20 nulls. The filled branch writes 43
+                // cells, so the two row shapes differ in width.
+                row.Add("0");
+                for(int i = 0; i < 20; i++)
+                {
+                    row.Add(null);
+                }
+                rows.Add(row);
+            }
+            else
+            {
+                foreach (var line in claim.SvcLineStatus)
+                {
+                    lineCount++;
+                    ObjectRow row = new ObjectRow();
+                    row.Add(lineCount.ToString());
+                    row.Add(line.ProcCode.Qualifier);
+                    row.Add(line.ProcCode.Code);
+                    row.Add(line.ProcCode.Modifier1);
+                    row.Add(line.ProcCode.Modifier2);
+                    row.Add(line.ProcCode.Modifier3);
+                    row.Add(line.ProcCode.Modifier4);
+
+                    row.Add(line.ChargedAmount.ToString("C"));
+                    // Revenue Code and Unit of Service are always written as empty cells.
+                    row.Add(null);
+                    row.Add(null);
+                    row.Add(HipaaUtil.QuoteNumber(line.LineControlNo));
+                    row.Add(line.SvcLineBeginDate.ToString("d"));
+                    row.Add(line.SvcLineEndDate?.ToString("d"));
+
+                    Data.H277STC STC =
+                        line.Status.Count > 0 ? line.Status[0] : null;
+                    LineStatusExport(row, STC);
+                    STC = line.Status.Count > 1 ? line.Status[1] : null;
+                    LineStatusExport(row, STC);
+                    STC = line.Status.Count > 2 ? line.Status[2] : null;
+                    LineStatusExport(row, STC);
+
+                    rows.Add(row);
+                }
+            }
+
+            return rows;
+        }
+
+        // ******************************************************************
+        static void LineStatusExport(
+            ObjectRow row, Data.H277STC STC)
+        {
+            if (STC == null)
+            {
+                for (int i = 0; i < 10; i++) { row.Add(null); }
+            }
+            else
+            {
+                row.Add(STC.Action);
+                HCClaimStatus HCStatus =
+                    STC.ClaimStatus.Count > 0 ? STC.ClaimStatus[0] : null;
+                Export.HCClaimStatusExport(row, HCStatus);
+
+                HCStatus = (STC.ClaimStatus.Count > 1) ? STC.ClaimStatus[1] : null;
+                Export.HCClaimStatusExport(row, HCStatus);
+                HCStatus = STC.ClaimStatus.Count > 2 ? STC.ClaimStatus[2] : null;
+                Export.HCClaimStatusExport(row, HCStatus);
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Calvirix.Hipaa.Data.Hipaa835
+{
+    /// <summary>
+    /// Carries no members yet.
+    /// </summary>
+    public class Ha835File
+    {
+        public Ha835File() { }
+
+
+
+
+
+
+
+
+    }
+}
