@@ -418,7 +418,7 @@ namespace Calvirix.Edi.Bin
             ISAs = new List<CISA>();
             Segments = new List<string>();
             CheckEdiFile();
-            if (Kind == EdiFileParser.CheckFileOnly)
+            if (Kind == EdiFileParser.CheckOnly)
                 return;
 
             ReadSegments(FileName);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Util;
 using Calvirix.Edi.Parser.PO850;
 using System.Windows.Forms;
 using System.ComponentModel;

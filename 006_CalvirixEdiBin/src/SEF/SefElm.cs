@@ -15,7 +15,7 @@ namespace Calvirix.Edi.Bin.SEF
         /// <returns>
         /// The parsed data element
         /// </returns>
-        internal static Definition.DeStdDef ReadDataElement(string DeNumber, string s)
+        internal static DeStdDef ReadDataElement(string DeNumber, string s)
         {
             // The element definition must be exactly type, minimum and maximum length, for example
             // "AN,1,35".
@@ -27,7 +27,7 @@ namespace Calvirix.Edi.Bin.SEF
             }
 
             int nDec;
-            Definition.DeStdDef def = new Bin.Definition.DeStdDef()
+            DeStdDef def = new DeStdDef()
             {
                 Number = DeNumber,
                 Type = dataTypeCode(ss[0], out nDec),
