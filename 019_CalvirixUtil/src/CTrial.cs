@@ -7,7 +7,7 @@ namespace Calvirix.Util
 	/// Counts down a limited number of runs kept under the current user's registry hive and warns
 	/// the user how many remain.
 	/// </summary>
-	internal static class CTrial
+	public static class CTrial
 	{
 		static Random r = new Random();
 		const int _nMaxTry = 20;

@@ -20,7 +20,7 @@ namespace Calvirix.Util.License3
         }
         internal static String Folder()
         {
-            String Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CALVIRIX Computing\\License");
+            String Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CALVIRIX Computing", "License");
             return Folder;
         }
         internal static Dictionary<String, String> Read(String LicFile)

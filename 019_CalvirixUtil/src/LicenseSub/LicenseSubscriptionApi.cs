@@ -8,6 +8,11 @@ namespace Calvirix.Util.LicenseSub
 {
     public class LicenseSubscriptionApi
     {
+        public enum ErrorCodes
+        {
+            NoError,
+        }
+
         /// <summary>
         /// One static client serves all calls for the life of the process rather than one per
         /// request.

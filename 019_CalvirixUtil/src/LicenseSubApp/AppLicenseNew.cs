@@ -92,7 +92,7 @@ namespace Calvirix.Util.LicenseSubApp {
                     CalvirixProductKind kind = (CalvirixProductKind)lic.ProductID;
                     if (AppActivationConfirmation.Confirm(kind, lic.StartDate, lic.EndDate)) {
                         Prog.Info("License Activated.");
-                        LicenseInfo.Write(kind, resp.Email, "", lic.StartDate, lic.EndDate, resp.HardwareID, "");
+                        LicenseInfo.Write(kind, resp.Email, "", lic.StartDate, lic.EndDate, resp.HardwareID, lic.LicenseKey);
                     }
                 }
             }
