@@ -4,13 +4,14 @@
 // web time read) gets a plain answer with the server's Date header.
 using System.Collections.Generic;
 using System.Net;
+using System.Text;
 using System.Web.Script.Serialization;
 
 namespace Calvirix.StandIn
 {
     public class LicenseServer : StandInServer
     {
-        protected override void Answer(HttpListenerRequest request, string body, HttpListenerResponse response)
+        protected override void Answer(HttpListenerRequest request, byte[] body, HttpListenerResponse response)
         {
             string path = request.Url.AbsolutePath.ToLower();
             if (request.HttpMethod != "POST" || !(path.EndsWith("/api/licensesub/") || path.EndsWith("/api/licensesub2/")))
@@ -19,7 +20,7 @@ namespace Calvirix.StandIn
                 return;
             }
             var sr = new JavaScriptSerializer();
-            var question = sr.Deserialize<Dictionary<string, object>>(body);
+            var question = sr.Deserialize<Dictionary<string, object>>(Encoding.UTF8.GetString(body));
             question.TryGetValue(path.EndsWith("2/") ? "Command" : "Question", out object command);
             question.TryGetValue("Email", out object email);
             var answer = new Dictionary<string, object>

@@ -1,5 +1,6 @@
-// Host of the stand-in servers (licence server, later mail services) that 019 calls: a small
-// HttpListener loop on a loopback address. Start: StandInServers.exe license [http://127.0.0.1:5719/]
+// Host of the stand-in servers (licence server, SendGrid, PostalMethods) that 019 calls: a small
+// HttpListener loop on a loopback address. Start: StandInServers.exe license|sendgrid|postalmethods
+// [prefix]; the mail stand-ins write what they receive under ./received/.
 using System;
 using System.IO;
 using System.Net;
@@ -42,10 +43,9 @@ namespace Calvirix.StandIn
                 }
                 try
                 {
-                    string body;
-                    using (var sr = new StreamReader(ctx.Request.InputStream, Encoding.UTF8))
-                        body = sr.ReadToEnd();
-                    Answer(ctx.Request, body, ctx.Response);
+                    var body = new MemoryStream();
+                    ctx.Request.InputStream.CopyTo(body);
+                    Answer(ctx.Request, body.ToArray(), ctx.Response);
                 }
                 catch (Exception ex)
                 {
@@ -54,7 +54,7 @@ namespace Calvirix.StandIn
             }
         }
 
-        protected abstract void Answer(HttpListenerRequest request, string body, HttpListenerResponse response);
+        protected abstract void Answer(HttpListenerRequest request, byte[] body, HttpListenerResponse response);
 
         protected static void Reply(HttpListenerResponse response, int status, string contentType, string text)
         {
@@ -77,8 +77,16 @@ namespace Calvirix.StandIn
                 server = new LicenseServer();
                 prefix = "http://127.0.0.1:5719/";
                 break;
+            case "sendgrid":
+                server = new SendGridServer(Path.Combine("received", "sendgrid"));
+                prefix = "http://127.0.0.1:5720/";
+                break;
+            case "postalmethods":
+                server = new PostalMethodsServer(Path.Combine("received", "postalmethods"));
+                prefix = "http://127.0.0.1:5721/";
+                break;
             default:
-                Console.WriteLine("Usage: StandInServers.exe license [prefix]");
+                Console.WriteLine("Usage: StandInServers.exe license|sendgrid|postalmethods [prefix]");
                 return;
             }
             if (args.Length > 1)

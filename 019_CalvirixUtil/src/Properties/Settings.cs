@@ -38,5 +38,25 @@ namespace Calvirix.Util.Properties
         {
             get { return ((string)(this["LicenseWebHost"])); }
         }
+
+        /// <summary>
+        /// SendGrid mail server; the default is the stand-in on this machine.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("http://127.0.0.1:5720")]
+        public string SendGridHost
+        {
+            get { return ((string)(this["SendGridHost"])); }
+        }
+
+        /// <summary>
+        /// PostalMethods letter endpoint; the default is the stand-in on this machine.
+        /// </summary>
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("http://127.0.0.1:5721/v1/Letter/send")]
+        public string PostalMethodsEndPoint
+        {
+            get { return ((string)(this["PostalMethodsEndPoint"])); }
+        }
     }
 }

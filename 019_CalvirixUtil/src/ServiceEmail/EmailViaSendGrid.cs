@@ -34,7 +34,7 @@ namespace Calvirix.Util.ServiceEmail
         /// </summary>
         public static async Task<int> Send(EmailInfo data)
         {
-            var client = new SendGridClient(_apiKey);
+            var client = new SendGridClient(_apiKey, Properties.Settings.Default.SendGridHost);
 
             var msg = new SendGridMessage();
             msg.From = new EmailAddress(data.FromEmail.EmailAddress, data.FromEmail.EmailName);

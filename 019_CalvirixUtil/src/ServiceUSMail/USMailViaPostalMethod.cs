@@ -15,7 +15,7 @@ namespace Calvirix.Util.ServiceUSMail
 		static HttpClient _hc;
 		public static string Error;
 
-		const string _EndPoint = "https://api.secure.postalmethods.com/v1/Letter/send";
+		static readonly string _EndPoint = Properties.Settings.Default.PostalMethodsEndPoint;
 		const string _TestSecretKey = "<POSTALMETHODS_TEST_SECRET_KEY>";		// Postal Method Test API Key
 		const string _ProductionSecretKey = "<POSTALMETHODS_PRODUCTION_SECRET_KEY>";		// Postal Method Production API Key
 
@@ -35,8 +35,8 @@ namespace Calvirix.Util.ServiceUSMail
 		}
 
 		/// <summary>
-		/// Returns null when the request completes and the exception message otherwise. The
-		/// response status code is not inspected.
+		/// Returns null when the letter is accepted, and otherwise the exception message or the
+		/// refused answer's status and body.
 		/// </summary>
 		public static async Task<string> SendMail (string MailPdfFile) {
 			string error = null;
@@ -76,8 +76,9 @@ namespace Calvirix.Util.ServiceUSMail
 
 					var Response = await _hc.SendAsync (msg);
 
-					// Reads the response body and discards it.
-					await Response.Content.ReadAsStringAsync ();
+					string answer = await Response.Content.ReadAsStringAsync ();
+					if (!Response.IsSuccessStatusCode)
+						error = (int)Response.StatusCode + " " + Response.ReasonPhrase + ": " + answer;
 				}
 			} catch (Exception ex) {
 				error = ex.Message;
