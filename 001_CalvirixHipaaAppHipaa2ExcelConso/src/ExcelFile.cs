@@ -18,7 +18,7 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
         {
             // The 835 split applies only to CSV output from a book with more than the
             // control-information sheet.
-            if (edi != null && edi.HipaaStd == HIPAA_STD.H835 &&
+            if (edi != null && (edi.HipaaStd == HIPAA_STD.X4010_835 || edi.HipaaStd == HIPAA_STD.X5010_835) &&
                 book.WorkSheets.Count > 1 && !ExcelXlsx)
             {   // Write CSV files, one file for each Payment Group
                 Write835Csv(edi, book, outfile);
@@ -48,6 +48,8 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
             string folder = Path.GetDirectoryName(outfile);
             string basefn = Path.GetFileNameWithoutExtension(outfile);
             bool singleISA = edi.IsaCount == 1;
+            // One sheet counter across all ISA/GS/ST.
+            int wsIndex = 1;
             foreach (var isa in edi)
             {
                 // A level's control number is left out of file names when that level has only one
@@ -58,7 +60,6 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
                 {
                     string gsCN = (isa.GsCount == 1) ? null : gs.ControlNumber;
 
-                    int wsIndex = 1;
                     foreach (var st in gs)
                     {
                         C835 c = st.HipaaData as C835;
@@ -75,8 +76,8 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
                             Write835CsvFile(sheet, "Header Information", Path.Combine(folder, fn));
 
                             int pgIndex = 1;
-                            // Groups without a LineNumber get no file, and pgIndex counts only
-                            // written groups.
+                            // Groups without a LineNumber get no file, but each group has its
+                            // table, so pgIndex counts every group.
                             foreach (var pg in c.ClaimPmtGroups)
                             {
                                 if (pg.LineNumber != null)
@@ -85,8 +86,8 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
                                             basefn, transCN, pg.LineNumber.Value, "csv");
                                     Write835CsvFile(sheet, string.Format("Payment Group {0}", pgIndex), 
                                         Path.Combine(folder, pgName));
-                                    pgIndex++;
                                 }
+                                pgIndex++;
                             }
 
                             string adjName = basefn + "-" + transCN + "-Provider Adj.csv";

@@ -214,7 +214,7 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
                     }
                     else
                     {
-                        s = s + p;
+                        s = s + " " + p;
                     }
                 }
             }
@@ -308,12 +308,17 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
             // string.
             int i = InputParam.LastIndexOfAny(new char[] { '/', '\\' });
 
-            // A pattern with no slash leaves folder null, and Directory.GetFiles then throws.
+            // A pattern with no slash is taken from the current folder.
             if (i >= 0)
             {
                 // The folder keeps its trailing separator.
                 folder = inputFile.Substring(0, i + 1);
                 file = inputFile.Substring(i + 1, inputFile.Length - i - 1);
+            }
+            else
+            {
+                folder = Directory.GetCurrentDirectory();
+                file = inputFile;
             }
         }
     }

@@ -132,20 +132,20 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
             bool isODBC = false;
             switch (edi.HipaaStd)
             {
-            case HIPAA_STD.H834:
-            case HIPAA_STD.H834I:
+            case HIPAA_STD.X4010_834:
+            case HIPAA_STD.X5010_834:
                 isODBC = p.H834SubLicensed;
                 break;
-            case HIPAA_STD.H835:
-            case HIPAA_STD.H835I:
+            case HIPAA_STD.X4010_835:
+            case HIPAA_STD.X5010_835:
                 isODBC = p.H835SubLicensed;
                 break;
-            case HIPAA_STD.H837P:
-            case HIPAA_STD.H837PI:
+            case HIPAA_STD.X4010_837P:
+            case HIPAA_STD.X5010_837P:
                 isODBC = p.H837PSubLicensed;
                 break;
-            case HIPAA_STD.H837I:
-            case HIPAA_STD.H837II:
+            case HIPAA_STD.X4010_837I:
+            case HIPAA_STD.X5010_837I:
                 isODBC = p.H837ISubLicensed;
                 break;
             }
@@ -171,6 +171,7 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
         public static LicenseInfo License837P = LicenseInfo.Read(CalvirixProductKind.HipaaConvert837PSubscription);
         public static LicenseInfo License837I = LicenseInfo.Read(CalvirixProductKind.HipaaConvert837ISubscription);
 
+        [STAThread]
         static void Main(string[] args)
         {
             try
