@@ -1,3 +1,4 @@
+using Calvirix.Hipaa.App.Def;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Calvirix.Hipaa.App.Def;
 using System.Collections.Generic;
 
 namespace Calvirix.Hipaa.App.ExportUtil
