@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Calvirix.Hipaa.App.Def;
 using Calvirix.Hipaa.App.ExportUtil;
 
 namespace Calvirix.Edi.Export

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Calvirix.Edi.Parser.PO850;
+using Calvirix.Hipaa.App.Def;
 using Calvirix.Hipaa.App.ExportUtil;
 using Calvirix.Edi.Parser;
 
