@@ -4,6 +4,8 @@ using Calvirix.Edi.Parser.PO850;
 using System.Windows.Forms;
 using System.ComponentModel;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Calvirix.Tests")]
+
 
 namespace Calvirix.Edi.Commerce.PO2Excel
 {
@@ -23,7 +25,7 @@ namespace Calvirix.Edi.Commerce.PO2Excel
                 databindObj.Number = po.Number;
                 // The date property is nullable here, so an order without a date gives an empty
                 // cell.
-                databindObj.PoDate = po.PoDate.DateValue;
+                databindObj.PoDate = po.PoDate.HasValue ? po.PoDate.DateValue : (DateTime?)null;
                 result.Add(databindObj);
             }
             

@@ -17,6 +17,9 @@ namespace Calvirix.Edi.Export
             {
                 foreach (HipaaTable table in sheet.Tables)
                 {
+                    // A table without rows keeps its header.
+                    if (table.Rows.Count == 0)
+                        continue;
                     bool[] HasValue = fineNonEmptyColumns(table.Rows);
                     table.Columns = removeColumnHeader(table.Columns, HasValue);
                     table.Rows = removeTableEmptyColumns(table.Rows, HasValue);
@@ -26,8 +29,8 @@ namespace Calvirix.Edi.Export
 
         /// <summary>
         /// Cells that are not strings count as values even when zero; strings count only when not
-        /// blank. The width comes from the first row, so an empty table fails here, and a later row
-        /// longer than the first would index past the flags.
+        /// blank. The width comes from the first row, and a later row longer than the first would
+        /// index past the flags.
         /// </summary>
         static bool[] fineNonEmptyColumns(List<ObjectRow> Rows)
         {

@@ -93,6 +93,14 @@ namespace Calvirix.Edi.Parser
             }
         }
 
+        /// <summary>
+        /// Position of the ST segment in EdiFile.Segments (0-based).
+        /// </summary>
+        public int First
+        {
+            get { return _nFirst; }
+        }
+
         public int Count
         {
             get { return _nLast - _nFirst + 1; }

@@ -80,7 +80,7 @@ namespace Calvirix.Edi.Export.Edi850
             detailSheet.Name = "Detail";
             detailSheet.Title = string.Format("EDI 850 Data");
 
-            HipaaBook book = new HipaaBook("file name", "Spread sheet title", "");
+            HipaaBook book = new HipaaBook("", "EDI 850 Purchase Orders", "");
             book.WorkSheets.Add(detailSheet);
 
             TableCheck.RemoveEmptyColumns(book);
@@ -93,7 +93,7 @@ namespace Calvirix.Edi.Export.Edi850
             // Maxima must be known before any row is built, since each row pads its repeated
             // groups to these counts.
             MaxCount mc = getMaxCount(pos);
-            HipaaTable table = new HipaaTable(2, 1, "Claim Payments Data");
+            HipaaTable table = new HipaaTable(2, 1, "Purchase Orders");
             table.Columns = Edi850OutputColumns(pos, mc);
             foreach (Edi850Data po in pos)
             {
@@ -156,7 +156,7 @@ namespace Calvirix.Edi.Export.Edi850
             if (mc.maxPoItemSDQ > 0)
             {
                 cols.Add("SDQ UoM");
-                cols.Add("SDQ QTY");
+                cols.Add("SDQ ID Qualifier");
                 for (int i = 0; i < mc.maxPoItemSDQ; i++)
                 {
                     string n = (i + 1).ToString();
@@ -232,17 +232,18 @@ namespace Calvirix.Edi.Export.Edi850
                 else
                     addSegment(row, null, 16);
             }
-            // SDQ cells are not padded, so an item with fewer destinations than the maximum, or
-            // none, ends with a shorter row.
-            if (poItem.Destinations.Count > 0)
+            // SDQ cells are padded to the maximum, so an item with fewer destinations, or none,
+            // keeps the row width.
+            if (mc.maxPoItemSDQ > 0)
             {
-                SdqDestination sdq = poItem.Destinations[0];
-                row.Add(sdq.UoM);
-                row.Add(sdq.IDQualifier);
-                foreach (QuoteCode q in sdq.Destinations)
+                SdqDestination sdq = poItem.Destinations.Count > 0 ? poItem.Destinations[0] : null;
+                row.Add(sdq?.UoM);
+                row.Add(sdq?.IDQualifier);
+                for (int i = 0; i < mc.maxPoItemSDQ; i++)
                 {
-                    row.Add(q.Qualifier);
-                    row.Add(q.Code);
+                    QuoteCode q = sdq != null && i < sdq.Destinations.Count ? sdq.Destinations[i] : null;
+                    row.Add(q?.Qualifier);
+                    row.Add(q?.Code);
                 }
             }
 

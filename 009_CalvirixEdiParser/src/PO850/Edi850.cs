@@ -15,9 +15,10 @@ namespace Calvirix.Edi.Parser.PO850
             stack = new Stack<EdiSegment>();
             List<string> s = st.GetSegments();
             // Segments are pushed in reverse so that ST ends on top and Pop returns them in file
-            // order. For example, ST, BEG, SE is pushed as SE, BEG, ST.
+            // order. For example, ST, BEG, SE is pushed as SE, BEG, ST. NthSegment counts from 1
+            // in the file, so errors name the segment's line.
             for(int i = s.Count, j = 0; j < i; j++)            
-                stack.Push(new EdiSegment(s[i-j-1], st.EdiFile));            
+                stack.Push(new EdiSegment(s[i-j-1], st.EdiFile) { NthSegment = st.First + i - j });            
         }
         
         /// <summary>
