@@ -56,7 +56,7 @@ namespace Calvirix.Hipaa.App.Recon
             CEdiFile file;
             // The parser's return message is ignored here, so a parse failure surfaces later as an
             // exception while walking the file rather than as the parser's message.
-            ParserAsync.Parse(infile, out file);
+            Parser.Parse(infile, out file);
 
             foreach (var Isa in file)
             {

@@ -39,7 +39,7 @@ namespace Calvirix.Hipaa.App.Recon
 		{
 			List<C835> retVal = new List<C835>();
 			CEdiFile file;
-			string retStr = ParserAsync.Parse(infile, out file);
+			string retStr = Parser.Parse(infile, out file);
 			if (!string.IsNullOrEmpty(retStr))
 			{
 				throw new Exception(retStr);
@@ -183,9 +183,9 @@ namespace Calvirix.Hipaa.App.Recon
 		}
 
 		/// <summary>
-		/// Rule: the sum of claim charges minus the sum of provider-level adjustments must equal
-		/// the transaction payment. For example, charges 500 and adjustments 20 need a payment of
-		/// 480. Missing values count as zero here, unlike the claim check.
+		/// Rule: the sum of claim payments minus the sum of provider-level adjustments must equal
+		/// the transaction payment. For example, claim payments 500 and adjustments 20 need a
+		/// payment of 480. Missing values count as zero here, unlike the claim check.
 		/// </summary>
 		private static void CheckTxn(C835 c835)
 		{
@@ -194,7 +194,7 @@ namespace Calvirix.Hipaa.App.Recon
 			{
 				foreach(var claim in cp.ClaimPmts)
 				{
-					t1 += claim.ChargeAmount != null ? claim.ChargeAmount.Value : 0M;
+					t1 += claim.PaymentAmount != null ? claim.PaymentAmount.Value : 0M;
 				}
 			}
 			foreach(var pa in c835.ProviderLevelAdjustments)

@@ -23,7 +23,7 @@ namespace Calvirix.Hipaa.App.Recon
             FileName = infile;
             Hipaa835s = new List<C835>();
             CEdiFile file;
-            string retStr = ParserAsync.Parse(infile, out file);
+            string retStr = Parser.Parse(infile, out file);
             if (!string.IsNullOrEmpty(retStr))
             {
                 throw new Exception(retStr);

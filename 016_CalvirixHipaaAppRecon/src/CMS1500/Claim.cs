@@ -1,3 +1,4 @@
+using Calvirix.Hipaa.App.HipaaExport.CMS1500;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.Data.H837;
 using System;

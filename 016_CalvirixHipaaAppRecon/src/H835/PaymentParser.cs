@@ -216,13 +216,13 @@ namespace Calvirix.Hipaa.App.Recon.H835
         }
 
         /// <summary>
-        /// Requires total claim charges minus all provider-level adjustments to equal the
+        /// Requires total claim payments minus all provider-level adjustments to equal the
         /// transaction payment amount. Null amounts count as zero, so missing values are not
         /// reported separately.
         /// </summary>
         private static void CheckTxn(C835 c835)
         {
-            Decimal claimAmount = 0.0M;       // claimed amount
+            Decimal claimAmount = 0.0M;       // claim paid amount
             Decimal claimAdjust = 0.0M;       // claim level adjustment
             Decimal paidAmount;
             #region Compute Amount
@@ -230,7 +230,7 @@ namespace Calvirix.Hipaa.App.Recon.H835
             {
                 foreach (ClaimPmt claimPmt in grp.ClaimPmts)
                 {
-                    claimAmount += claimPmt.ChargeAmount.HasValue? claimPmt.ChargeAmount.Value: 0.0M;
+                    claimAmount += claimPmt.PaymentAmount.HasValue? claimPmt.PaymentAmount.Value: 0.0M;
                 }
             }
 
@@ -350,7 +350,7 @@ namespace Calvirix.Hipaa.App.Recon.H835
             FileName = infile;
 
             Hipaa835s = new List<C835>();
-            String err = ParserAsync.Parse(infile, out CEdiFile cEdiFile);
+            String err = Parser.Parse(infile, out CEdiFile cEdiFile);
             if (!String.IsNullOrEmpty(err))
             {
                 // A parse error stops construction, so an RcPaymentFile never holds partially

@@ -43,7 +43,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.CMS1500
         {
             if (_Cms1500 == null)
             {
-                _Cms1500 = C1500Claim.Extract(this);
+                _Cms1500 = Recon.CMS1500.Claim.Extract(this);
             }
             return _Cms1500;
         }
