@@ -80,7 +80,7 @@ namespace Calvirix.Edi.GenLib
     /// Intialize all settings.
     /// </summary>
     /// <param name="config"></param>
-    public static void Initialize(Hipaa837PConfiguration config)
+    public static void Initialize(HipaaConfiguration config)
     {
       // ControlNumber is set to a fixed value on every call; the ISA, GS and ST control numbers
       // are taken from the configuration instead, so this value does not reach those segments.

@@ -16,7 +16,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns>ready for transmission</returns>
-    public static StringBuilder Create(Hipaa837PConfiguration config)
+    public static StringBuilder Create(HipaaConfiguration config)
     {
       var exchangeText = new StringBuilder();
       // Order matters: ISA first, then the group, then IEA, since the receiver parses the envelope
@@ -32,7 +32,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    public static string ISA(Hipaa837PConfiguration config)
+    public static string ISA(HipaaConfiguration config)
     {
       // ISA is a fixed-width segment, so each text field is trimmed or right-padded to its exact
       // length; for example a SenderID of "ABC" becomes "ABC" followed by 12 spaces.
@@ -65,7 +65,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    public static string IEA(Hipaa837PConfiguration config)
+    public static string IEA(HipaaConfiguration config)
     {
       var iea = new SegmentIEA() 
       {

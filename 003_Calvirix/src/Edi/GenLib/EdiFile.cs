@@ -31,7 +31,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns> ISA...IEA interchange</returns>
-    public static string Generate(Hipaa837PConfiguration config) 
+    public static string Generate(HipaaConfiguration config) 
     {
       // Initialize
       EdiDefinition.Initialize(config);

@@ -13,7 +13,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    public static StringBuilder Create(Hipaa837PConfiguration config)
+    public static StringBuilder Create(HipaaConfiguration config)
     {
       var group = new StringBuilder();
       // GS, the transaction, then GE; GE counts the transactions it closes, so anything appended
@@ -29,7 +29,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    private static string GS(Hipaa837PConfiguration config)
+    private static string GS(HipaaConfiguration config)
     {
       var gs = new SegmentGS()
       {
@@ -52,7 +52,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    private static string GE(Hipaa837PConfiguration config)
+    private static string GE(HipaaConfiguration config)
     {
       var ge = new SegmentGE()
       {

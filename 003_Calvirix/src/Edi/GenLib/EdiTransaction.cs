@@ -14,12 +14,12 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    public static StringBuilder Create(Hipaa837PConfiguration config)
+    public static StringBuilder Create(HipaaConfiguration config)
     {
       var txn = new StringBuilder();
       txn.Append(ST(config));
       
-      var tempContent = config.Hipaa837P.Build();
+      var tempContent = config.BuildTransaction();
 
       // Counts only the body segments by their terminator; a segment delimiter inside any data
       // value would raise the count.
@@ -36,7 +36,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    protected static string ST(Hipaa837PConfiguration config)
+    protected static string ST(HipaaConfiguration config)
     {
       var st = new SegmentST()
       {
@@ -54,7 +54,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    protected static string SE(Hipaa837PConfiguration config, int count)
+    protected static string SE(HipaaConfiguration config, int count)
     {
       var se = new SegmentSE()
       {
@@ -71,7 +71,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    private static string TxnControlNo(Hipaa837PConfiguration config) 
+    private static string TxnControlNo(HipaaConfiguration config) 
     { 
       // For example, an exchange control number of 123 with StControlNumber 1 gives 123 * 10000 +
       // 1, which is "1230001"; the value is computed in int, so large exchange numbers can
