@@ -38,7 +38,7 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault
 
             _Tables.Add(new StdTable()
             {
-                Name = "Providers",
+                Name = "Provider",
                 Columns = _providers
             });
 
@@ -92,7 +92,7 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault
             "ins member id", "payer code",
             "claim specific info in clm", "diag code 1", "diag code 2", "diag code 3", "diag code 4",
             "hcpcs", "modifiers", "unit code",
-            "quantity", "charge", "service date begin", "service date end",
+            "quantity", "charge", "facility code", "diag code pointers", "service date begin", "service date end",
             "other line specific info",
             "ins payer seq", "ins filing code"
         };
@@ -112,7 +112,8 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault
         {
             "code", "last name", "first name", "middle name",
             "suffix", "npi",
-            "tin", "taxonomy code", "state license"
+            "ein", "ssn", "taxonomy code", "state license",
+            "address 1", "address 2", "city", "state", "zip"
         };
 
         private static List<string> _payers = new List<string>()
@@ -149,7 +150,7 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault
 
         private static List<string> _insureds = new List<string>()
         {
-            "code", "lastname", "firstname", "middle name","ssn",
+            "code", "last name", "first name", "middle name","ssn",
             "address 1","address 2","city", "state", "zip"
         };
 

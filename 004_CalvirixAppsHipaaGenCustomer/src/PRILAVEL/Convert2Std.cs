@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Calvirix.Hipaa.App.Def;
 using Calvirix.Hipaa.App.DxExcel;
+using Calvirix.Apps.HipaaGen.Customer.CalvirixDefault;
 
 namespace Calvirix.Apps.HipaaGen.Customer.PRILAVEL
 {

@@ -59,16 +59,20 @@ namespace Calvirix.Apps.HipaaGen.Customer.PRILAVEL
             }
             // Rows are skipped, not rejected, when the ID is empty, does not start with "A" after
             // trimming, or has neither diagnosis code.
+            // The checks run on the row before the claim is built, so a skipped (blank or
+            // trailing) row does not throw for its missing activity date or units.
             foreach (var r in table.Rows)
             {
+                var id = r["client ahcccs id"];
+                if (string.IsNullOrEmpty(id))
+                    continue;
+                id = id.Trim();
+                if (id.Length == 0 || id.Substring(0, 1) != "A")
+                    continue;
+                if (string.IsNullOrEmpty(r["client diagnosis code 1"]) && string.IsNullOrEmpty(r["client diagnosis code 2"]))
+                    continue;
                 var claim = new PrilavelClaim(r);
-                if (string.IsNullOrEmpty(claim.AHCCCCID))
-                    continue;
-                claim.AHCCCCID = claim.AHCCCCID.Trim();
-                if (claim.AHCCCCID.Length == 0 || claim.AHCCCCID.Substring(0, 1) != "A")
-                    continue;
-                if (string.IsNullOrEmpty(claim.DiagCode1) && string.IsNullOrEmpty(claim.DiagCode2))
-                    continue;
+                claim.AHCCCCID = id;
                 claims.Add(claim);
             }
             return claims;

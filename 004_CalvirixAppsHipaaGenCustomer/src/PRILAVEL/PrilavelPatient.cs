@@ -26,7 +26,7 @@ namespace Calvirix.Apps.HipaaGen.Customer.PRILAVEL
         {
             this.AHCCCCID = r["client ahcccs id"];
             this.LastName = r["client last name"];
-            this.FirstName = r["first name"];
+            this.FirstName = r["client first name"];
             this.Gender = r["client gender"];
             var d = r.GetDateTime("client dob");
             // A missing date of birth becomes DateTime.MinValue instead of throwing.
@@ -51,9 +51,9 @@ namespace Calvirix.Apps.HipaaGen.Customer.PRILAVEL
                 var p = new PrilavelPatient(r);
                 if (string.IsNullOrEmpty(p.AHCCCCID))
                     continue;
-                // Unlike claims, the ID is not trimmed here, so leading spaces make the row be
-                // skipped and a claim ID may not match a patient key.
-                if (p.AHCCCCID.Substring(0, 1) != "A")
+                // Trimmed as the claims' IDs are, so both keys match.
+                p.AHCCCCID = p.AHCCCCID.Trim();
+                if (p.AHCCCCID.Length == 0 || p.AHCCCCID.Substring(0, 1) != "A")
                     continue;
                 if (result.ContainsKey(p.AHCCCCID))
                 {

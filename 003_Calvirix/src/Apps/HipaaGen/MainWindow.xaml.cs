@@ -42,6 +42,8 @@ namespace Calvirix.Apps.HipaaGen
         public MainWindow()
         {
             InitializeComponent();
+            // The Developer menu items bind to the commands of the view model.
+            DataContext = new ViewModel.MainWindowVM(this);
             // set mapping file input box to zero height
             this.gridMain.RowDefinitions[1].Height = new GridLength(0d);
         }
@@ -84,7 +86,7 @@ namespace Calvirix.Apps.HipaaGen
 
                 // The trial sample sheet is used only if it is present; otherwise the input box is
                 // cleared so no stale path is kept.
-                string inputfile = Path.Combine(folder, @"Calvirix Computing\H837-P-Claims.xlsx");
+                string inputfile = Path.Combine(folder, "Calvirix Computing", "H837-P-Claims.xlsx");
                 if (File.Exists(inputfile))
                 {
                     txtInputFile.Text = inputfile;

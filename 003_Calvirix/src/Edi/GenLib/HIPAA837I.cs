@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text;
 using System.ComponentModel.DataAnnotations;
 using Calvirix.Edi.GenLib.H837I;
 
@@ -198,6 +200,28 @@ namespace Calvirix.Edi.GenLib
         /// Patient hierarchical levelcardinality .
         /// </summary>
         public Calvirix.Edi.GenLib.H837I.L2000C Loop2000C { get; set; } = new Calvirix.Edi.GenLib.H837I.L2000C {Name="L2000C", Required=false,  Repeat=1};
+
+        /// <summary>
+        /// Builds the transaction with each subscriber level (2000B) right after the billing
+        /// provider level (2000A) that is its HL parent, as the HL tree requires.
+        /// </summary>
+        public override string Build()
+        {
+            if (L2000As == null || L2000Bs == null)
+            {
+                return base.Build();
+            }
+            var text = new StringBuilder(BHT?.Build() + L1000As?.Build() + L1000Bs?.Build());
+            foreach (var a in L2000As.DataLoops)
+            {
+                text.Append(a.Build());
+                foreach (var b in L2000Bs.DataLoops.Where(b => b.HL.DE_2 == a.HL.DE_1))
+                {
+                    text.Append(b.Build());
+                }
+            }
+            return text.Append(L2000Cs?.Build()).ToString();
+        }
     }
 
     /// <summary>
@@ -282,6 +306,28 @@ namespace Calvirix.Edi.GenLib
         /// Patient hierarchical level.
         /// </summary>
         public Calvirix.Edi.GenLib.H837P.L2000C Loop2000C { get; set; } = new Calvirix.Edi.GenLib.H837P.L2000C {Name="L2000C", Required=false,  Repeat=1};
+
+        /// <summary>
+        /// Builds the transaction with each subscriber level (2000B) right after the billing
+        /// provider level (2000A) that is its HL parent, as the HL tree requires.
+        /// </summary>
+        public override string Build()
+        {
+            if (L2000As == null || L2000Bs == null)
+            {
+                return base.Build();
+            }
+            var text = new StringBuilder(BHT?.Build() + L1000As?.Build() + L1000Bs?.Build());
+            foreach (var a in L2000As.DataLoops)
+            {
+                text.Append(a.Build());
+                foreach (var b in L2000Bs.DataLoops.Where(b => b.HL.DE_2 == a.HL.DE_1))
+                {
+                    text.Append(b.Build());
+                }
+            }
+            return text.Append(L2000Cs?.Build()).ToString();
+        }
     }
 }
 namespace Calvirix.Edi.GenLib.H837P

@@ -142,6 +142,8 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault.IniTextImpl
                     StateLicense = GetValue(cells, "statelicense")
                 };
 
+                // A blank first name marks an organization, as in the provider sheet.
+                prv.Name.Kind = string.IsNullOrEmpty(prv.Name.First) ? C0NameKind.NonPerson : C0NameKind.Person;
                 dict.Add(kvp.Key, prv);
             }
 
@@ -151,7 +153,7 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault.IniTextImpl
         public List<C7Patient> ReadPatients(C7Patient DefaultPatient)
         {
             // The path is relative to the current working directory, not to the executable.
-            var path = @".\input\ConfigText\H837Claims.xlsx";
+            var path = System.IO.Path.Combine("input", "ConfigText", "H837Claims.xlsx");
             var book = DxExcelRead.ReadHipaaBook(path);
 
             return Text837ReaderPatient.Read(book, DefaultPatient);

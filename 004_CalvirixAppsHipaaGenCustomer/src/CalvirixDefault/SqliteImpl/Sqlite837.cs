@@ -9,8 +9,8 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault.SqliteImpl
         public CxEnvelop ReadEdiEnvelop()
         {
             var ev = new CxEnvelop();
-            // Only ISA elements 01 and 02 are copied into the security fields. GS, ST and other
-            // segments are ignored, so other envelope values keep their defaults.
+            // Only ISA elements 01 and 02 (authorization qualifier and information) are copied. GS,
+            // ST and other segments are ignored, so other envelope values keep their defaults.
             var list = Class1.ReadEdiControl();
 
             foreach (var cell in list)
@@ -23,10 +23,10 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault.SqliteImpl
                         switch (cell.NthDE)
                         {
                             case "01":
-                                ev.SecurityInfoQualifier = cell.DValue;
+                                ev.AuthorizationInfoQualifier = cell.DValue;
                                 break;
                             case "02":
-                                ev.SecurityInfo = cell.DValue;
+                                ev.AuthorizationInfo = cell.DValue;
                                 break;
                         }
                         break;

@@ -26,8 +26,9 @@ namespace Calvirix.Apps.HipaaGen.Customer.ConfigReader.TextFileReader
             var name = nv[0].Trim().ToLower();
             if (!IsRecordLine(name))
                 throw new Exception("Expecting record first line with code = ...: " + line);
-            var val = nv[1];
-            // An empty code value becomes "default"; the code itself is not trimmed.
+            // Codes are trimmed and lower-cased like the names, as the readers look them up.
+            var val = nv[1].Trim().ToLower();
+            // An empty code value becomes "default".
             if (string.IsNullOrEmpty(val))
                 val = "default";
             var result = new InitRecord { Code = val, Values = new Dictionary<string, string>() };

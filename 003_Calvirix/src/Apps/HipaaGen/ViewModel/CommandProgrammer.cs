@@ -20,7 +20,7 @@ namespace Calvirix.Apps.HipaaGen.ViewModel
             // These fixed development paths only exist on a developer machine; the command runs
             // against them directly.
             string sExcelFile = @"C:\dev\HIPAA Apps\Apps\Calvirix.Apps.HipaaGen\Input\ConfigText\H837Claims.xlsx";
-            string sOut = @"C:\tmp\Delete 837 P from Std file.txt";
+            string sOut = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Delete 837 P from Std file.txt");
             int nControl = Settings.Default.ExchangeControlNo;
             MessageBox.Show("837 Generation from Ini file input, click OK to continue...");
             // Runs with the saved control number but does not increment it, so repeated test runs

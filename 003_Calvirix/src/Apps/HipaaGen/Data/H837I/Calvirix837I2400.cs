@@ -35,7 +35,7 @@ namespace Calvirix.Apps.HipaaGen.Data.H837I
             {
                 LX = new SegmentLX(L2300Def.Loop2400.SegmentLX)
                 {
-                    DE_1 = ServiceLineNumber,
+                    DE_1 = ServiceLineNumber + 1,
                 },
             };
             return loop;

@@ -5,8 +5,9 @@ namespace Calvirix.Apps.HipaaGen.Data.H837I
     class ConvertData
     {
         /// <summary>
-        /// Fills the configured 837I in a fixed order: BHT, submitter, receiver, billing providers,
-        /// then subscribers. HL numbers are carried in config, so that order decides the numbering.
+        /// Fills the configured 837I in a fixed order: BHT, submitter, receiver, then each billing
+        /// provider with its subscribers. HL numbers are carried in config, so that order decides
+        /// the numbering.
         /// </summary>
         public static void Fill(Edi.GenLib.Hipaa837IConfiguration config, CxEdiFile837P c7)
         {
@@ -25,32 +26,22 @@ namespace Calvirix.Apps.HipaaGen.Data.H837I
             H837I837.L1000Bs = Calvirix837I1000B.Create(c7.Receiver);
 
             H837I837.L2000As = new Edi.GenLib.EdiLoops<Edi.GenLib.H837I.L2000A>();
+            H837I837.L2000Bs = new Edi.GenLib.EdiLoops<Edi.GenLib.H837I.L2000B>();
+            // HL numbers follow the output order: each billing provider takes the current number,
+            // which is the parent of its subscribers numbered right after it.
             foreach (var bp0 in c7.BillingProviders)
             {
                 // Every key in BillingProviders must have an entry in ProviderTable.
                 var provider = c7.ProviderTable[bp0.Key];
                 H837I837.L2000As.Add(Calvirix837I2000A.CreateOne(config, provider));
-                // Providers take HL numbers before any subscriber. If numbering starts at 1, two
-                // providers get 1 and 2, and the first subscriber gets 3.
+                config.HLNumberParent = config.HLNumberCurrent;
                 config.HLNumberCurrent++;
-            }
-
-            H837I837.L2000Bs = new Edi.GenLib.EdiLoops<Edi.GenLib.H837I.L2000B>();
-            // The parent is reset to 1 on the assumption that the first provider got HL 1.
-            // Subscribers under the nth provider then point to parent n, which holds only if both
-            // loops over BillingProviders enumerate in the same order.
-            config.HLNumberParent = 1;
-            foreach (var subscriberProvider in c7.BillingProviders)
-            {
-                foreach (var subscriber in subscriberProvider.Value)
+                foreach (var subscriber in bp0.Value)
                 {
                     Edi.GenLib.H837I.L2000B L2000B = Calvirix837I2000B.CreateOne(config, subscriber);
                     H837I837.L2000Bs.Add(L2000B);
                     config.HLNumberCurrent++;
                 }
-                // Advances once per provider, even when that provider has no subscribers, so
-                // parents stay aligned with provider HL numbers.
-                config.HLNumberParent++;
             }
         }
 

@@ -52,12 +52,12 @@ internal class Calvirix2300
             }
         }
 
-        // The check reads the loop's own SegmentCN1 flag, while the values come from claim.CN1.
-        // claim.CN1 must therefore be non-null whenever the flag is set.
-        if (Loop2300.SegmentCN1.Include)
+        // CN1 (contract information) is written when the claim carries one.
+        if (claim.CN1 != null)
         {
-            Loop2300.CN1 = new()
+            Loop2300.CN1 = new(Loop2300Def.SegmentCN1)
             {
+                Include = true,
                 DE_1 = claim.CN1.Code,
                 DE_2 = claim.CN1.Amount,
                 DE_3 = claim.CN1.Percent,

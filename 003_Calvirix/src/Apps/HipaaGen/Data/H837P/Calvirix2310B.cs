@@ -38,31 +38,27 @@ namespace Calvirix.Apps.HipaaGen.Data.H837P
                 calvirix.NM1.DE_2 = "2";
                 calvirix.NM1.DE_3 = data.RenderingProvider.Name.Last;
             }
-            // The REF list is created only when at least one value exists; otherwise it stays
-            // unset and no REF segment is written. Taxonomy always comes before the license.
-            if ((!string.IsNullOrEmpty(data.RenderingProvider.Taxonomy)) ||
-                (!string.IsNullOrEmpty(data.RenderingProvider.StateLicense)))       //optional REF segments for taxonomy and state license
+            // The taxonomy goes into the loop's PRV segment; the REF list is created only when
+            // there is a state license, otherwise it stays unset and no REF segment is written.
+            if (!string.IsNullOrEmpty(data.RenderingProvider.Taxonomy))             //"PE", "PXC", +DE_03
+            {
+                calvirix.PRV = new SegmentPRV
+                {
+                    Include = true,
+                    DE_1 = "PE",
+                    DE_2 = "PXC",
+                    DE_3 = data.RenderingProvider.Taxonomy
+                };
+            }
+            if (!string.IsNullOrEmpty(data.RenderingProvider.StateLicense))         //optional REF segment for state license
             {
                 calvirix.REF = new EdiSegments<SegmentREF>();
-                if (!string.IsNullOrEmpty(data.RenderingProvider.Taxonomy))         //"PE", "PXC", +DE_03
-                {
-                    calvirix.REF.Add(new SegmentREF
-                    {
-                        Include = true,
-                        DE_1 = "PE",
-                        DE_2 = "PXC",
-                        DE_3 = data.RenderingProvider.Taxonomy
-                    });
-                }
-                if (!string.IsNullOrEmpty(data.RenderingProvider.StateLicense))
-                {
-                    calvirix.REF.Add(new SegmentREF
-                    {                                                               //"OB", State License Number
-                        Include = true,
-                        DE_1 = "OB",
-                        DE_2 = data.RenderingProvider.StateLicense,
-                    });
-                }
+                calvirix.REF.Add(new SegmentREF
+                {                                                                   //"0B", State License Number
+                    Include = true,
+                    DE_1 = "0B",
+                    DE_2 = data.RenderingProvider.StateLicense,
+                });
             }
             loops.DataLoops.Add(calvirix);
             return loops;

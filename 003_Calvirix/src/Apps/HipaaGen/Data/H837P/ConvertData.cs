@@ -30,29 +30,24 @@ namespace Calvirix.Apps.HipaaGen.Data.H837P
             hipaa.L1000As = Calvirix1000A.Create(c7.Submitter);
             hipaa.L1000Bs = Calvirix1000B.Create(c7.Receiver);
             hipaa.L2000As = new EdiLoops<L2000A>();
+            hipaa.L2000Bs = new EdiLoops<L2000B>();
 
-            // Each billing provider takes the current HL number, which then advances by one.
+            // HL numbers follow the output order: each billing provider takes the current number,
+            // which is the parent of its subscribers numbered right after it. Example starting at
+            // 1: providers with 2 and 1 patients give 2000A HL 1, 2000B HL 2 and 3 with parent 1,
+            // then 2000A HL 4 and 2000B HL 5 with parent 4.
             foreach (var bpc in c7.BillingProviders)
             {
                 var bp = c7.ProviderTable[bpc.Key];
                 hipaa.L2000As.Add(Calvirix2000A.CreateOne(config, bp));
+                config.HLNumberParent = config.HLNumberCurrent;
                 config.HLNumberCurrent++;
-            }
-            hipaa.L2000Bs = new EdiLoops<L2000B>();
-            // The parent restarts at 1 and advances once per provider group. This matches the
-            // 2000A numbering because both loops walk the same dictionary. Example starting at 1:
-            // providers with 2 and 1 patients give 2000A HL 1 and 2; 2000B HL 3 and 4 with parent
-            // 1, then HL 5 with parent 2.
-            config.HLNumberParent = 1;
-            foreach (var bpc in c7.BillingProviders)
-            {
                 foreach (var sub in bpc.Value)
                 {
                     var l2000B = Calvirix2000B.CreateOne(config, sub);
                     hipaa.L2000Bs.Add(l2000B);
                     config.HLNumberCurrent++;
                 }
-                config.HLNumberParent++;
             }
         }
         /// <summary>
@@ -101,6 +96,7 @@ namespace Calvirix.Apps.HipaaGen.Data.H837P
             config.ReceiverID = env.ReceiverID;
 
             config.Version = env.Version;
+            config.AckRequired = env.AckRequired;
             config.ExchangeControlNumber = env.ExchangeControlNumber;
             // Production mode is set only when usage is "p", in any case.
             config.Production = env.Usage.ToLower() == "p";

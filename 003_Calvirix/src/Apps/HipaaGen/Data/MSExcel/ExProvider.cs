@@ -41,7 +41,7 @@ namespace Calvirix.Apps.HipaaGen.Data.MSExcel
                 };
                 // A blank first name marks the provider as an organization; otherwise it is a
                 // person.
-                provider.Name.Kind = string.IsNullOrEmpty(provider.Name.First) ? C0NameKind.Organization : C0NameKind.Person;
+                provider.Name.Kind = string.IsNullOrEmpty(provider.Name.First) ? C0NameKind.NonPerson : C0NameKind.Person;
                 // A blank code becomes "default", the same value as ExConst.DV, so such rows match
                 // the default entry.
                 if (string.IsNullOrEmpty(((AnExcelRow)provider).Code))

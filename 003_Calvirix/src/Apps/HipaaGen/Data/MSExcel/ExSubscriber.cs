@@ -29,6 +29,7 @@ namespace Calvirix.Apps.HipaaGen.Data.MSExcel
                 {
                     throw new Exception("Subscriber has blank code " + s.Name.First + " " + s.Name.Last);
                 }
+                list.Add(s);
             }
             return list;
         }
