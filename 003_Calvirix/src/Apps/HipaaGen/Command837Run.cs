@@ -110,6 +110,10 @@ namespace Calvirix.Apps.HipaaGen
             // Usage is "P" for production and "T" for test.
             c7.Envelop.Usage = bProduction ? "P" : "T";
             c7.BHTBatchNo = nControlNo.ToString();
+            // The readers carry no BHT settings: original ("00") chargeable ("CH") claims, as the
+            // 837I filler writes them.
+            c7.BHTPurpose = "00";
+            c7.BHTType = "CH";
         }
     }
 }
