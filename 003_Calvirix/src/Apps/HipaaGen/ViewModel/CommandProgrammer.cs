@@ -17,9 +17,9 @@ namespace Calvirix.Apps.HipaaGen.ViewModel
         /// <param name="param"></param>
         public static void InitFileCommand (object param)
         {
-            // These fixed development paths only exist on a developer machine; the command runs
-            // against them directly.
-            string sExcelFile = @"C:\dev\HIPAA Apps\Apps\Calvirix.Apps.HipaaGen\Input\ConfigText\H837Claims.xlsx";
+            // The ini text and its workbook ship with the app in input/ConfigText; the output goes
+            // to the temp folder.
+            string sExcelFile = System.IO.Path.Combine("input", "ConfigText", "H837Claims.xlsx");
             string sOut = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Delete 837 P from Std file.txt");
             int nControl = Settings.Default.ExchangeControlNo;
             MessageBox.Show("837 Generation from Ini file input, click OK to continue...");
