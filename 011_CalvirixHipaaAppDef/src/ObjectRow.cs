@@ -89,15 +89,15 @@ namespace Calvirix.Hipaa.App.Def
         }
 
         /// <summary>
-        /// The cell under the table's column of that name, ignoring case; a cell past the row's end
-        /// reads as null.
+        /// The text of the cell under the table's column of that name, ignoring case; a cell past
+        /// the row's end reads as null.
         /// </summary>
-        public object this[string columnName]
+        public string this[string columnName]
         {
             get
             {
                 int i = ColumnIndex(columnName);
-                return i < Cells.Count ? Cells[i] : null;
+                return i < Cells.Count ? Cells[i]?.ToString() : null;
             }
             set
             {
@@ -113,6 +113,14 @@ namespace Calvirix.Hipaa.App.Def
             int i = names == null ? -1 : names.FindIndex(n => string.Equals(n, columnName, StringComparison.OrdinalIgnoreCase));
             if (i < 0) throw new ArgumentException("Column not found: " + columnName);
             return i;
+        }
+
+        /// <summary>
+        /// The text of the n-th cell; past the row's end, null.
+        /// </summary>
+        public string this[int n]
+        {
+            get { return n < Cells.Count ? Cells[n]?.ToString() : null; }
         }
 
         public string GetString(string columnName)

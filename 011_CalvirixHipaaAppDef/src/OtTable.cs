@@ -30,6 +30,17 @@ namespace Calvirix.Hipaa.App.Def
         }
 
         /// <summary>
+        /// Sets the cell of the named column (ignoring case) in the given row.
+        /// </summary>
+        public void WriteCell(string column, int row, object value)
+        {
+            int i = Columns.FindIndex(c => string.Equals(c.Name, column, StringComparison.OrdinalIgnoreCase));
+            if (i < 0) throw new ArgumentException("Column not found: " + column);
+            Pad(Rows[row], i + 1);
+            Rows[row].Cells[i] = value;
+        }
+
+        /// <summary>
         /// Puts the other table's columns to the right of this one's, pairing rows by position; the
         /// shorter side is filled with empty cells. Changes and returns this table.
         /// </summary>
