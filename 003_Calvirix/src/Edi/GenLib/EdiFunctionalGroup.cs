@@ -39,7 +39,7 @@ namespace Calvirix.Edi.GenLib
         DE_3 = config.GsApplicationReceiverCode,
         DE_4 = config.Now,
         DE_5 = config.Now,
-        DE_6 = config.ExchangeControlNumber,
+        DE_6 = config.GsFunctionalGroupControlNumber, // GS06 must equal GE02
         DE_7 = config.GsAgencyCode,
         DE_8 = config.GsVersionCode,
       };
