@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The tests set the code-file paths in the internal Settings.
+[assembly: InternalsVisibleTo( "Calvirix.Tests" )]
