@@ -5,7 +5,8 @@ using System.IO;
 using OfficeOpenXml;
 using ExcelStyle = OfficeOpenXml.Style;
 using System.Drawing;
-using Calvirix.Hipaa.App.ExportUtil;
+using Calvirix.Hipaa.App.Def;
+using Calvirix.Util;
 
 namespace Calvirix.Hipaa.App.Excel
 {
@@ -110,7 +111,7 @@ namespace Calvirix.Hipaa.App.Excel
                 }
                 else
                 {
-                    formatDataRows(ws, ndx, dataRows, columns);
+                    formatDataRows(ws, ndx, table.FirstColumn, dataRows, columns);
                     foreach (ObjectRow row in table.Rows)
                     {
                         int col = table.FirstColumn;
@@ -164,6 +165,9 @@ namespace Calvirix.Hipaa.App.Excel
                             case "Single":
                                 f = CellFormat.Float;
                                 break;
+                            case "DateTime":
+                                f = CellFormat.Date;
+                                break;
                             default:
                                 throw new Exception("undefined Excel type for: " + typ.Name);
                         }
@@ -206,11 +210,11 @@ namespace Calvirix.Hipaa.App.Excel
             var border = columnHeader.Style.Border;
             border.Top.Style  = border.Bottom.Style = ExcelStyle.ExcelBorderStyle.Medium;
         }
-        private static void formatDataRows (ExcelWorksheet sheet, int firstDataRow, int rowCount, List<ExlColumn> columns)
+        private static void formatDataRows (ExcelWorksheet sheet, int firstDataRow, int firstColumn, int rowCount, List<ExlColumn> columns)
         {
             for (int i = 0; i < columns.Count; i++)
             {
-                int col = i + 1;
+                int col = firstColumn + i;
                 switch (columns[i].Format)
                 {
                     case CellFormat.String :
@@ -219,9 +223,10 @@ namespace Calvirix.Hipaa.App.Excel
                         // Four sections: positive, negative, zero, text. For example 12.5 shows
                         // "$12.50", -3 shows " $-3.00" in red, 0 shows "0.00", and the text "abc"
                         // shows "Error:abc".
-                        sheet.Cells[firstDataRow, col, firstDataRow + rowCount, col].Style.Numberformat.Format = "$0.00;[Red] $-0.00;0.00;\"Error:\"@";
+                        sheet.Cells[firstDataRow, col, firstDataRow + rowCount - 1, col].Style.Numberformat.Format = "$0.00;[Red] $-0.00;0.00;\"Error:\"@";
                         break;
                     case CellFormat.Date :
+                        sheet.Cells[firstDataRow, col, firstDataRow + rowCount - 1, col].Style.Numberformat.Format = "MM/dd/yyyy";
                         break;
                     case CellFormat.Integer:
                         break;
@@ -360,6 +365,9 @@ namespace Calvirix.Hipaa.App.Excel
                             case "Single" :
                                 f = CellFormat.Float;
                                 break;
+                            case "DateTime":
+                                f = CellFormat.Date;
+                                break;
                             default:
                                 throw new Exception("undefined Excel type for: " + typ.Name);
                         }
@@ -374,7 +382,7 @@ namespace Calvirix.Hipaa.App.Excel
         {
             sheet.Cells[row, col].Value = title;
             sheet.Cells[row, col].Style.Font.Bold = true;
-            var titleCells = sheet.Cells[row, col, row, row + colCount - 1];
+            var titleCells = sheet.Cells[row, col, row, col + colCount - 1];
             titleCells.Merge = true;
         }
         private static void formatHeader(ExcelWorksheet sheet, int row, int col, List<ExlColumn> columnNames)
@@ -405,6 +413,7 @@ namespace Calvirix.Hipaa.App.Excel
                         sheet.Cells[firstDataRow, col, firstDataRow + rowCount, col].Style.Numberformat.Format = "$0.00;[Red] $-0.00;0.00;\"Error:\"@";
                         break;
                     case CellFormat.Date :
+                        sheet.Cells[firstDataRow, col, firstDataRow + rowCount - 1, col].Style.Numberformat.Format = "MM/dd/yyyy";
                         break;
                     case CellFormat.Integer:
                         break;

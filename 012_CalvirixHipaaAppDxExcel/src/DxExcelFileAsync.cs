@@ -201,8 +201,8 @@ namespace Calvirix.Hipaa.App.DxExcel
 			{
 				row.ApplyFormatting(_headerRowFormatting);
 
-				// Header text comes from Columns when present, otherwise from the names in
-				// ColFormats.
+				// Header text comes from Columns when present, otherwise from the titles (or
+				// names) in ColFormats.
 				if ((table.Columns != null) && table.Columns.Count > 0)
 				{
 					foreach (string s in table.Columns)
@@ -219,7 +219,7 @@ namespace Calvirix.Hipaa.App.DxExcel
 					{
 						using (IXlCell cell = row.CreateCell())
 						{
-							cell.Value = objcol.Name;
+							cell.Value = string.IsNullOrEmpty(objcol.Title) ? objcol.Name : objcol.Title;
 						}
 					}
 
@@ -230,11 +230,11 @@ namespace Calvirix.Hipaa.App.DxExcel
 			var Step = 0;
 			var NextUpdate = 0;
 			var Counter = 0;
-			// Tables under 200 rows report no progress. Clearing the field also turns off
-			// reporting for every later table written by this instance.
+			// Tables under 200 rows report no progress.
+			IProgress<int> progress = _UiProgrss;
 			if (table.Rows.Count < 200)
 			{
-				_UiProgrss = null; // this will make it to skip the UI update.
+				progress = null; // this will make it to skip the UI update.
 			}
 			else
 			{
@@ -249,13 +249,13 @@ namespace Calvirix.Hipaa.App.DxExcel
 			foreach (ObjectRow cols in table.Rows)
 			{
 				/* This section is to update progress bar on the UI */
-				if (_UiProgrss != null)
+				if (progress != null)
 				{
 					// UpdCount counts down from the row total, so it reaches zero exactly on the
 					// last row, which reports 100.
 					if (--UpdCount == 0)
 					{
-						_UiProgrss.Report(100);
+						progress.Report(100);
 					}
 					else if (Step > 1)
 					{
@@ -270,7 +270,7 @@ namespace Calvirix.Hipaa.App.DxExcel
 							// row.
 							if (Counter < 100)
 							{
-								_UiProgrss.Report(Counter);   // Update the Progress bar
+								progress.Report(Counter);   // Update the Progress bar
 							}
 							NextUpdate = Step;
 						}
@@ -373,7 +373,7 @@ namespace Calvirix.Hipaa.App.DxExcel
 						continue;
 					using (IXlCell cell = row.CreateCell())
 					{
-						cell.Value = table.ColFormats[j].Name;
+						cell.Value = string.IsNullOrEmpty(table.ColFormats[j].Title) ? table.ColFormats[j].Name : table.ColFormats[j].Title;
 					}
 				}
 			}
@@ -381,9 +381,10 @@ namespace Calvirix.Hipaa.App.DxExcel
 			var Step = 0;
 			var NextUpdate = 0;
 			var Counter = 0;
+			IProgress<int> progress = _UiProgrss;
 			if (table.Rows.Count < 200)
 			{
-				_UiProgrss = null; // this will make it to skip the UI update.
+				progress = null; // this will make it to skip the UI update.
 			}
 			else
 			{
@@ -397,11 +398,11 @@ namespace Calvirix.Hipaa.App.DxExcel
 			for (int i = 0; i < table.Rows.Count; i++)
 			{
 				/* This section is to update progress bar on the UI */
-				if (_UiProgrss != null)
+				if (progress != null)
 				{
 					if (--UpdCount == 0)
 					{
-						_UiProgrss.Report(100);
+						progress.Report(100);
 					}
 					else if (Step > 1)
 					{
@@ -412,7 +413,7 @@ namespace Calvirix.Hipaa.App.DxExcel
 							Counter++;
 							if (Counter < 100)
 							{
-								_UiProgrss.Report(Counter); // Update the progress bar
+								progress.Report(Counter); // Update the progress bar
 							}
 							NextUpdate = Step;
 						}
