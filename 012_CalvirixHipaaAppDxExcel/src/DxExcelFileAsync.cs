@@ -329,22 +329,26 @@ namespace Calvirix.Hipaa.App.DxExcel
 					column.WidthInCharacters = col.WidthInChars;
 					switch (col.ColumnType)
 					{
-						case ObjectType.Str:
-						case ObjectType.Bool:
+						case ObjectType.String:
+						case ObjectType.Text:
 							column.Formatting = leftAdjusted;
 							break;
-						case ObjectType.Long:
-							column.Formatting = wrapFormat;
-							break;
-						case ObjectType.Dt:
+						case ObjectType.Date:
 							column.Formatting = dateFormat;
 							break;
+						case ObjectType.Number:
+						case ObjectType.Numeric:
+						case ObjectType.Decimal:
+						case ObjectType.Double:
+						case ObjectType.Float:
+						case ObjectType.Percent:
 						case ObjectType.Int:
-						case ObjectType.Bit:
-						case ObjectType.Dec:
+						case ObjectType.Integer:
+						case ObjectType.Int32:
 							column.Formatting = rightAdjusted;
 							break;
 						case ObjectType.Money:
+						case ObjectType.Currency:
 							column.Formatting = moneyFormat;
 							break;
 						default:
