@@ -26,6 +26,34 @@ namespace Calvirix.Hipaa.Data
         }
     }
 
+    public class AmbulanceCR1
+    {
+        public double? PatientWeight { get; set; }
+        public string TransportReasonCode { get; set; }
+        public double? TransportDistance { get; set; }
+        public string RoundTripPurpose { get; set; }
+        public string StretcherPurpose { get; set; }
+
+        /// <summary>
+        /// Ambulance transport information from the first CR1 under ndRoot; null when there is
+        /// none.
+        /// </summary>
+        internal static AmbulanceCR1 Parse(Calvirix.Edi.Bin.clsNodeD ndRoot)
+        {
+            var ndCR1 = CUtil.LocateSegment(ndRoot, "CR1");
+            if (ndCR1 != null)
+                return new AmbulanceCR1
+                {
+                    PatientWeight = CUtil.GetDeAsDouble(ndCR1, 2),
+                    TransportReasonCode = CUtil.GetDE(ndCR1, 4),
+                    TransportDistance = CUtil.GetDeAsDouble(ndCR1, 6),
+                    RoundTripPurpose = CUtil.GetDE(ndCR1, 9),
+                    StretcherPurpose = CUtil.GetDE(ndCR1, 10),
+                };
+            return null;
+        }
+    }
+
     public class NotesNTE
     {
         /// <summary>

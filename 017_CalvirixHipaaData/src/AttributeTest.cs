@@ -38,12 +38,12 @@ namespace Calvirix.Hipaa.Data
                         // must already be set by parsing or the record passed is null.
                         switch (gs.Hipaa_Std)
                         {
-                            case HIPAA_STD.Hipaa835_X221A1:
+                            case HIPAA_STD.X5010_835:
                                 C835 c835 = st.HipaaData as C835;
                                 AttributeCheck.ValidHpRecord(typeof(C835), c835);
                                 break;
-                            case HIPAA_STD.Hipaa837D_X223A2:
-                            case HIPAA_STD.Hipaa837I_X223A2:
+                            case HIPAA_STD.X5010_837D:
+                            case HIPAA_STD.X5010_837I:
                                 C837 c837 = st.HipaaData as C837;
                                 AttributeCheck.ValidHpRecord(typeof(C837), c837);
                                 break;

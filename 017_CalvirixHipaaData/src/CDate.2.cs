@@ -15,7 +15,7 @@ namespace Calvirix.Hipaa.Data
             // A null root leaves the dictionary empty, so every lookup returns null.
             if (ndRoot == null) return;
             if (ndRoot.DNodeType != SDNode.System ||
-               ndRoot.DNodeSysType != SDNodeSystem.EquivalentSegment)
+               ndRoot.DNodeSysType != SDNodeSystem.ESS)
                 throw new Exception("Expecting Equivalent Segment system node for DTP Dates segment.");
 
             // go thru children nodes to get values

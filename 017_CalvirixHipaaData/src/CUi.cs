@@ -119,60 +119,51 @@ namespace Calvirix.Hipaa.Data
                     // as the same type.
                     switch (st.EdiFile.HipaaStd)
                     {
-                        case HIPAA_STD.Hipaa837D_X223A2:
-                        case HIPAA_STD.Hipaa837D_X223:
-                        case HIPAA_STD.Hipaa837I_X223A2:
-                        case HIPAA_STD.Hipaa837I_X223:
-                        case HIPAA_STD.Hipaa837P_X222A1:
-                        case HIPAA_STD.Hipaa837P_X222:
+                        case HIPAA_STD.X5010_837D:
+                        case HIPAA_STD.X5010_837I:
+                        case HIPAA_STD.X5010_837P:
                             {
                                 H837.C837 c837 = new H837.C837(st);
                                 st.HipaaData = c837;
                                 c837.BuildTree(edi, ndRoot);
                             }
                             break;
-                        case HIPAA_STD.Hipaa835_X221A1:
-                        case HIPAA_STD.Hipaa835_X221:
+                        case HIPAA_STD.X5010_835:
                             {
                                 H835.C835 c835 = new H835.C835(st);
                                 st.HipaaData = c835;
                                 c835.BuildTree(edi, ndRoot);
                             }
                             break;
-                        case HIPAA_STD.Hipaa834_X220:
-                        case HIPAA_STD.Hipaa834_X220A1:
+                        case HIPAA_STD.X5010_834:
                             {
                                 H834.C834 c834 = new H834.C834(st);
                                 st.HipaaData = c834;
                                 c834.BuildTree(edi, ndRoot);
                             }
                             break;
-                        case HIPAA_STD.Hipaa276_X212:
-                        case HIPAA_STD.Hipaa276_X212A1:
+                        case HIPAA_STD.X5010_276:
                             {
                                 H276.C276 c276 = new H276.C276(st);
                                 st.HipaaData = c276;
                                 c276.BuildTree(ndRoot);
                             }
                             break;
-                        case HIPAA_STD.Hipaa277_X212:
-                        case HIPAA_STD.Hipaa277_X212A1:
+                        case HIPAA_STD.X5010_277:
                             {
                                 H276.C277 c277 = new H276.C277(st);
                                 st.HipaaData = c277;
                                 c277.BuildTree(ndRoot);
                             }
                             break;
-                        case HIPAA_STD.Hipaa270_X279:
-                        case HIPAA_STD.Hipaa270_X279A1:
+                        case HIPAA_STD.X5010_270:
                             {
                                 H270.C270 c270 = new H270.C270(st);
                                 st.HipaaData = c270;
                                 c270.BuildTree(ndRoot);
                             }
                             break;
-                        case HIPAA_STD.Hipaa271_X279:
-                        case HIPAA_STD.Hipaa271_X279A1:
+                        case HIPAA_STD.X5010_271:
                             {
                                 H270.C271 c271 = new H270.C271(st);
                                 st.HipaaData = c271;

@@ -7,16 +7,18 @@ namespace Calvirix.Hipaa.Data
     {
         public string ID { get; set; }
         public string Value { get; set; }
-        private static char DeDelimiter='*';
-        private static char ComponentDeDelimiter = ':';
+        private char DeDelimiter;
+        private char ComponentDeDelimiter;
         private string[] DEs { get; set; }
         
         /// <summary>
-        /// Elements split on '*', so index 0 is the segment ID, as in "NTE*ADD*Remark1" giving ID
-        /// "NTE".
+        /// Elements split on the file's element delimiter ('*' unless given), so index 0 is the
+        /// segment ID, as in "NTE*ADD*Remark1" giving ID "NTE".
         /// </summary>
-        public HSegment(string s)
+        public HSegment(string s, char deDelimiter = '*', char componentDeDelimiter = ':')
         {
+            DeDelimiter = deDelimiter;
+            ComponentDeDelimiter = componentDeDelimiter;
             // Rejects a null or empty segment, so DEs always holds at least one element.
             if (String.IsNullOrEmpty(s)) throw new Exception("Empty segment detected in HSegment() contructor");
             Value = s;

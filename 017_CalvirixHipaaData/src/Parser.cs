@@ -37,7 +37,7 @@ namespace Calvirix.Hipaa.Data
                         }
                         string data = file.HipaaStd.ToString();
                         // The match is by substring on the standard's name and checked in order
-                        // 837, 835, 834, so the first code found decides the data object.
+                        // 837, 835, 834, 271, so the first code found decides the data object.
                         if (data.IndexOf("837") >= 0)
                         {
                             cst.HipaaData = new Hipaa.Data.H837.C837(cst);
@@ -49,6 +49,10 @@ namespace Calvirix.Hipaa.Data
                         else if (data.IndexOf("834") >= 0)
                         {
                             cst.HipaaData = new Hipaa.Data.H834.C834(cst);
+                        }
+                        else if (data.IndexOf("271") >= 0)
+                        {
+                            cst.HipaaData = new Hipaa.Data.H270.C271(cst);
                         }
                         else
                         {

@@ -26,12 +26,12 @@ namespace Calvirix.Hipaa.Data
                     {
                         switch (edi.HipaaStd)
                         {
-                            case HIPAA_STD.STD837_4010:
-                            case HIPAA_STD.STD837I_4010:
-                            case HIPAA_STD.STD837D_4010:
-                            case HIPAA_STD.STD837_5010:
-                            case HIPAA_STD.STD837I_5010:
-                            case HIPAA_STD.STD837D_5010:
+                            case HIPAA_STD.X4010_837P:
+                            case HIPAA_STD.X4010_837I:
+                            case HIPAA_STD.X4010_837D:
+                            case HIPAA_STD.X5010_837P:
+                            case HIPAA_STD.X5010_837I:
+                            case HIPAA_STD.X5010_837D:
                                 {
                                     // HipaaData may be absent or of another type, which sends the
                                     // file to the raw segment path instead.
@@ -47,8 +47,8 @@ namespace Calvirix.Hipaa.Data
                                     break;
                                 }
 
-                            case HIPAA_STD.STD835_4010:
-                            case HIPAA_STD.STD835_5010:
+                            case HIPAA_STD.X4010_835:
+                            case HIPAA_STD.X5010_835:
                                 {
                                     C835 c835 = st.HipaaData as C835;
                                     if (c835 == null)
@@ -62,8 +62,8 @@ namespace Calvirix.Hipaa.Data
                                     break;
                                 }
 
-                            case HIPAA_STD.STD834_4010:
-                            case HIPAA_STD.STD834_5010:
+                            case HIPAA_STD.X4010_834:
+                            case HIPAA_STD.X5010_834:
                                 {
                                     C834 c834 = st.HipaaData as C834;
                                     if (c834 == null)

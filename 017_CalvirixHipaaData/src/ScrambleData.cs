@@ -28,8 +28,8 @@ namespace Calvirix.Hipaa.Data
                     {
                         switch (edi.HipaaStd)
                         {
-                            case HIPAA_STD._4010_835:
-                            case HIPAA_STD._5010_835:
+                            case HIPAA_STD.X4010_835:
+                            case HIPAA_STD.X5010_835:
                                 {
                                     if (st.HipaaData is Calvirix.Hipaa.Data.H835.C835 c835)
                                     {
@@ -43,12 +43,12 @@ namespace Calvirix.Hipaa.Data
                                 }
                                 break;
 
-                            case HIPAA_STD._4010_837P:
-                            case HIPAA_STD._4010_837I:
-                            case HIPAA_STD._4010_837D:
-                            case HIPAA_STD._5010_837P:
-                            case HIPAA_STD._5010_837I:
-                            case HIPAA_STD._5010_837D:
+                            case HIPAA_STD.X4010_837P:
+                            case HIPAA_STD.X4010_837I:
+                            case HIPAA_STD.X4010_837D:
+                            case HIPAA_STD.X5010_837P:
+                            case HIPAA_STD.X5010_837I:
+                            case HIPAA_STD.X5010_837D:
                                 {
                                     if (st.HipaaData is Calvirix.Hipaa.Data.H837.C837 c837)
                                     {
@@ -61,8 +61,8 @@ namespace Calvirix.Hipaa.Data
                                 }
                                 break;
 
-                            case HIPAA_STD._4010_834:
-                            case HIPAA_STD._5010_834:
+                            case HIPAA_STD.X4010_834:
+                            case HIPAA_STD.X5010_834:
                                 {
                                     if (st.HipaaData is Calvirix.Hipaa.Data.H834.C834 c834)
                                     {

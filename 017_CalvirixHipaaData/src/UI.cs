@@ -44,28 +44,28 @@ namespace Calvirix.Hipaa.Data
                         TreeNode ndST = null;
                         switch (edi.HipaaStd)
                         {
-                            case HIPAA_STD._4010_834:
-                            case HIPAA_STD._5010_834:
+                            case HIPAA_STD.X4010_834:
+                            case HIPAA_STD.X5010_834:
                                 {
                                     ndST = new TreeNode(caption + "HIPAA 834");
                                     build834(ndST, st.HipaaData as C834);
                                 }
                                 break;
 
-                            case HIPAA_STD._4010_835:
-                            case HIPAA_STD._5010_835:
+                            case HIPAA_STD.X4010_835:
+                            case HIPAA_STD.X5010_835:
                                 {
                                     ndST = new TreeNode(caption + "HIPAA 835 Payments");
                                     build835(ndST, st.HipaaData as C835);
                                 }
                                 break;
 
-                            case HIPAA_STD._4010_837P:
-                            case HIPAA_STD._4010_837I:
-                            case HIPAA_STD._4010_837D:
-                            case HIPAA_STD._5010_837P:
-                            case HIPAA_STD._5010_837I:
-                            case HIPAA_STD._5010_837D:
+                            case HIPAA_STD.X4010_837P:
+                            case HIPAA_STD.X4010_837I:
+                            case HIPAA_STD.X4010_837D:
+                            case HIPAA_STD.X5010_837P:
+                            case HIPAA_STD.X5010_837I:
+                            case HIPAA_STD.X5010_837D:
                                 {
                                     ndST = new TreeNode(caption + "HIPAA 837 Claims");
                                     build837(ndST, st.HipaaData as C837);

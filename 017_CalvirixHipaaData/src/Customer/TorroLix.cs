@@ -14,18 +14,18 @@ namespace Calvirix.Hipaa.Data.Customer
         {
             foreach (clsNodeS ndIdt in ndRoot.Nodes)
             {
-                if (ndIdt.SnodeType == SDNode.sdSegment)
+                if (ndIdt.SnodeType == SDNode.Segment)
                 {
-                    if (ndIdt.NodeId == "HI" && ndIdt.Usage == Usage.Mandatory)
+                    if (ndIdt.NodeId == "HI" && ndIdt.Usage == Usage.Required)
                     {
-                        ndIdt.Usage = Usage.Optional;
+                        ndIdt.Usage = Usage.IsOptional;
                     }
-                    if (ndIdt.NodeId == "LX" && ndIdt.Usage == Usage.Mandatory)
+                    if (ndIdt.NodeId == "LX" && ndIdt.Usage == Usage.Required)
                     {
-                        ndIdt.Usage = Usage.Optional;
+                        ndIdt.Usage = Usage.IsOptional;
                     }
                 }
-                else if (ndIdt.SnodeType == SDNode.sdLoop)
+                else if (ndIdt.SnodeType == SDNode.System)
                 {
                     RelaxHI(ndIdt);
                 }

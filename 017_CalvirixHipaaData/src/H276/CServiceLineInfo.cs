@@ -25,7 +25,7 @@ namespace Calvirix.Hipaa.Data.H276
             clsNodeD nd = CUtil.LocateSegment(ndRoot, "SVC");
             if (nd != null) { _svc = new SVC(nd); }
 
-            clsNodeD[] nds = CUtil.LocateSegments(ndRoot, "STC");
+            List<clsNodeD> nds = CUtil.LocateSegments(ndRoot, "STC");
             foreach (clsNodeD x in nds)
             {
                 // STC elements are split on the file's component delimiter, so the file's

@@ -85,7 +85,7 @@ namespace Calvirix.Hipaa.Data.H277CA
 					};
 					foreach (var line in HL)
 					{
-						a.Segments.Add(new HSegment(line));
+						a.Segments.Add(new HSegment(line, a.DeDelimiter, a.ComponentDeDelimiter));
 					}
 					children.Add(a);
 				}
@@ -156,7 +156,7 @@ namespace Calvirix.Hipaa.Data.H277CA
 			for (var i = 0; i < 3; ++i)
 			{
 				var segment = raw[i];
-				var segHL = new HSegment(segment);
+				var segHL = new HSegment(segment, ST_SE.EdiFile.DeDelimiter, ST_SE.EdiFile.ComponentDeDelimiter);
 				segments.Add(segHL);
 				if (segHL.ID == "HL") { break; }
 			}

@@ -60,7 +60,7 @@ namespace Calvirix.Hipaa.Data.H277CA
             // list.
             foreach (var each in hl)
             {
-                this.Segments.Add(new HSegment(each));
+                this.Segments.Add(new HSegment(each, DeDelimiter, ComponentDeDelimiter));
             }
         }
         public void Parse()

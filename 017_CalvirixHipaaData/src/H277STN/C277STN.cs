@@ -77,7 +77,7 @@ namespace Calvirix.Hipaa.Data.H277STN
 					child.Segments = new List<HSegment>();
 					foreach (string loopSeg in hl)
 					{
-						child.Segments.Add(new HSegment(loopSeg));
+						child.Segments.Add(new HSegment(loopSeg, child.DeDelimiter, child.ComponentDeDelimiter));
 					}
 					Kids.Add(child);
 				}
@@ -149,7 +149,7 @@ namespace Calvirix.Hipaa.Data.H277STN
 			List<string> lstSegments = ST_SE.GetSegments();
 			for (int ndx = 0; ndx < 3; ndx++)
 			{
-				var hs = new HSegment(lstSegments[ndx]);
+				var hs = new HSegment(lstSegments[ndx], ST_SE.EdiFile.DeDelimiter, ST_SE.EdiFile.ComponentDeDelimiter);
 				segs.Add(hs);
 				if (hs.ID == "HL")
 					break;

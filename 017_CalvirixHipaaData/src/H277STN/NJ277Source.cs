@@ -74,7 +74,7 @@ namespace Calvirix.Hipaa.Data.H277STN
 
             foreach (string seg in hl)
             {
-                Segments.Add(new HSegment(seg));
+                Segments.Add(new HSegment(seg, DeDelimiter, ComponentDeDelimiter));
             }
         }
 

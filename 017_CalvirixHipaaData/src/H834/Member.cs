@@ -206,7 +206,7 @@ namespace Calvirix.Hipaa.Data.H834
 				if (string.IsNullOrEmpty(wTime))
 					ChangeEffectiveDate = null;
 				else
-					ChangeEffectiveDate = EDIdate.EDI2DateTime(wTime);
+					ChangeEffectiveDate = EDIdate.EDI2DateTime(wTime, CUtil.GetDE(nd, 4));
 
 				ChangedReason = CUtil.GetDE(nd, 5);
 			}

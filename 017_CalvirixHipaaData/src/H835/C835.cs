@@ -528,7 +528,7 @@ namespace Calvirix.Hipaa.Data.H835
       /// </summary>
       public void BuildTree(CEdiFile edi, TreeNode ndRoot)
       {
-         string edition = edi.HipaaStd == HIPAA_STD.v4010 ? "4010-835" : "5010-835";
+         string edition = edi.HipaaStd == HIPAA_STD.X4010_835 ? "4010-835" : "5010-835";
          TreeNode tree = CUi.NewFolder(edition);
          ndRoot.Nodes.Add(tree);
 

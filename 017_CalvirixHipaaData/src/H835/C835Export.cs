@@ -3,6 +3,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Calvirix.Util;
+using Calvirix.Hipaa.App.Def;
 
 namespace Calvirix.Hipaa.Data.H835
 {
@@ -48,12 +49,12 @@ namespace Calvirix.Hipaa.Data.H835
 			prefix.Add(decimal2string(pmt.ChargeAmount));
 			prefix.Add(decimal2string(pmt.PaymentAmount));
 			prefix.Add(decimal2string(pmt.PatientResponsibleAmount));
-			prefix.Add(_licensed?pmt.PatientLastName:Scramble.StringValue(pmt.PatientLastName));
-			prefix.Add(pmt.PatientFirstName );
-			prefix.Add(pmt.PatientID);
-			prefix.Add(_licensed?pmt.InsuredLastName:Scramble.StringValue(pmt.InsuredLastName));
-			prefix.Add(pmt.InsuredFirstName);
-			prefix.Add(pmt.InsuredID);
+			prefix.Add(_licensed?pmt.PatientName?.Last:Calvirix.Util.Scramble.StringValue(pmt.PatientName?.Last));
+			prefix.Add(pmt.PatientName?.First );
+			prefix.Add(pmt.PatientName?.IdCode?.Code);
+			prefix.Add(_licensed?pmt.InsuredName?.Last:Calvirix.Util.Scramble.StringValue(pmt.InsuredName?.Last));
+			prefix.Add(pmt.InsuredName?.First);
+			prefix.Add(pmt.InsuredName?.IdCode?.Code);
 
 			// Always adds sixteen cells (four adjustments of four fields), so the service line
 			// columns start at the same position on every row.
@@ -88,7 +89,7 @@ namespace Calvirix.Hipaa.Data.H835
 			line.Add(nLine.ToString());
 
 			ProcedureCode pc = sl.AdjudicatedPC;
-			line.Add(pc.Qaulifier);
+			line.Add(pc.Qualifier);
 			line.Add(pc.Code);
 			line.Add(pc.Modifier1);
 			line.Add(pc.Modifier2);
@@ -149,7 +150,7 @@ namespace Calvirix.Hipaa.Data.H835
 			}
 			else
 			{
-				v = Scramble.DecimalValue();
+				v = Calvirix.Util.Scramble.DecimalValue();
 			}
 			// Currency text uses the current culture, so the symbol and separators depend on the
 			// machine running the export.

@@ -213,7 +213,7 @@ namespace Calvirix.Hipaa.Data.H835
             this.ParserMIA(CUtil.LocateSegment(ndRoot, "MIA"));
             // The 4010 layout keeps REF and DTM directly under the claim node. Other versions
             // group them under named element sets, read through Segments.Read.
-            if (ndRoot.EdiFile.HipaaStd == HIPAA_STD.Edi4010_835)
+            if (ndRoot.EdiFile.HipaaStd == HIPAA_STD.X4010_835)
             {
                 this.Parse4010(ndRoot);
             }
@@ -344,7 +344,7 @@ namespace Calvirix.Hipaa.Data.H835
         void ParseNM1s(clsNodeD ndRoot)
         {
             List<clsNodeD> nodes;
-            if (ndRoot.EdiFile.HipaaStd == HIPAA_STD.Edi4010_835)
+            if (ndRoot.EdiFile.HipaaStd == HIPAA_STD.X4010_835)
                 nodes = CUtil.LocateSegments(ndRoot, "NM1");
             else
                 nodes = CUtil.LocateSegments(CUtil.LocateESegment(ndRoot, "Names"), "NM1");

@@ -77,7 +77,7 @@ namespace Calvirix.Hipaa.Data.H835
             this.Adjustments = CAS.ParseAdjustments(nds);
 
             // REF Segment
-            if (ndRoot.EdiFile.HipaaStd == HIPAA_STD.Edi4010_835)
+            if (ndRoot.EdiFile.HipaaStd == HIPAA_STD.X4010_835)
             {
                 this.REFs = new List<REF>();
                 nds = CUtil.LocateSegments(ndRoot, "REF");

@@ -100,7 +100,7 @@ namespace Calvirix.Hipaa.Data.H837
 			// Any standard other than the 5010 institutional one is labelled Professional, dental
 			// included. The null-conditional chain falls back to Professional when ST or its file
 			// is missing.
-			string visit = c.ST?.EdiFile?.HipaaStd == HIPAA_STD.HIPAA5010837INS ? "Institutional" : "Professional";
+			string visit = c.ST?.EdiFile?.HipaaStd == HIPAA_STD.X5010_837I ? "Institutional" : "Professional";
 			TreeNode myRoot = CView.NewNode("HIPAA 837 " + visit + " Claim Data");
 			myRoot.Nodes.Add(CView.NewLeaf(string.Format("Reference ID: {0},  Created: {1}", c.BatchReferenceNo,
 				c.BatchDateTime), 3));
@@ -880,7 +880,7 @@ namespace Calvirix.Hipaa.Data.H837
 				ServiceLineD d = sl as ServiceLineD;
 				// Dental fields are shown only when the file's standard is a dental 837, even for
 				// a ServiceLineD object.
-				if ((_edi.HipaaStd == HIPAA_STD.HIPAA5010837DENT) || (_edi.HipaaStd == HIPAA_STD.HIPAA4010837DENT))
+				if ((_edi.HipaaStd == HIPAA_STD.X5010_837D) || (_edi.HipaaStd == HIPAA_STD.X4010_837D))
 				{
 					if ((d.CavityCodes != null) && (d.CavityCodes.Count > 0))
 					{

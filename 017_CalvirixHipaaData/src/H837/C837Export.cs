@@ -3,6 +3,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Calvirix.Util;
+using Calvirix.Hipaa.App.Def;
 
 namespace Calvirix.Hipaa.Data.H837
 {
@@ -39,7 +40,7 @@ namespace Calvirix.Hipaa.Data.H837
 		public void BillingProvider(BillingProvider bp)
 		{
 			List<string> prefix = new List<string>();
-			prefix.Add(bp.NameAddress.FullName);
+			prefix.Add(bp.Provider?.Name?.ToString());
 			foreach(Subscriber s in bp.Subscribers)
 			{
 				Subscriber(prefix,s);
@@ -49,8 +50,8 @@ namespace Calvirix.Hipaa.Data.H837
 		private void Subscriber(List<string> prefix, Subscriber sub)
 		{
 			List<string> p2 = new List<string>(prefix);
-			p2.Add(sub.NameAddress.FullName);
-			p2.Add(sub.NameAddress.Code);
+			p2.Add(sub.Person?.Name?.ToString());
+			p2.Add(sub.Person?.Name?.IdCode?.Code);
 			foreach(Patient pat in sub.Patients)
 			{
 				Patient(p2,pat);
@@ -60,8 +61,8 @@ namespace Calvirix.Hipaa.Data.H837
 		private void Patient(List<string> prefix, Patient pat)
 		{
 			List<string> p2 = new List<string>(prefix);
-			p2.Add(pat.NameAddress.FullName);
-			p2.Add(pat.NameAddress.Code);
+			p2.Add(pat.Person?.Name?.ToString());
+			p2.Add(pat.Person?.Name?.IdCode?.Code);
 
 			foreach(Claim c in pat.Claims)
 			{
@@ -79,7 +80,7 @@ namespace Calvirix.Hipaa.Data.H837
 			}
 			else
 			{
-				p2.Add(string.Format("{0:C}",Scramble.DecimalValue()));
+				p2.Add(string.Format("{0:C}",Calvirix.Util.Scramble.DecimalValue()));
 			}
 
 			// BK, ABK, BF and ABF qualifiers go to the ICD columns as bare codes; every other
@@ -140,14 +141,14 @@ namespace Calvirix.Hipaa.Data.H837
 
 				List<string> line = new List<string>(prefix);
 				line.Add(sl.LineNumber.ToString());
-				line.Add(pc.Qaulifier);
+				line.Add(pc.Qualifier);
 				if(_licensed)
 				{
 					line.Add(pc.Code);
 				}
 				else
 				{
-					line.Add(Scramble.StringValue(pc.Code));
+					line.Add(Calvirix.Util.Scramble.StringValue(pc.Code));
 				}
 				line.Add(pc.Modifier1);
 				line.Add(pc.Modifier2);
@@ -156,7 +157,7 @@ namespace Calvirix.Hipaa.Data.H837
 
 				// When unlicensed, a scrambled amount replaces the charge even if the charge is
 				// null; when licensed, a null charge prints as an empty string.
-				decimal? charged = _licensed?sl.Charged:Scramble.DecimalValue();
+				decimal? charged = _licensed?sl.Charged:Calvirix.Util.Scramble.DecimalValue();
 				string cc = string.Format("{0:C}",charged);
 				line.Add(cc);
 

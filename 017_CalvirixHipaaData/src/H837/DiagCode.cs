@@ -1,15 +1,51 @@
 using Calvirix.Edi.Bin;
+using System;
 namespace Calvirix.Hipaa.Data.H837
 {
     /// <summary>
-    /// A plain holder with no parsing; callers set position, qualifier and code themselves.
+    /// Built from an HI composite, or a plain holder whose position, qualifier and code callers set.
     /// </summary>
-    public class DiagCode
+    public class DiagCode : IFormattable
     {
         // diag code is at HI01-2, HI(02-12)-1 HI01-1 indicates if it's ICD10
         public int N { get; set; }          //HIxx-1/2;
         public string Qualifier { get; set; }
         public string Code { get; set; }
+        public string DateTimeFormatQualifier { get; set; }
+        public EdiDate EdiDate { get; set; }
+        public decimal? Amount { get; set; }
         public DiagCode() { }
+
+        /// <summary>
+        /// The components of one HI composite (C022): qualifier, code, date format, date or range,
+        /// amount.
+        /// </summary>
+        public DiagCode(string[] components)
+        {
+            Qualifier = Component(components, 0);
+            Code = Component(components, 1);
+            DateTimeFormatQualifier = Component(components, 2);
+            EdiDate = new EdiDate(DateTimeFormatQualifier, Component(components, 3));
+            decimal amount;
+            if (decimal.TryParse(Component(components, 4), out amount)) Amount = amount;
+        }
+
+        private static string Component(string[] components, int n)
+        {
+            return n < components.Length ? components[n].Trim() : null;
+        }
+
+        /// <summary>
+        /// "Qualifier:Code"; the format "C" gives the code alone.
+        /// </summary>
+        public string ToString(string format, IFormatProvider formatProvider)
+        {
+            return format == "C" || format == "c" ? Code : ToString();
+        }
+
+        public override string ToString()
+        {
+            return Qualifier + ":" + Code;
+        }
     }
 }

@@ -67,23 +67,23 @@ namespace Calvirix.Hipaa.Data.H837
             // empty, not null.
             switch (ediStd)
             {
-                case HIPAA_STD.X12v4010_837P:
-                case HIPAA_STD.X12v5010_837P:
+                case HIPAA_STD.X4010_837P:
+                case HIPAA_STD.X5010_837P:
                     foreach (clsNodeD nd2300 in ndClaims)
                     {
                         Claims.Add(new ClaimP(nd2300));
                     }
                     break;
-                case HIPAA_STD.X12v4010_837I:
-                case HIPAA_STD.X12v5010_837I:
+                case HIPAA_STD.X4010_837I:
+                case HIPAA_STD.X5010_837I:
                     foreach (clsNodeD nd2300 in ndClaims)
                     {
 
                         Claims.Add(new ClaimI(nd2300));
                     }
                     break;
-                case HIPAA_STD.X12v4010_837D:
-                case HIPAA_STD.X12v5010_837D:
+                case HIPAA_STD.X4010_837D:
+                case HIPAA_STD.X5010_837D:
                     foreach (clsNodeD nd2300 in ndClaims)
                     {
                         Claims.Add(new ClaimD(nd2300));

@@ -49,7 +49,7 @@ namespace Calvirix.Hipaa.Data.H837
             CasualtyClaimContact = new USContact(ndLoop2010BA);
             Person = USPerson.Parse(root, "Loop 2010BA");
             // 4010 837I reads the payer from Loop 2010BC; every other variant uses Loop 2010BB.
-            if (st.EdiFile.HipaaStd == HIPAA_STD.X12v4010_837I)
+            if (st.EdiFile.HipaaStd == HIPAA_STD.X4010_837I)
             {
                 Payer = USPayer.Parse(root, "Loop 2010BC");
             }

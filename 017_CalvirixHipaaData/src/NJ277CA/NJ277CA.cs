@@ -116,7 +116,7 @@ namespace Calvirix.Hipaa.Data.NJ277CA
                     };
                     foreach (string seg in HL)
                     {
-                        L.Segments.Add(new HSegment(seg));
+                        L.Segments.Add(new HSegment(seg, L.DeDelimiter, L.ComponentDeDelimiter));
                     }
 
                     Ls.Add(L);
@@ -234,7 +234,7 @@ namespace Calvirix.Hipaa.Data.NJ277CA
             // Assumes at least three segments; fewer would make strs[i] throw.
             for (int i = 0; i < 3; i++)
             {
-                var s = new HSegment(strs[i]);
+                var s = new HSegment(strs[i], ST_SE.EdiFile.DeDelimiter, ST_SE.EdiFile.ComponentDeDelimiter);
                 lhs.Add(s);
                 if (s.ID == "HL")
                 {

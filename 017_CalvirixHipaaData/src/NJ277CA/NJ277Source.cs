@@ -43,7 +43,7 @@ namespace Calvirix.Hipaa.Data.NJ277CA {
             ComponentDeDelimiter = hl.ST.EdiFile.ComponentDeDelimiter;
             Segments = new List<HSegment>();
             foreach (string line in hl) {
-                Segments.Add(new HSegment(line));
+                Segments.Add(new HSegment(line, DeDelimiter, ComponentDeDelimiter));
             }
         }
 

@@ -26,8 +26,8 @@ namespace Calvirix.Hipaa.Data.Segment
             Modifier3 = CUtil.GetComponentDE(Node, nDE, 5);
             Modifier4 = CUtil.GetComponentDE(Node, nDE, 6);
             Description = CUtil.GetComponentDE(Node, nDE, 7);
-            // Reads the same component as Code, so Code2nd always equals Code here.
-            Code2nd = CUtil.GetComponentDE(Node, nDE, 2);
+            // C003-08 holds the second product/service ID.
+            Code2nd = CUtil.GetComponentDE(Node, nDE, 8);
         }
 
         public override string ToString()

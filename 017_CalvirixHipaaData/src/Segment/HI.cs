@@ -1,6 +1,7 @@
 using Calvirix.Edi.Bin;
 using System;
 using System.Collections.Generic;
+using Calvirix.Hipaa.Data.H837;
 
 namespace Calvirix.Hipaa.Data.Segment
 {

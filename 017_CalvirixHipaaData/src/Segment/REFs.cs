@@ -28,7 +28,7 @@ namespace Calvirix.Hipaa.Data.Segment
 
             // Only a loop node that is a segment group is scanned; any other root leaves the set
             // empty.
-            if (ndRoot.DNodeType != SDNode.Loop || ndRoot.DNodeSysType != SDNodeSystem.SegmentGroup) return;
+            if (ndRoot.DNodeType != SDNode.System || ndRoot.DNodeSysType != SDNodeSystem.ESS) return;
 
             // Only direct children are examined, so REF segments in nested loops are not
             // collected.

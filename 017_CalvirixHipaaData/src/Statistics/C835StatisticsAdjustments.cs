@@ -49,13 +49,13 @@ namespace Calvirix.Hipaa.Data.Statistics
 
         private static List<ObjectColumn> _Columns = new List<ObjectColumn>()
             {
-                new ObjectColumn()  {Name="Adjustment Code", ColumnType=ObjectType.STRING, Description = "TBD"},
-                new ObjectColumn()  {Name="Count", ColumnType=ObjectType.INTEGER, Description = "TBD"},
-                new ObjectColumn()  {Name="Average", ColumnType=ObjectType.DECIMAL, Description = "TBD"},
-                new ObjectColumn()  {Name="Min Amount", ColumnType=ObjectType.DECIMAL, Description = "TBD"},
-                new ObjectColumn()  {Name="Max Amount", ColumnType=ObjectType.DECIMAL, Description = "TBD"},
-                new ObjectColumn()  {Name="Std Deviation", ColumnType=ObjectType.DECIMAL, Description = "TBD"},
-                new ObjectColumn()  {Name="Total Amount", ColumnType=ObjectType.DECIMAL, Description = "TBD"}
+                new ObjectColumn()  {Name="Adjustment Code", ColumnType=ObjectType.String, Description = "TBD"},
+                new ObjectColumn()  {Name="Count", ColumnType=ObjectType.Integer, Description = "TBD"},
+                new ObjectColumn()  {Name="Average", ColumnType=ObjectType.Decimal, Description = "TBD"},
+                new ObjectColumn()  {Name="Min Amount", ColumnType=ObjectType.Decimal, Description = "TBD"},
+                new ObjectColumn()  {Name="Max Amount", ColumnType=ObjectType.Decimal, Description = "TBD"},
+                new ObjectColumn()  {Name="Std Deviation", ColumnType=ObjectType.Decimal, Description = "TBD"},
+                new ObjectColumn()  {Name="Total Amount", ColumnType=ObjectType.Decimal, Description = "TBD"}
             };
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace Calvirix.Hipaa.Data.Statistics
                     dict.Add(code, adjSt);
                 }
                 adjSt.Amounts.Add(amount);
-                adjSt.Qualities.Add(amount);
+                adjSt.Qualities.Add(adj.Quantity == null ? 0 : (decimal)adj.Quantity);
             }
         }
 

@@ -13,7 +13,7 @@ namespace Calvirix.Hipaa.Data.Xlate
         public static HipaaBook Convert(string file)
         {
             H277CAFile f277 = new H277CAFile(file, true);
-            return Export.Execute(f277.H277s);
+            return Calvirix.Hipaa.Xlate.H277CA.Export.Execute(f277.H277s);
         }
 
     }

@@ -31,7 +31,7 @@ namespace Calvirix.Hipaa.Viewer.Alvatra
         {
             CEdiFile file = new CEdiFile(infile);
             // A file with no detected standard is treated as 277.
-            if (file.HipaaStd == HIPAA_STD.NONE) { file.HipaaStd = HIPAA_STD.H277; }
+            if (file.HipaaStd == HIPAA_STD.Unknown) { file.HipaaStd = HIPAA_STD.X5010_277; }
 
             foreach (CISA ISA in file)
             {

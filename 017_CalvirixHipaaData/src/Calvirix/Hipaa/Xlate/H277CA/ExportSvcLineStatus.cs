@@ -24,10 +24,9 @@ namespace Calvirix.Hipaa.Xlate.H277CA
             if (claim.SvcLineStatus.Count == 0)
             {
                 ObjectRow row = new ObjectRow();
-                // The placeholder row has 21 cells: "0" plus 20 nulls. The filled branch writes 43
-                // cells, so the two row shapes differ in width.
+                // The placeholder row has the 33 line cells of the header: "0" plus 32 nulls.
                 row.Add("0");
-                for(int i = 0; i < 20; i++)
+                for(int i = 0; i < 32; i++)
                 {
                     row.Add(null);
                 }
@@ -48,9 +47,8 @@ namespace Calvirix.Hipaa.Xlate.H277CA
                     row.Add(line.ProcCode.Modifier4);
 
                     row.Add(line.ChargedAmount.ToString("C"));
-                    // Revenue Code and Unit of Service are always written as empty cells.
-                    row.Add(null);
-                    row.Add(null);
+                    row.Add(line.NUBC);
+                    row.Add(line.UOS.ToString());
                     row.Add(HipaaUtil.QuoteNumber(line.LineControlNo));
                     row.Add(line.SvcLineBeginDate.ToString("d"));
                     row.Add(line.SvcLineEndDate?.ToString("d"));
@@ -59,8 +57,6 @@ namespace Calvirix.Hipaa.Xlate.H277CA
                         line.Status.Count > 0 ? line.Status[0] : null;
                     LineStatusExport(row, STC);
                     STC = line.Status.Count > 1 ? line.Status[1] : null;
-                    LineStatusExport(row, STC);
-                    STC = line.Status.Count > 2 ? line.Status[2] : null;
                     LineStatusExport(row, STC);
 
                     rows.Add(row);
