@@ -10,8 +10,9 @@ namespace Calvirix.Hipaa.Data
     /// Reads the document tree that clsTreeD.Parse builds: a segment node holds its elements in
     /// DataElements (index 0 is the segment ID); a loop node is named by its schema, e.g. "Loop
     /// 2300 Claim Information" or "E Loops-Provider", and its own text is the schema description.
-    /// Lookups search the direct children of the given node only, so claim-level segments never
-    /// pick up those of a nested loop. Callable as CUtil.GetDE(nd, 1) or nd.GetDE(1).
+    /// LocateSegment(s) and LocateESegment search the direct children only, so claim-level
+    /// segments never pick up those of a nested loop; FindNode(s) searches below groups and loops.
+    /// Callable as CUtil.GetDE(nd, 1) or nd.GetDE(1).
     /// </summary>
     public static class CUtil
     {
@@ -116,8 +117,8 @@ namespace Calvirix.Hipaa.Data
         }
 
         /// <summary>
-        /// The first child named text: a loop ("Loop 2300", "E Loops-Provider", or its description)
-        /// or a segment ID ("DTP"); null when none.
+        /// The first node below ndRoot named text: a loop ("Loop 2300", "E Loops-Provider", or its
+        /// description) or a segment ID ("DTP"); null when none.
         /// </summary>
         public static clsNodeD FindNode(this clsNodeD ndRoot, string text)
         {
@@ -126,7 +127,8 @@ namespace Calvirix.Hipaa.Data
         }
 
         /// <summary>
-        /// All children named text (see FindNode), in file order; empty for a null root.
+        /// All nodes named text (see FindNode) below ndRoot, in file order; the search does not
+        /// go on below a found node. Empty for a null root.
         /// </summary>
         public static List<clsNodeD> FindNodes(this clsNodeD ndRoot, string text)
         {
@@ -135,7 +137,9 @@ namespace Calvirix.Hipaa.Data
             foreach (TreeNode tn in ndRoot.Nodes)
             {
                 clsNodeD nd = tn as clsNodeD;
-                if (nd != null && Matches(nd, text)) nds.Add(nd);
+                if (nd == null) continue;
+                if (Matches(nd, text)) nds.Add(nd);
+                else nds.AddRange(FindNodes(nd, text));
             }
             return nds;
         }
