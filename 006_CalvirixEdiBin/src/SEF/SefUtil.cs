@@ -50,7 +50,7 @@ namespace Calvirix.Edi.Bin.SEF
                     int iMax;
                     if (!Int32.TryParse(bb[1], out iMax))
                         throw new Exception("Invalid de def (min/max overwrite):" + s);
-                    deDef.Min = iMax;
+                    deDef.Max = iMax;
                 }
             }
         }
