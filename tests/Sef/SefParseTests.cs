@@ -13,9 +13,9 @@ namespace Calvirix.Tests.Sef
     /// </summary>
     public class SefParseTests
     {
-        static CEdiFile Parse(string name)
+        static CEdiFile Parse(string file)
         {
-            var edi = new CEdiFile(Path.Combine("data", "sef", name));
+            var edi = new CEdiFile(file.Contains(Path.DirectorySeparatorChar) ? file : Path.Combine("data", "sef", file));
             var tvS = new TreeView();
             var tvD = new TreeView();
             BinUI.BuildSchemaTree(tvS, new HipaaSchema(edi.HipaaStd).HipaaPrivateSchema(), false, edi.HipaaStd.ToString());
@@ -30,7 +30,10 @@ namespace Calvirix.Tests.Sef
             var edi = Parse(name);
             Assert.Equal(std, edi.HipaaStd);
             foreach (CST st in edi.GetSTs())
+            {
                 Assert.True(st.InvalidSegmentPosition < 0, st.InvalidSegment);
+                Assert.Empty(st.Ack.SegmentErrors);
+            }
             return edi.GetSTs()[0];
         }
 
@@ -79,6 +82,55 @@ namespace Calvirix.Tests.Sef
             Assert.Equal("SVC DTM*472 CAS CAS AMT LQ", Segs(lines[1]));
             Assert.Equal("REF*6R", Segs(Group(lines[1], "Reference")));
             Assert.Single(Loops(claims[1], "2110"));
+        }
+
+        [Fact]
+        public void Parses837PClaimsUnderSubscriberAndPatientLevels()
+        {
+            CST st = ParseValid("837P.txt", HIPAA_STD.X5010_837P);
+            clsNodeD root = st.DocNode;
+            Assert.Equal("NM1*41 PER*IC", Segs(Loops(root, "1000A").Single()));
+            clsNodeD hls = Group(root, "Hierarchical Levels");
+            Assert.Equal(new[] { "2000A", "2000B", "2000B", "2000C" }, hls.Nodes.Cast<clsNodeD>().Select(n => n.DnodeSchema.LoopName));
+            Assert.Same(hls.Nodes[3], st.HLXs["4"].DocNode);
+            Assert.Equal("NM1*85 N3 N4 REF*EI", Segs(Loops(hls.Nodes[0], "2010AA").Single()));
+            Assert.Equal("HL SBR", Segs(hls.Nodes[1]));
+            Assert.Equal("NM1*IL N3 N4 DMG", Segs(Loops(hls.Nodes[1], "2010BA").Single()));
+            clsNodeD claim = Loops(hls.Nodes[1], "2300").Single();
+            Assert.Equal("CLM HI*ABK", Segs(claim));
+            Assert.Equal("REF*G1", Segs(Group(claim, "Ref")));
+            Assert.Equal("NM1*82 PRV*PE", Segs(Loops(Group(claim, "Provider"), "2310B").Single()));
+            var lines = Loops(claim, "2400");
+            Assert.Equal(2, lines.Count);
+            Assert.Equal("LX SV1", Segs(lines[1]));
+            Assert.Equal("DTP*472", Segs(Group(lines[1], "Date")));
+            Assert.Empty(Loops(hls.Nodes[2], "2300"));
+            clsNodeD claim2 = Loops(hls.Nodes[3], "2300").Single();
+            Assert.Equal("NM1*QC N3 N4 DMG", Segs(Loops(hls.Nodes[3], "2010CA").Single()));
+            clsNodeD other = Loops(claim2, "2320").Single();
+            Assert.Equal("SBR AMT*D OI", Segs(other));
+            Assert.Equal(new[] { "2330A", "2330B" }, Group(other, "Other Subscribers/Payer Name").Nodes.Cast<clsNodeD>().Select(n => n.DnodeSchema.LoopName));
+            Assert.Single(Loops(claim2, "2400"));
+        }
+
+        [Fact]
+        public void SegmentOutOfPlaceIsReportedOnTheTransactionSet()
+        {
+            // TS3 moved in front of the LX that opens loop 2000: it fits nowhere in the header.
+            var lines = File.ReadAllLines(Path.Combine("data", "sef", "835.txt")).ToList();
+            int lx = lines.FindIndex(l => l.StartsWith("LX*")), ts3 = lines.FindIndex(l => l.StartsWith("TS3*"));
+            lines.Insert(lx, lines[ts3]);
+            lines.RemoveAt(ts3 + 1);
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, lines);
+
+            CST st = Parse(file).GetSTs()[0];
+            Assert.Equal(lx - 2, st.InvalidSegmentPosition);
+            Assert.StartsWith("TS3*", st.InvalidSegment);
+            var error = st.Ack.SegmentErrors.Single();
+            Assert.Equal(lx - 1, error.NthSegment);
+            Assert.Equal("TS3", error.SegmentID);
+            Assert.Equal(AK304Code.UnexpectedSegment, error.Code);
         }
     }
 }
