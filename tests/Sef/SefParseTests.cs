@@ -114,6 +114,26 @@ namespace Calvirix.Tests.Sef
         }
 
         [Fact]
+        public void Parses837IClaimsWithProcedureInformationAndOtherSubscriber()
+        {
+            CST st = ParseValid("837I.txt", HIPAA_STD.X5010_837I);
+            clsNodeD hls = Group(st.DocNode, "Hierarchical Levels");
+            Assert.Equal(4, hls.Nodes.Count);
+            clsNodeD claim = Loops(hls.Nodes[1], "2300").Single();
+            Assert.Equal("CLM CL1", Segs(claim));
+            Assert.Equal("DTP*096 DTP*434 DTP*435", Segs(Group(claim, "Date")));
+            Assert.Equal("HI*ABK HI*ABJ HI*ABF HI*BG", Segs(Group(claim, "Procedure Information")));
+            Assert.Equal("NM1*71 PRV*AT", Segs(Loops(Group(claim, "Provider"), "2310A").Single()));
+            var lines = Loops(claim, "2400");
+            Assert.Equal(2, lines.Count);
+            Assert.Equal("LX SV2", Segs(lines[1]));
+            clsNodeD claim2 = Loops(hls.Nodes[3], "2300").Single();
+            clsNodeD other = Loops(claim2, "2320").Single();
+            Assert.Equal(new[] { "2330A", "2330B" }, Group(other, "Other Subscriber/Payer Name").Nodes.Cast<clsNodeD>().Select(n => n.DnodeSchema.LoopName));
+            Assert.Single(Loops(claim2, "2400"));
+        }
+
+        [Fact]
         public void SegmentOutOfPlaceIsReportedOnTheTransactionSet()
         {
             // TS3 moved in front of the LX that opens loop 2000: it fits nowhere in the header.
