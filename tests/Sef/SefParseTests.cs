@@ -134,6 +134,28 @@ namespace Calvirix.Tests.Sef
         }
 
         [Fact]
+        public void Parses834MembersWithCoveragesAndReportingCategories()
+        {
+            CST st = ParseValid("834.txt", HIPAA_STD.X5010_834);
+            clsNodeD root = st.DocNode;
+            Assert.Equal("ST BGN REF*38 DTP*007 QTY*TO SE", Segs(root));
+            Assert.Equal(new[] { "1000A", "1000B" }, Group(root, "Sponsor").Nodes.Cast<clsNodeD>().Select(n => n.DnodeSchema.LoopName));
+            var members = Loops(root, "2000");
+            Assert.Equal(2, members.Count);
+            Assert.Equal("INS DTP*356", Segs(members[0]));
+            Assert.Equal("REF*0F REF*1L", Segs(Group(members[0], "Reference")));
+            Assert.Equal("NM1*IL PER*IP N3 N4 DMG", Segs(Loops(Group(members[0], "Member Information"), "2100A").Single()));
+            var coverages = Loops(members[0], "2300");
+            Assert.Equal(2, coverages.Count);
+            Assert.Equal("HD DTP*348", Segs(coverages[1]));
+            clsNodeD category = Loops(members[0], "2710").Single();
+            Assert.Equal("N1*75 REF*ZZ", Segs(Loops(category, "2750").Single()));
+            Assert.Equal("LS LE", Segs(Loops(members[0], "2700").Single()));
+            Assert.Single(Loops(members[1], "2300"));
+            Assert.Empty(Loops(members[1], "2700"));
+        }
+
+        [Fact]
         public void SegmentOutOfPlaceIsReportedOnTheTransactionSet()
         {
             // TS3 moved in front of the LX that opens loop 2000: it fits nowhere in the header.
