@@ -156,6 +156,25 @@ namespace Calvirix.Tests.Sef
         }
 
         [Fact]
+        public void Parses271SubscribersAndDependentsWithBenefits()
+        {
+            CST st = ParseValid("271.txt", HIPAA_STD.X5010_271);
+            clsNodeD hls = Group(st.DocNode, "Hierarchical Levels");
+            Assert.Equal(new[] { "2000A", "2000B", "2000C", "2000C", "2000D" }, hls.Nodes.Cast<clsNodeD>().Select(n => n.DnodeSchema.LoopName));
+            Assert.Equal("NM1*PR PER*IC", Segs(Loops(hls.Nodes[0], "2100A").Single()));
+            clsNodeD name = Loops(hls.Nodes[2], "2100C").Single();
+            Assert.Equal("NM1*IL N3 N4 DMG DTP*346", Segs(name));
+            var benefits = Loops(name, "2110C");
+            Assert.Equal(3, benefits.Count);
+            Assert.Equal("EB DTP*291", Segs(benefits[1]));
+            Assert.Equal("EB MSG LS LE", Segs(benefits[2]));
+            Assert.Equal("NM1", Segs(Loops(benefits[2], "2120C").Single()));
+            var dependent = Loops(Loops(hls.Nodes[4], "2100D").Single(), "2110D");
+            Assert.Equal(2, dependent.Count);
+            Assert.Equal("III", Segs(Loops(dependent[1], "2115D").Single()));
+        }
+
+        [Fact]
         public void SegmentOutOfPlaceIsReportedOnTheTransactionSet()
         {
             // TS3 moved in front of the LX that opens loop 2000: it fits nowhere in the header.
