@@ -231,6 +231,8 @@ namespace Calvirix.Edi.Bin
                 case HIPAA_STD.X5010_837I: return "H_5010_837I.SEF";
                 case HIPAA_STD.X5010_837D: return "H_5010_837D.SEF";
                 case HIPAA_STD.X5010_277CA: return "H_5010_277CA.SEF";
+                // 277STN (GS08 X228) has the 277CA layout (HL 20/21/19/PT), as 017's H277STN parser reads it.
+                case HIPAA_STD.X5010_277STN: return "H_5010_277CA.SEF";
                 case HIPAA_STD.FA_997: return "FA997.SEF";
                 case HIPAA_STD.FA_999: return "FA999.SEF";
                 case HIPAA_STD.IAIABC_837: return "IAIABC837.SEF";

@@ -26,6 +26,7 @@ namespace Calvirix.Edi.Bin
             new HipaaSefKind ( HIPAA_STD.X5010_820, "5010 HIPAA 820", "5010 HIPAA 820", "H_5010_820.SEF"                    ),
             new HipaaSefKind ( HIPAA_STD.X5010_834, "5010 HIPAA 834", "5010 HIPAA 834", "H_5010_834.SEF"                    ),
             new HipaaSefKind ( HIPAA_STD.X5010_277CA, "5010 HIPAA 277CA", "5010 HIPAA 277CA", "H_5010_277CA.SEF"           ),
+            new HipaaSefKind ( HIPAA_STD.X5010_277STN, "5010 HIPAA 277STN", "5010 HIPAA 277STN", "H_5010_277CA.SEF"        ),
             new HipaaSefKind ( HIPAA_STD.FA_997, "5010 Functional Ack 997", "X.12 5010 997 Functional Ack", "FA997.SEF"      ),
             new HipaaSefKind ( HIPAA_STD.FA_999, "5010 Functional Ack 999", "X.12 5010 999 Functional Ack", "FA999.SEF"      ),
             new HipaaSefKind ( HIPAA_STD.IAIABC_837, "5010 IAIABC 837", "IAIABC 837", "IAIABC837.SEF"                        ),

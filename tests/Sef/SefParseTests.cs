@@ -174,6 +174,25 @@ namespace Calvirix.Tests.Sef
             Assert.Equal("III", Segs(Loops(dependent[1], "2115D").Single()));
         }
 
+        [Theory]
+        [InlineData("277CA.txt", HIPAA_STD.X5010_277CA)]
+        [InlineData("277STN.txt", HIPAA_STD.X5010_277STN)]
+        public void Parses277ClaimStatusPerPatient(string file, HIPAA_STD std)
+        {
+            CST st = ParseValid(file, std);
+            clsNodeD hls = Group(st.DocNode, "Hierarchical Levels");
+            Assert.Equal(new[] { "2000A", "2000B", "2000C", "2000D", "2000D" }, hls.Nodes.Cast<clsNodeD>().Select(n => n.DnodeSchema.LoopName));
+            Assert.Equal("TRN*2 STC QTY*90 QTY*AA AMT*YU AMT*YY", Segs(Loops(hls.Nodes[1], "2200B").Single()));
+            var claims = Loops(hls.Nodes[3], "2200D");
+            Assert.Equal(2, claims.Count);
+            Assert.Equal("TRN*2 STC REF*1K DTP*472", Segs(claims[0]));
+            var lines = Loops(claims[0], "2220D");
+            Assert.Equal(2, lines.Count);
+            Assert.Equal("SVC STC REF*FJ DTP*472", Segs(lines[1]));
+            Assert.Empty(Loops(claims[1], "2220D"));
+            Assert.Single(Loops(hls.Nodes[4], "2200D"));
+        }
+
         [Fact]
         public void SegmentOutOfPlaceIsReportedOnTheTransactionSet()
         {
