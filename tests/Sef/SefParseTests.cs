@@ -33,6 +33,7 @@ namespace Calvirix.Tests.Sef
             {
                 Assert.True(st.InvalidSegmentPosition < 0, st.InvalidSegment);
                 Assert.Empty(st.Ack.SegmentErrors);
+                Assert.Empty(st.Ack.Notes);
             }
             return edi.GetSTs()[0];
         }
