@@ -213,5 +213,14 @@ namespace Calvirix.Tests.Sef
             Assert.Equal("TS3", error.SegmentID);
             Assert.Equal(AK304Code.UnexpectedSegment, error.Code);
         }
+
+        [Fact]
+        public void SegmentElementLengthOverrideSetsMinAndMax()
+        {
+            var sef = SefSchema.CreateFromString(".SEGS\nREF=[128,M][127;2:30,X]\n.ELMS\n128=ID,2,3\n127=AN,1,50\n");
+            var de = sef.SegDef("REF").DatatElements[1];
+            Assert.Equal(2, de.Min);
+            Assert.Equal(30, de.Max);
+        }
     }
 }
