@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Calvirix.Apps.DataDef;
 using Calvirix.Apps.HipaaGen;
 using Calvirix.Apps.HipaaGen.Customer.PRILAVEL;
@@ -56,9 +57,16 @@ namespace Calvirix.Tests.Gen
             Assert.Contains("PRV*PE*PXC*103T00000X", seg);
             Assert.Contains("REF*0B*PSY1234", seg);
 
+            // 006's schema parse (as 017's Parser.Parse calls it) finds no segment in error.
             var edi = new CEdiFile(file);
-            Assert.Equal(1, edi.IsaCount);
             Assert.Equal(HIPAA_STD.X5010_837P, edi.HipaaStd);
+            var tvS = new TreeView();
+            BinUI.BuildSchemaTree(tvS, new HipaaSchema(edi.HipaaStd).HipaaPrivateSchema(), false, edi.HipaaStd.ToString());
+            clsTreeD2.PartialBuild(edi, new TreeView(), tvS);
+            CST st = edi.GetSTs().Single();
+            clsTreeD.Parse(st.DocNode, null, null);
+            Assert.True(st.InvalidSegmentPosition < 0, st.InvalidSegment);
+            Assert.Empty(st.Ack.SegmentErrors);
         }
 
         [Fact]
