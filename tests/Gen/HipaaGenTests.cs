@@ -56,6 +56,7 @@ namespace Calvirix.Tests.Gen
             Assert.Equal(new[] { "1", "2", "1", "1", "2", "3", "1" }, seg.Where(s => s.StartsWith("LX*")).Select(s => s.Substring(3)));
             Assert.Contains("PRV*PE*PXC*103T00000X", seg);
             Assert.Contains("REF*0B*PSY1234", seg);
+            Assert.Contains("SV1*HC:99213:25:59*95.50*UN*1*11**1", seg);
 
             // 006's schema parse (as 017's Parser.Parse calls it) finds no segment in error.
             var edi = new CEdiFile(file);

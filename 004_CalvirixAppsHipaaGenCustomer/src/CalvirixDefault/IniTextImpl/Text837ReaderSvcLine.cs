@@ -66,9 +66,9 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault.IniTextImpl
 
             if (!string.IsNullOrEmpty(s))
             {
-                // Split keeps spaces and empty entries, so "GT, 59" yields "GT" and " 59".
+                // Split keeps empty entries and trims spaces, so "GT, 59" yields "GT" and "59".
                 var arr = s.Split(',');
-                ls.AddRange(arr);
+                ls.AddRange(Array.ConvertAll(arr, m => m.Trim()));
             }
 
             return ls;

@@ -51,9 +51,9 @@ namespace Calvirix.Apps.HipaaGen.Data.MSExcel
             List<string> modifiers = new List<string>();
             if (!string.IsNullOrEmpty(s))
             {
-                // Splits on commas without trimming, so "25, 59" gives "25" and " 59".
+                // Splits on commas and trims, so "25, 59" gives "25" and "59".
                 string[] mf = s.Split(new char[] { ',' });
-                modifiers.AddRange(mf);
+                modifiers.AddRange(Array.ConvertAll(mf, m => m.Trim()));
             }
             return modifiers;
         }
