@@ -3,7 +3,10 @@ using System.IO;
 using System.Linq;
 using Calvirix.Edi.Bin;
 using Calvirix.Hipaa.Data;
+using Calvirix.Hipaa.Data.H270;
+using Calvirix.Hipaa.Data.H834;
 using Calvirix.Hipaa.Data.H835;
+using Calvirix.Hipaa.Data.H837;
 using Calvirix.Hipaa.Data.Statistics;
 using Calvirix.Hipaa.Data.Xlate;
 using Xunit;
@@ -12,8 +15,10 @@ namespace Calvirix.Tests.Data
 {
     /// <summary>
     /// 017's jobs: a file parses into its model (Parser.Parse for the schema-based models,
-    /// File2Hipaa for the 277CA state machines), and 835 balancing.
+    /// File2Hipaa for the 277CA state machines), and 835 balancing. The schema parser keeps static
+    /// state, so its tests share one collection and never run at the same time.
     /// </summary>
+    [Collection("Schema parser")]
     public class HipaaDataTests
     {
         static string Data(string folder, string name) => Path.Combine("data", folder, name);
@@ -23,6 +28,98 @@ namespace Calvirix.Tests.Data
             string err = Parser.Parse(file, out CEdiFile edi);
             Assert.Null(err);
             return edi;
+        }
+
+        [Fact]
+        public void Parses835IntoPaymentsClaimsAndLines()
+        {
+            C835 c = (C835)Parse(Data("sef", "835.txt")).GetSTs()[0].HipaaData;
+            Assert.Equal(237.50m, c.PaymentAmount);
+            Assert.Equal("SUNRISE HEALTH PLAN", c.Payer.Name.Last);
+            var claims = c.ClaimPmtGroups.SelectMany(g => g.ClaimPmts).ToList();
+            Assert.Equal(new[] { "PCN10001", "PCN10002" }, claims.Select(p => p.PatientControlNo));
+            Assert.Equal(220m, claims[0].ChargeAmount);
+            Assert.Equal(172.5m, claims[0].PaymentAmount);
+            Assert.Equal("DOE", claims[0].PatientName.Last);
+            Assert.Equal(new DateTime(2026, 11, 1), claims[0].ServiceStartDate);
+            Assert.Equal(new[] { "99213", "85025" }, claims[0].ServiceLinePmts.Select(l => l.AdjudicatedPC.Code));
+            Assert.Equal(95m, claims[0].ServiceLinePmts[0].PaymentAmount);
+        }
+
+        [Fact]
+        public void C835BalanceAcceptsBalancedAndRejectsUnbalancedCheck()
+        {
+            string text = File.ReadAllText(Data("sef", "835.txt"));
+            C835Balance.Check(Parse(Data("sef", "835.txt")));
+
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, text.Replace("BPR*I*237.50*", "BPR*I*240*"));
+            var ex = Assert.Throws<Exception>(() => C835Balance.Check(Parse(file)));
+            Assert.StartsWith("835 Transcation doesn't balance", ex.Message);
+            File.Delete(file);
+        }
+
+        static T Model<T>(string name) where T : class
+        {
+            return (T)Parse(Data("sef", name)).GetSTs()[0].HipaaData;
+        }
+
+        [Fact]
+        public void Parses837PIntoSubscribersPatientsAndClaims()
+        {
+            C837 c = Model<C837>("837P.txt");
+            var subs = c.BillingProviders.Single().Subscribers;
+            Assert.Equal("1234567893", c.BillingProviders[0].Provider.NPI);
+            // Subscriber 1 is the patient (SBR02 18); subscriber 2's patient has its own HL.
+            var claims = subs.SelectMany(s => s.Patients).SelectMany(p => p.Claims).ToList();
+            Assert.Equal(new[] { "DOE", "ROE" }, subs.Select(s => s.Patients.Single().Person.Name.Last));
+            Assert.Equal("MARY", subs[1].Patients[0].Person.Name.First);
+            Assert.All(claims, cl => Assert.IsType<ClaimP>(cl));
+            Assert.Equal(new decimal?[] { 220m, 95m }, claims.Select(cl => cl.TotalCharge));
+            Assert.Equal("J069", claims[0].PrincipalDiagCode().Code);
+            Assert.Equal(new[] { "99213", "85025" }, claims[0].ServiceLines.Select(l => l.ProcedureCode.Code));
+            Assert.Equal(100m, claims[0].ServiceLines[1].Charged);
+            Assert.Equal(new DateTime(2026, 11, 1), claims[0].ServiceLines[0].ServiceDate);
+        }
+
+        [Fact]
+        public void Parses837IIntoInstitutionalClaims()
+        {
+            C837 c = Model<C837>("837I.txt");
+            var claims = c.BillingProviders.Single().Subscribers.SelectMany(s => s.Patients).SelectMany(p => p.Claims).ToList();
+            ClaimI claim = Assert.IsType<ClaimI>(claims[0]);
+            Assert.Equal(new[] { "PCN20001", "PCN20002" }, claims.Select(cl => cl.PatientControlNo));
+            Assert.Equal(4250m, claim.TotalCharge);
+            Assert.Equal("1", claim.AdmissionTypeCode);
+            Assert.Equal(new DateTime(2026, 11, 2), claim.StatementBeginDate);
+            Assert.Equal(new[] { "0120", "0250" }, claim.ServiceLines.Select(l => l.NUBC));
+            Assert.Equal(new decimal?[] { 3600m, 650m }, claim.ServiceLines.Select(l => l.Charged));
+            // The line date sits in a group of date segments; the 472 range gives both ends.
+            Assert.Equal(new DateTime(2026, 11, 4), claim.ServiceLines[0].ServiceEndDate);
+        }
+
+        [Fact]
+        public void Parses834IntoMembersAndCoverages()
+        {
+            C834 c = Model<C834>("834.txt");
+            Assert.Equal(new[] { "JOHN", "EMMA" }, c.Members.Select(m => m.Person.Name.First));
+            Assert.Equal(new[] { "18", "19" }, c.Members.Select(m => m.RelationshipCode));
+            Assert.Equal(new[] { "HLT", "DEN" }, c.Members[0].HealthCoverages.Select(h => h.InsuranceLineCode));
+            Assert.Equal(new DateTime(2026, 12, 1), c.Members[0].HealthCoverages[0].BenefitBeginDate);
+            Assert.Equal(new DateTime(2010, 9, 20), c.Members[1].Person.DOB);
+        }
+
+        [Fact]
+        public void Parses271IntoSubscribersAndEligibility()
+        {
+            C271 c = Model<C271>("271.txt");
+            var source = c.InfoSources.Single();
+            Assert.Equal("SUNRISE HEALTH PLAN", source.BenefitPayer.Name.Last);
+            var subs = source.InfoReceivers.Single().Subscribers;
+            Assert.Equal(new[] { "DOE", "ROE" }, subs.Select(s => s.Person.Name.Last));
+            Assert.Equal(3, subs[0].Eligibilities.Count);
+            Assert.Equal(500m, subs[0].Eligibilities[1].EBSegment.BenefitAmount);
+            Assert.Single(subs[1].Dependents);
         }
 
         /// <summary>

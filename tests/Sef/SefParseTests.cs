@@ -11,6 +11,7 @@ namespace Calvirix.Tests.Sef
     /// Parses the example files in data/sef through 006's schema path, the calls 017's Parser.Parse makes:
     /// HipaaSchema (the embedded SEF ZIP) → BinUI.BuildSchemaTree → clsTreeD2.PartialBuild → clsTreeD.Parse per ST.
     /// </summary>
+    [Collection("Schema parser")]
     public class SefParseTests
     {
         static CEdiFile Parse(string file)
