@@ -15,8 +15,10 @@ namespace Calvirix.Tests.Gen
 {
     /// <summary>
     /// HipaaGen's 837 jobs, run on the standard workbook and the ini text that ship with the app
-    /// (input/ConfigText): two billing providers, four patients, seven service lines.
+    /// (input/ConfigText): two billing providers, four patients, seven service lines. The schema
+    /// parse keeps static state, hence the shared collection.
     /// </summary>
+    [Collection("Schema parser")]
     public class HipaaGenTests
     {
         static readonly string StdWorkbook = Path.Combine("input", "ConfigText", "H837Claims.xlsx");
