@@ -3,32 +3,23 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Calvirix.Edi.Bin;
+using Calvirix.Hipaa.Data;
 using Xunit;
 
 namespace Calvirix.Tests.Sef
 {
     /// <summary>
-    /// Parses the example files in data/sef through 006's schema path, the calls 017's Parser.Parse makes:
-    /// HipaaSchema (the embedded SEF ZIP) → BinUI.BuildSchemaTree → clsTreeD2.PartialBuild → clsTreeD.Parse per ST.
+    /// Parses the example files in data/sef with 017's Parser.Parse, which runs 006's schema path: HipaaSchema
+    /// (the embedded SEF ZIP) → BinUI.BuildSchemaTree → clsTreeD2.PartialBuild → clsTreeD.Parse per ST.
     /// </summary>
     [Collection("Schema parser")]
     public class SefParseTests
     {
-        static CEdiFile Parse(string file)
-        {
-            var edi = new CEdiFile(file.Contains(Path.DirectorySeparatorChar) ? file : Path.Combine("data", "sef", file));
-            var tvS = new TreeView();
-            var tvD = new TreeView();
-            BinUI.BuildSchemaTree(tvS, new HipaaSchema(edi.HipaaStd).HipaaPrivateSchema(), false, edi.HipaaStd.ToString());
-            clsTreeD2.PartialBuild(edi, tvD, tvS);
-            foreach (CST st in edi.GetSTs())
-                clsTreeD.Parse(st.DocNode, null, null);
-            return edi;
-        }
+        static string Data(string name) => Path.Combine("data", "sef", name);
 
         static CST ParseValid(string name, HIPAA_STD std)
         {
-            var edi = Parse(name);
+            Assert.Null(Parser.Parse(Data(name), out CEdiFile edi));
             Assert.Equal(std, edi.HipaaStd);
             foreach (CST st in edi.GetSTs())
             {
@@ -199,16 +190,28 @@ namespace Calvirix.Tests.Sef
         public void SegmentOutOfPlaceIsReportedOnTheTransactionSet()
         {
             // TS3 moved in front of the LX that opens loop 2000: it fits nowhere in the header.
-            var lines = File.ReadAllLines(Path.Combine("data", "sef", "835.txt")).ToList();
+            var lines = File.ReadAllLines(Data("835.txt")).ToList();
             int lx = lines.FindIndex(l => l.StartsWith("LX*")), ts3 = lines.FindIndex(l => l.StartsWith("TS3*"));
             lines.Insert(lx, lines[ts3]);
             lines.RemoveAt(ts3 + 1);
             string file = Path.GetTempFileName();
             File.WriteAllLines(file, lines);
 
-            CST st = Parse(file).GetSTs()[0];
+            string err = Parser.Parse(file, out CEdiFile edi);
+            Assert.Null(edi);
+            Assert.Contains("Control Number:0001", err);
+            Assert.Contains("Error on segment " + (lx - 1) + " ", err);
+            Assert.Contains("Segment value: " + lines[lx].TrimEnd('~'), err);
+
+            // The same steps through 006 leave the error on the transaction set and its Ack.
+            edi = new CEdiFile(file);
+            var tvS = new TreeView();
+            BinUI.BuildSchemaTree(tvS, new HipaaSchema(edi.HipaaStd).HipaaPrivateSchema(), false, "");
+            clsTreeD2.PartialBuild(edi, new TreeView(), tvS);
+            CST st = edi.GetSTs()[0];
+            clsTreeD.Parse(st.DocNode, null, null);
             Assert.Equal(lx - 2, st.InvalidSegmentPosition);
-            Assert.StartsWith("TS3*", st.InvalidSegment);
+            Assert.Equal(lines[lx].TrimEnd('~'), st.InvalidSegment);
             var error = st.Ack.SegmentErrors.Single();
             Assert.Equal(lx - 1, error.NthSegment);
             Assert.Equal("TS3", error.SegmentID);
