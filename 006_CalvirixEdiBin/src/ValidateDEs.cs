@@ -31,6 +31,17 @@ namespace Calvirix.Edi.Bin
             {
                 foreach (CDE de in segment.DEs)
                 {
+                    // A position without schema line is an element the segment does not define.
+                    if (de.DeData == null)
+                    {
+                        if (de.Value.Length > 0)
+                        {
+                            segment.DataElementErrors.Add(
+                                new DataElementError(AK403Code.TooManyDataElement, de.NthDE, 0, de.Value));
+                        }
+                        continue;
+                    }
+
                     // check mandatory data element
                     if (de.Value.Length == 0)
                     {
@@ -472,7 +483,7 @@ namespace Calvirix.Edi.Bin
                         {
                             case 1:
                                 segment.DataElementErrors.Add(
-                                    new DataElementError(AK403Code.InvalidTime, 2, 0, code));
+                                    new DataElementError(AK403Code.InvalidCodeValue, 2, 0, code));
                                 break;
                             case 2:
                                 segment.DataElementErrors.Add(
@@ -500,7 +511,7 @@ namespace Calvirix.Edi.Bin
         /// <returns>
         /// result as follows,
         /// 0: valid,
-        /// 1: wrong TM,
+        /// 1: unknown format qualifier,
         /// 2: wrong related DT
         /// </returns>
         private static int validateDTP(string qualifier, string date)

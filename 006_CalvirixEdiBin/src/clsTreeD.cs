@@ -240,9 +240,8 @@ namespace Calvirix.Edi.Bin
                             }
                         }
                     }
+                    if (ndReqSegment1 != null) setInvalidSegmentInfo(AK304Code.MandatorySegmentMissing, "Required segment not found: " + ndReqSegment1.Text);
                 }
-
-                if (ndReqSegment1 != null) setInvalidSegmentInfo(AK304Code.MandatorySegmentMissing, "Required segment not found: " + ndReqSegment1.Text);
             }
             return (ndReqSegment1 == null);
         }

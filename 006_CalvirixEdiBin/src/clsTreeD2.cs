@@ -43,6 +43,12 @@ namespace Calvirix.Edi.Bin
             catch(CEdiException ce)
             {
                CST st = ce.TransactionSet;
+               // An envelope error carries no transaction set; its own text tells the reason.
+               if (st == null)
+               {
+                   MessageBox.Show("Parsing failed:  " + ce.ToString(), "Information", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                   return;
+               }
 
                 MessageBox.Show("Parsing failed:  " + st.ErrorReason + System.Environment.NewLine +
                     System.Environment.NewLine + "Failed on segment " + (st.InvalidSegmentPosition +1).ToString()

@@ -78,9 +78,9 @@ namespace Calvirix.Edi.Bin.Code
         }
 
         /// <summary>
-        /// Builds a fixed 6-character display code. "25000" becomes "250.00", which is then cut to
-        /// "250.00". "V22" is padded to "V22   ". Characters beyond six, such as "E11.65X", are cut
-        /// off.
+        /// Builds a display code of at least 6 characters. "25000" becomes "250.00". "V22" is padded
+        /// to "V22   ". Longer ICD-10 codes keep all their characters, so "S31912A" becomes
+        /// "S31.912A".
         /// </summary>
         private string format9Code(string s)
         {
@@ -92,7 +92,7 @@ namespace Calvirix.Edi.Bin.Code
             {
                 s += "   ";
             }
-            return s.Substring(0, 6);
+            return s.Length > 6 ? s : s.Substring(0, 6);
         } // format_9_code
     }
 

@@ -143,19 +143,14 @@ namespace Calvirix.Edi.Bin.DeID
         }
         private static string ScrambleN1(string[] a, CEdiFile edi)
         {
-            // Only qualifier "1" in element 2 is treated as a person. Other N1 rows keep their
-            // names.
-            if (a.Length > 2 && a[2] == "1")
+            // N102 is the name and N104 the identifier, handled as NM1 handles its name and ID.
+            if (a.Length > 2)
             {
-                if (a.Length > 3)
-                {
-                    a[3] = lastName();
-                }
-
-                if (a.Length > 4)
-                {
-                    a[4] = firstName();
-                }
+                a[2] = lastName();
+            }
+            if (a.Length > 4)
+            {
+                a[4] = resequenceString(a[4]);
             }
             return string.Join(edi.DeDelimiter.ToString(), a);
         }

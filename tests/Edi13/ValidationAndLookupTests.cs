@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Calvirix.Edi.Bin;
+using Xunit;
+
+namespace Calvirix.Tests.Edi13
+{
+    public class ValidationAndLookupTests
+    {
+        static readonly List<string> DtpSchema = new List<string>
+        {
+            "DTP*01*374*ID*3*3",
+            "DTP*02*1250*ID*2*3",
+            "DTP*03*1251*AN*1*35",
+        };
+
+        [Theory]
+        [InlineData("DTP*4720*D8*20261115", AK403Code.DataElementIsTooLong, 1)]
+        [InlineData("DTP*472*D8*20261340", AK403Code.InvalidDate, 3)]
+        [InlineData("DTP*472*XX*20261115", AK403Code.InvalidCodeValue, 2)]
+        [InlineData("DTP*472*D8*20261115*EXTRA", AK403Code.TooManyDataElement, 4)]
+        public void ValidateDataElementsReportsAk4Errors(string segment, AK403Code code, int nDE)
+        {
+            var schemaNode = new clsNodeS("DTP*?0*R*1*Date*%%V=R-R-R%%".Split('*'));
+            var node = new clsNodeD(null, schemaNode, segment.Split('*'));
+            var seg = new CSegment(node, ':', '^', DtpSchema);
+
+            ValidateDEs.ValidateDataElements(seg);
+
+            var error = Assert.Single(seg.DataElementErrors);
+            Assert.Equal(code, error.Code);
+            Assert.Equal(nDE, error.nthDataElement);
+        }
+
+        [Fact]
+        public void CodeLookupReadsTablesFromTheGivenFolder()
+        {
+            var lookup = CodeLookup.TheOne(Path.Combine("data", "edi13", "codes"));
+
+            Assert.True(lookup.HasCodeMappings("", "AK4", 3, 0));
+            Assert.Equal("Data element too long", lookup.CodeDescription("", "AK4", 3, 0, "5"));
+            Assert.StartsWith("Unspecified open wound of abdominal wall", lookup.ICD10Description("S31.912A"));
+            var hit = Assert.Single(lookup.SearchCodes("ICD10CM", "S31"));
+            Assert.StartsWith("S31.912A \t", hit);
+        }
+    }
+}
