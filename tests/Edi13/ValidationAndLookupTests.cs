@@ -44,5 +44,21 @@ namespace Calvirix.Tests.Edi13
             var hit = Assert.Single(lookup.SearchCodes("ICD10CM", "S31"));
             Assert.StartsWith("S31.912A \t", hit);
         }
+
+        [Fact]
+        public void DeUiDescribesHiDiagnosisCodesFromTheIcd10Table()
+        {
+            var lookup = CodeLookup.TheOne(Path.Combine("data", "edi13", "codes"));
+            bool hasComposite;
+            var rows = DeUI.getDe4UI(new HipaaSchema(HIPAA_STD.X5010_837P), lookup,
+                "HI*ABK:S31912A*ABF:E1165".Split('*'), ':', '^', out hasComposite);
+
+            Assert.True(hasComposite);
+            var s31 = rows.Single(r => r.Data2 == "S31912A");
+            Assert.Equal("01-02", s31.Nth);
+            Assert.StartsWith("Unspecified open wound of abdominal wall", s31.Description);
+            Assert.Equal("Type 2 diabetes mellitus with hyperglycemia", rows.Single(r => r.Data2 == "E1165").Description);
+            Assert.Equal("ICD-10-CM", rows.Single(r => r.Data2 == "ABF").Description);
+        }
     }
 }
