@@ -363,19 +363,15 @@ namespace Calvirix.Hipaa.Data
 
         private static string ScrambleN1(string[] a, CEdiFile edi)
         {
-            // Reads a[2] before any length check, so an N1 with fewer than three parts throws
-            // IndexOutOfRangeException.
-            if (a[2] == "1")    // IE1_IndividalOrOrgEntityQualifier
+            // N102 is the name and N104 the identifier; the name is replaced with one drawn from
+            // the fixed lists below.
+            if (a.Length > 2)
             {
-                if (a.Length > 3)
-                {
-                    // Replaces the name with one drawn from the fixed lists below.
-                    a[3] = lastName();    //IN1_Name
-                }
-                if (a.Length > 4)
-                {
-                    a[4] = firstName();    //IN1_Name
-                }
+                a[2] = lastName();    //IN1_Name
+            }
+            if (a.Length > 4)
+            {
+                a[4] = resequenceString(a[4]);
             }
             return string.Join(edi.DeDelimiter.ToString(), a);
         }

@@ -1,3 +1,5 @@
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Calvirix.Tests")]
+
 namespace Calvirix.Hipaa.Data
 {
     using System;
