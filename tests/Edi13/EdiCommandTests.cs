@@ -21,7 +21,7 @@ namespace Calvirix.Tests.Edi13
             Assert.Equal(source.Segments.Select(s => s.Split('*')[0]), masked.Segments.Select(s => s.Split('*')[0]));
             Assert.Equal(source.Segments.Select(s => s.Split('*').Length), masked.Segments.Select(s => s.Split('*').Length));
             Assert.Equal(HIPAA_STD.X5010_835, masked.HipaaStd);
-            Assert.Contains("SE*17*0001", masked.Segments);
+            Assert.Contains("SE*27*0001", masked.Segments);
 
             string text = File.ReadAllText(outFile);
             foreach (var secret in new[] { "ACME", "RIVERSIDE", "DOE", "JANE", "W123456789", "1234567893", "20261115", "PCN001", "SPRINGFIELD" })
