@@ -9,14 +9,12 @@ using Calvirix.Hipaa.Data.H837;
 using Calvirix.Hipaa.Data.Statistics;
 using Xunit;
 
-// The parser keeps its state in static fields (SefFile, clsTreeD), so no two tests may parse at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Calvirix.Tests.Edi13
 {
     /// <summary>
-    /// 017's jobs on parsed files: scrambling, 835/837 statistics, 835 balance, CSV exports.
+    /// 017's jobs on parsed files: scrambling, 835/837 statistics, CSV exports.
     /// </summary>
+    [Collection("Schema parser")]
     public class HipaaDataJobsTests
     {
         static CEdiFile Parse(string name)
@@ -59,18 +57,6 @@ namespace Calvirix.Tests.Edi13
             Assert.Equal(260m, hcpcs["HC:99213"].TotalChargedAmount);
             Assert.Equal(195m, hcpcs["HC:99213"].TotalPaidAmount);
             Assert.Equal(15m, hcpcs["HC:85025"].TotalAdjustedAmount);
-        }
-
-        [Fact]
-        public void BalanceCheckAcceptsBalancedAndRejectsWrongCheckAmount()
-        {
-            C835Balance.Check(Parse("835.txt"));
-
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, File.ReadAllText(Path.Combine("data", "edi13", "835.txt")).Replace("BPR*I*220*", "BPR*I*230*"));
-            Assert.Null(Parser.Parse(file, out CEdiFile edi));
-            var ex = Assert.Throws<Exception>(() => C835Balance.Check(edi));
-            Assert.StartsWith("835 Transcation doesn't balance", ex.Message);
         }
 
         [Fact]

@@ -11,6 +11,7 @@ namespace Calvirix.Tests.Edi13
     /// The schema and document trees as the viewer builds them: HipaaSchema → BinUI.BuildSchemaTree →
     /// clsTreeD2.PartialBuild, each transaction set left unparsed until it is opened or found.
     /// </summary>
+    [Collection("Schema parser")]
     public class TreeTests
     {
         static CEdiFile Build(string file, TreeView tvD, TreeView tvS)

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Calvirix.Tests.Edi13
 {
+    [Collection("Schema parser")]
     public class ValidationAndLookupTests
     {
         static readonly List<string> DtpSchema = new List<string>

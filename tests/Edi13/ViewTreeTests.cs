@@ -12,6 +12,7 @@ namespace Calvirix.Tests.Edi13
     /// 017's view trees: CUi lists the envelopes and builds a transaction's model tree when it is
     /// opened; UI lists claims and members of a parsed file.
     /// </summary>
+    [Collection("Schema parser")]
     public class ViewTreeTests
     {
         static IEnumerable<string> Texts(TreeNodeCollection nodes) =>
