@@ -12,7 +12,7 @@ namespace Calvirix.Hipaa.App.Hipaa834 {
             Base834 customer = null;
             // The exporter follows the configured company, not anything read from the EDI file.
             switch (MyCustomer.Company) {
-                case HipaaCustomer.CALVIRIX:
+                case HipaaCustomer.Calvirix:
                     customer = new C834Calvirix(); break;
                 case HipaaCustomer.OBRAREN:
                     customer = new C834OBRAREN(); break;
@@ -30,7 +30,7 @@ namespace Calvirix.Hipaa.App.Hipaa834 {
                     customer = new C834GarveTro(); break;
                 case HipaaCustomer.NORDELOR:
                     customer = new C834NordeLor(); break;
-                case HipaaCustomer.GARVIVIK:
+                case HipaaCustomer.Garvivik:
                     customer = new C834Garvivik(); break;
                 case HipaaCustomer.BRAROTRA:
                     customer = new C834BraroTra(); break;

@@ -31,7 +31,7 @@ namespace Calvirix.Hipaa.App.Hipaa835
             foreach(var inFile in InFiles)
             {
                 CEdiFile myEdi;
-                String error = ParserAsync.ParseSync(inFile, out myEdi);
+                String error = Parser.Parse(inFile, out myEdi);
                 // A non-empty parser message is treated as fatal for the entire run.
                 if (string.IsNullOrEmpty(error) == false) { throw new Exception("Parser error:" + error + " in file:" + inFile ); }
 
@@ -39,9 +39,9 @@ namespace Calvirix.Hipaa.App.Hipaa835
                 {
                     foreach (CGS gs in isa)
                     {
-                        // Only 4010 and 4010 A1 835 groups are accepted. Any other group in any
+                        // Only 835 groups (4010 or 5010) are accepted. Any other group in any
                         // file stops the export.
-                        if (gs.Hipaa_Std != HIPAA_STD.HIPAA_835_4010 &&  gs.Hipaa_Std != HIPAA_STD.HIPAA_835_4010_A1)
+                        if (gs.Hipaa_Std != HIPAA_STD.X4010_835 &&  gs.Hipaa_Std != HIPAA_STD.X5010_835)
                         { throw new Exception("Invalid HIPAA file type in file:" + inFile); }
 
                         foreach (CST st in gs)
@@ -87,7 +87,7 @@ namespace Calvirix.Hipaa.App.Hipaa835
             {
                 foreach (CGS gs in isa)
                 {
-                    if (gs.Hipaa_Std != HIPAA_STD.HIPAA_835_4010 && gs.Hipaa_Std != HIPAA_STD.HIPAA_835_4010_A1)
+                    if (gs.Hipaa_Std != HIPAA_STD.X4010_835 && gs.Hipaa_Std != HIPAA_STD.X5010_835)
                     { throw new Exception("Functional group is not an 835." + gs.Hipaa_Std.ToString()); }
 
                     foreach (CST st in gs)

@@ -16,7 +16,7 @@ namespace Calvirix.Hipaa.App.Hipaa837
             Customers.H837Base o = null;
             switch (MyCustomer.Company)
             {
-                case HipaaCustomer.CALVIRIX:
+                case HipaaCustomer.Calvirix:
                     o = new Customers.Calvirix.H837();
                     break;
                 case HipaaCustomer.AMETHYST:
@@ -37,19 +37,19 @@ namespace Calvirix.Hipaa.App.Hipaa837
                 case HipaaCustomer.VALNENIX:
                     o = new Customers.VALNENIX.H837();
                     break;
-                case HipaaCustomer.CONSUMERDIRECT:
+                case HipaaCustomer.ConsumerDirect:
                     o = new Customers.TaldeTix.H837();
                     break;
-                case HipaaCustomer.SYDADEX:
+                case HipaaCustomer.SydaDex:
                     o = new Customers.SydaDex.H837();
                     break;
                 case HipaaCustomer.PELBEREL:
                     o = new Customers.PelbeRel.H837();
                     break;
-                case HipaaCustomer.WELLNESS:
+                case HipaaCustomer.Wellness:
                     o = new Customers.Wellness.H837();
                     break;
-                // Unknown companies get the same layout as CALVIRIX.
+                // Unknown companies get the same layout as Calvirix.
                 default:
                     o = new Customers.Calvirix.H837();
                     break;

@@ -1,5 +1,4 @@
 using Calvirix.Hipaa.Data.H837;
-using Calvirix.Hipaa.Data.Model;
 
 namespace Calvirix.Hipaa.App.Hipaa837
 {

@@ -38,9 +38,9 @@ namespace Calvirix.Hipaa.App.HipaaExport
             string err;
             CEdiFile edi;
             if (Async)
-                err = ParserAsync.Parse(infile, out edi);
+                err = Parser.Parse(infile, out edi);
             else
-                err = ParserAsync.ParseSync(infile, out edi);
+                err = Parser.Parse(infile, out edi);
             if (!String.IsNullOrEmpty(err))
                 throw new Exception(err);
             if (edi == null)
@@ -60,8 +60,8 @@ namespace Calvirix.Hipaa.App.HipaaExport
 
                 #region H834
 
-                case HIPAA_STD.H834:
-                case HIPAA_STD.HXIA834:
+                case HIPAA_STD.X4010_834:
+                case HIPAA_STD.X5010_834:
                     if(p.H834Rev == H834Format.Normalized)
                         book = Export834.Create(edi, p.CombineSTs, p.DuplicateRow, p.H834Rev);
                     else
@@ -72,8 +72,8 @@ namespace Calvirix.Hipaa.App.HipaaExport
 
                 #region H835
 
-                case HIPAA_STD.H835:
-                case HIPAA_STD.HXIA835:
+                case HIPAA_STD.X4010_835:
+                case HIPAA_STD.X5010_835:
                     if(p.H835Rev == H835Format.Normalized)
                         book = C835Customers.Create(edi, p.CombineSTs, p.DuplicateRow);
                     else
@@ -84,10 +84,10 @@ namespace Calvirix.Hipaa.App.HipaaExport
 
                 #region H837p
 
-                case HIPAA_STD.H837P:
-                case HIPAA_STD.HXIA837P:
-                case HIPAA_STD.H837I:
-                case HIPAA_STD.HXIA837I:
+                case HIPAA_STD.X4010_837P:
+                case HIPAA_STD.X5010_837P:
+                case HIPAA_STD.X4010_837I:
+                case HIPAA_STD.X5010_837I:
                     // 837I files also take the 837P format setting here, while the "not supported"
                     // message reports H837IRev.
                     if(p.H837PRev == H837PFormat.Normalized)
@@ -100,15 +100,15 @@ namespace Calvirix.Hipaa.App.HipaaExport
 
                 #region R3
 
-                case HIPAA_STD.H271:
+                case HIPAA_STD.X5010_271:
                     book = ConvertR3(edi, p);
                    break;
 
-                case HIPAA_STD.H277CA:
+                case HIPAA_STD.X5010_277CA:
                     book = ConvertR3(edi, p);
                     break;
 
-                case HIPAA_STD.H277STN:
+                case HIPAA_STD.X5010_277STN:
                     book = ConvertR3(edi, p);
                     break;
 
@@ -131,41 +131,45 @@ namespace Calvirix.Hipaa.App.HipaaExport
         /// </summary>
         private static HipaaBook ConvertR3(CEdiFile edi, XlateParameter p)
         {
-            CheckTableConfig.CheckIt(edi.HipaaStd);
+            // 277 replies have no column configuration.
+            bool configured = edi.HipaaStd != HIPAA_STD.X5010_277CA && edi.HipaaStd != HIPAA_STD.X5010_277STN;
+            if (configured)
+                CheckTableConfig.CheckIt(edi.HipaaStd);
 
             HipaaBook book = null;
             switch (edi.HipaaStd)
             {
-                case HIPAA_STD.H834:
-                case HIPAA_STD.HXIA834:
+                case HIPAA_STD.X4010_834:
+                case HIPAA_STD.X5010_834:
                     book = H834.Create(edi, p);
                     break;
 
-                case HIPAA_STD.H835:
-                case HIPAA_STD.HXIA835:
+                case HIPAA_STD.X4010_835:
+                case HIPAA_STD.X5010_835:
                     book = H835.Create(edi, p);
                     break;
 
-                case HIPAA_STD.H837P:
-                case HIPAA_STD.HXIA837P:
-                case HIPAA_STD.H837I:
-                case HIPAA_STD.HXIA837I:
+                case HIPAA_STD.X4010_837P:
+                case HIPAA_STD.X5010_837P:
+                case HIPAA_STD.X4010_837I:
+                case HIPAA_STD.X5010_837I:
                     book = H837.Create(edi, p);
                     break;
 
-                case HIPAA_STD.H271:
+                case HIPAA_STD.X5010_271:
                     book = H271.Create(edi, p);
                     break;
 
-                case HIPAA_STD.H277CA:
+                case HIPAA_STD.X5010_277CA:
                     book = H277CA.Create(edi, p);
                     break;
 
-                case HIPAA_STD.H277STN:
+                case HIPAA_STD.X5010_277STN:
                     book = H277STN.Create(edi, p);
                     break;
             }
-            ConfigFile.ReshapeBook(book, edi.HipaaStd);
+            if (configured)
+                ConfigFile.ReshapeBook(book, edi.HipaaStd);
             return book;
         }
 
@@ -177,15 +181,15 @@ namespace Calvirix.Hipaa.App.HipaaExport
         private static void Check(HipaaBook book, CEdiFile edi, XlateParameter p)
         {
             bool R3 = false;
-            if (edi.HipaaStd == HIPAA_STD.HXIA834 && p.H834Rev == H834Format.R3)
+            if (edi.HipaaStd == HIPAA_STD.X5010_834 && p.H834Rev == H834Format.R3)
                 R3 = true;
-            if (edi.HipaaStd == HIPAA_STD.HXIA835 && p.H835Rev == H835Format.R3)
+            if (edi.HipaaStd == HIPAA_STD.X5010_835 && p.H835Rev == H835Format.R3)
                 R3 = true;
-            if (edi.HipaaStd == HIPAA_STD.HXIA837P && p.H837PRev == H837PFormat.R3)
+            if (edi.HipaaStd == HIPAA_STD.X5010_837P && p.H837PRev == H837PFormat.R3)
                 R3 = true;
-            if (edi.HipaaStd == HIPAA_STD.HXIA837I && p.H837IRev == H837IFormat.R3)
+            if (edi.HipaaStd == HIPAA_STD.X5010_837I && p.H837IRev == H837IFormat.R3)
                 R3 = true;
-            if (edi.HipaaStd == HIPAA_STD.H271)
+            if (edi.HipaaStd == HIPAA_STD.X5010_271)
                 R3 = true;
             if (!R3)
                 return;
@@ -222,9 +226,9 @@ namespace Calvirix.Hipaa.App.HipaaExport
             string err = null;
             CEdiFile edi = null;
             if (Async)
-                err = ParserAsync.Parse(infile, out edi);
+                err = Parser.Parse(infile, out edi);
             else
-                err = ParserAsync.ParseSync(infile, out edi);
+                err = Parser.Parse(infile, out edi);
             if (!String.IsNullOrEmpty(err))
                 throw new Exception(err);
             if (edi == null)

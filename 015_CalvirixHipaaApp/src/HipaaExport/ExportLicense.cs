@@ -18,23 +18,23 @@ namespace Calvirix.Hipaa.App.HipaaExport
             bool Licensed = false;
             switch(edi.HipaaStd)
             {
-                case HIPAA_STD.H834:
-                case HIPAA_STD.HXIA834:
+                case HIPAA_STD.X4010_834:
+                case HIPAA_STD.X5010_834:
                     Licensed = p.H834SubLicensed;
                     break;
-                case HIPAA_STD.H835:
-                case HIPAA_STD.HXIA835:
+                case HIPAA_STD.X4010_835:
+                case HIPAA_STD.X5010_835:
                     Licensed = p.H835SubLicensed;
                     break;
-                case HIPAA_STD.H837P:
-                case HIPAA_STD.HXIA837P:
+                case HIPAA_STD.X4010_837P:
+                case HIPAA_STD.X5010_837P:
                     Licensed = p.H837PSubLicensed;
                     break;
-                case HIPAA_STD.H837I:
-                case HIPAA_STD.HXIA837I:
+                case HIPAA_STD.X4010_837I:
+                case HIPAA_STD.X5010_837I:
                     Licensed = p.H837ISubLicensed;
                     break;
-                case HIPAA_STD.H271:
+                case HIPAA_STD.X5010_271:
                     Licensed = p.H271SubLicensed;
                     break;
             }

@@ -29,7 +29,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         /// Builds one or more rows per member. Every row repeats the 20 member columns.
         /// DuplicateRow is not read here.
         /// </summary>
-        internal override List<ObjectRow> Enrollment(H834.Member mem, bool DuplicateRow)
+        internal override List<ObjectRow> Enrollment(Data.H834.Member mem, bool DuplicateRow)
         {
             ObjectRow row1 = new ObjectRow();
 
@@ -97,7 +97,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         /// providers and 1 COB give 3 rows, and rows 2 and 3 have blank COB columns. The coverage
         /// columns repeat on every row of that coverage.
         /// </summary>
-        List<ObjectRow> getHealthCoverageColumns(H834.Member mem)
+        List<ObjectRow> getHealthCoverageColumns(Data.H834.Member mem)
         {
             var cols = new List<ObjectRow>();
             
@@ -232,7 +232,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         #endregion
 
         #region Disabilities Section V060117
-        List<ObjectRow> getDisabilitiesColumns(H834.Member mem)
+        List<ObjectRow> getDisabilitiesColumns(Data.H834.Member mem)
         {
             var cols = new List<ObjectRow>();
             foreach (var d in mem.Disabilities)
@@ -283,7 +283,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         /// Reads only contact persons with function code IP. A later value of the same qualifier
         /// overwrites an earlier one, so the last one wins.
         /// </summary>
-        void TelEmail(H834.Member mem, out string Tel, out string Email)
+        void TelEmail(Data.H834.Member mem, out string Tel, out string Email)
         {
             Tel = null;
             Email = null;

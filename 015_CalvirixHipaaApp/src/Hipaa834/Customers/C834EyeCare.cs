@@ -23,7 +23,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         /// Builds the member row and hands the coverage rows to AppendChildRows together with
         /// DuplicateRow.
         /// </summary>
-        internal override List<ObjectRow> Enrollment(H834.Member mem, bool DuplicateRow = true)
+        internal override List<ObjectRow> Enrollment(Data.H834.Member mem, bool DuplicateRow = true)
         {
             var row = new ObjectRow();
             string mapped;
@@ -64,7 +64,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         }
 
         #region Health Coverage section
-        List<ObjectRow> getHealthCoverageColumns(H834.Member mem)
+        List<ObjectRow> getHealthCoverageColumns(Data.H834.Member mem)
         {
             var cols = new List<ObjectRow>();
 
@@ -106,7 +106,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         /// Returns the first HP or TE code found, taken in the order of contacts and then methods.
         /// The result is an empty string when none is found.
         /// </summary>
-        string ContactTelNo(H834.Member mem)
+        string ContactTelNo(Data.H834.Member mem)
         {
             foreach(var c in mem.Contacts.ContactPersons)
             {
@@ -123,7 +123,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         /// Returns the ID of the first REF with qualifier DX, or an empty string when there is
         /// none.
         /// </summary>
-        string DepartmentNo(H834.Member mem)
+        string DepartmentNo(Data.H834.Member mem)
         {
             foreach(var r in mem.REFs)
             {

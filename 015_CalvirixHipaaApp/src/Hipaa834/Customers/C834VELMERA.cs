@@ -24,7 +24,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         /// The member row takes the coverage rows through AppendChildRows, which receives
         /// duplicateRow.
         /// </summary>
-        internal override List<ObjectRow> Enrollment(H834.Member mem, bool duplicateRow)
+        internal override List<ObjectRow> Enrollment(Data.H834.Member mem, bool duplicateRow)
         {
             var row = new ObjectRow();
             row.Add(mem.Person.Name.Last);
@@ -65,7 +65,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
         /// Each coverage row takes its own provider rows through AppendChildRows with duplication
         /// always on. The result is then added to the flat list.
         /// </summary>
-        List<ObjectRow> getHealthCoverageColumns(H834.Member mem)
+        List<ObjectRow> getHealthCoverageColumns(Data.H834.Member mem)
         {
             var cols = new List<ObjectRow>();
 

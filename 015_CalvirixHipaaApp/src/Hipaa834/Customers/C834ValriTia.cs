@@ -6,7 +6,6 @@ using System.Linq;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.Data.H834;
 using Calvirix.Hipaa.Data.Segment;
-using Calvirix.Hipaa.Data.Segment.INScheme;
 using Calvirix.Hipaa.App.Def;
 
 namespace Calvirix.Hipaa.App.Hipaa834.Customers {

@@ -21,7 +21,7 @@ namespace Calvirix.Hipaa.App.Hipaa835.Alvatra
             {
                 foreach (CGS gs in isa)
                 {
-                    if (gs.Hipaa_Std != HIPAA_STD.CMS005010X221A1_835 && gs.Hipaa_Std != HIPAA_STD.HML5010X221_835)
+                    if (gs.Hipaa_Std != HIPAA_STD.X4010_835 && gs.Hipaa_Std != HIPAA_STD.X5010_835)
                     {
                         throw new Exception("Functional group is not an 835." + gs.Hipaa_Std.ToString());
                     }

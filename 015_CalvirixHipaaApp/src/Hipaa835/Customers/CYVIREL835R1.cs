@@ -17,7 +17,7 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers
         public override HipaaSheet ClaimPayment(List<C835> c835s, bool DuplicateRow)
         {
             var mc = Max835Count.CountAdjustments(c835s);
-            var table = new HipaaTable(Hipaa.Data.Csv.ChartType.Bubble, 1, "Claim Payments Data");
+            var table = new HipaaTable(2, 1, "Claim Payments Data");
 
             foreach (var c835 in c835s)
             {

@@ -1,13 +1,10 @@
 using Calvirix.Hipaa.App.Def;
-using Calvirix.Hipaa.App.Hipaa835.Def;
 using Calvirix.Hipaa.Data.Segment;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.Data.H835;
-using Calvirix.Hipaa.Data.Json;
-using Tools = Calvirix.Hipaa.Data.Tools;
 
 namespace Calvirix.Hipaa.App.Hipaa835.Customers
 {

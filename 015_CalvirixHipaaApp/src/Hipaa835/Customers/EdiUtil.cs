@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Calvirix.Edi.Bin;
-using Calvirix.Hipaa.Data.Model;
 using Calvirix.Hipaa.Data;
 using System.IO;
 

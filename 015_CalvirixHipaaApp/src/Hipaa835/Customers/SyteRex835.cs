@@ -1,12 +1,9 @@
 using Calvirix.Hipaa.App.Def;
-using Calvirix.Hipaa.App.Hipaa835.Def;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.Data.H835;
-using Calvirix.Hipaa.Data.Json;
-using Tools = Calvirix.Hipaa.Data.Tools;
 
 namespace Calvirix.Hipaa.App.Hipaa835.Customers
 {

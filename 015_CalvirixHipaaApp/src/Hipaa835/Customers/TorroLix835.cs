@@ -11,6 +11,8 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers
 {
     class TorroLix835 : C835DetailBase
     {
+        List<string> claimCols, serviceCols;
+
         public TorroLix835()
         {
             // These are copies, so changing an instance's columns leaves the shared static lists

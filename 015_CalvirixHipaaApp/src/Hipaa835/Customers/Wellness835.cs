@@ -19,7 +19,7 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers
             // The adjustment codes and the REF count are collected across all files before any row
             // is built, so every row gets the same adjustment and REF columns.
             var mc = Max835Count.CountAdjustments(c835s);
-            var table = new HipaaTable(Hipaa.Data.Csv.ChartType.Bubble, 1, "Claim Payments Data");
+            var table = new HipaaTable(2, 1, "Claim Payments Data");
 
             foreach (var c835 in c835s)
             {

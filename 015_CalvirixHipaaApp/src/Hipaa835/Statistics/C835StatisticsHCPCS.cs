@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Calvirix.Hipaa.Data.H835;
-using Calvirix.Hipaa.Data.Model;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.App.Def;
 

@@ -27,12 +27,12 @@ namespace Calvirix.Hipaa.App.Hipaa837.Customers
                 {
                     // Any one functional group outside the six 837 standards rejects the whole
                     // file before a book is built.
-                    if (gs.Hipaa_Std != HIPAA_STD.HIPAA_837I
-                    && gs.Hipaa_Std != HIPAA_STD.HIPAA_837P
-                    && gs.Hipaa_Std != HIPAA_STD.HIPAA_837D
-                    && gs.Hipaa_Std != HIPAA_STD.HIPAA_837I_X12_V5010
-                    && gs.Hipaa_Std != HIPAA_STD.HIPAA_837P_X12_V5010
-                    && gs.Hipaa_Std != HIPAA_STD.HIPAA_837D_X12_V5010
+                    if (gs.Hipaa_Std != HIPAA_STD.X4010_837I
+                    && gs.Hipaa_Std != HIPAA_STD.X4010_837P
+                    && gs.Hipaa_Std != HIPAA_STD.X4010_837D
+                    && gs.Hipaa_Std != HIPAA_STD.X5010_837I
+                    && gs.Hipaa_Std != HIPAA_STD.X5010_837P
+                    && gs.Hipaa_Std != HIPAA_STD.X5010_837D
                     )
                     {
                         throw new Exception("Functional group is not an 837." + gs.Hipaa_Std.ToString());

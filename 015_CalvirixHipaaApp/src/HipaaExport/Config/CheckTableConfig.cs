@@ -29,7 +29,8 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
                 return;
 
             List<ObjectColumn> progColumns = ConfigFile.GetExportTable(std);
-            List<ObjectColumn> userColumns = ConfigFile.ReadConfigR2(std);
+            // An unreadable config file counts as the program's own columns.
+            List<ObjectColumn> userColumns = ConfigFile.ReadConfigR2(std) ?? progColumns;
             List<ObjectColumn> objColumns = CreateNewConfig(progColumns, userColumns);
 
             Std_List.Add(std, objColumns);

@@ -124,27 +124,27 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
             switch (std)
             {
                 // The original and 5010 versions of a format share one column set.
-                case HIPAA_STD.STD_834:
-                case HIPAA_STD.STD5010_834:
+                case HIPAA_STD.X4010_834:
+                case HIPAA_STD.X5010_834:
                     Cols = R3.H834.AllColumns();
                     break;
 
-                case HIPAA_STD.STD_835:
-                case HIPAA_STD.STD5010_835:
+                case HIPAA_STD.X4010_835:
+                case HIPAA_STD.X5010_835:
                     Cols = R3.H835.AllColumns();
                     break;
 
-                case HIPAA_STD.STD_837P:
-                case HIPAA_STD.STD5010_837P:
+                case HIPAA_STD.X4010_837P:
+                case HIPAA_STD.X5010_837P:
                     Cols = R3.H837P.AllColumns();
                     break;
 
-                case HIPAA_STD.STD_837I:
-                case HIPAA_STD.STD5010_837I:
+                case HIPAA_STD.X4010_837I:
+                case HIPAA_STD.X5010_837I:
                     Cols = R3.H837I.AllColumns();
                     break;
 
-                case HIPAA_STD.STD5010_271:
+                case HIPAA_STD.X5010_271:
                     Cols = R3.H271.AllColumns();
                     break;
 
@@ -165,8 +165,8 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
         {
             foreach (HipaaSheet sheet in book.WorkSheets)
             {
-                // Sheets with more than one table are left as built.
-                if (sheet.Tables.Count <= 1)
+                // Sheets with more than one table, or none, are left as built.
+                if (sheet.Tables.Count == 1)
                 {
                     sheet.Tables[0].Title = null;
                     foreach (HipaaTable table in sheet.Tables)
@@ -174,7 +174,11 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
                         List<string> cols = new List<string>();
                         List<string> titles = new List<string>();
 
-                        foreach (ObjectColumn col in ReadConfigR2(std))
+                        // An unreadable config file leaves the table as built.
+                        List<ObjectColumn> config = ReadConfigR2(std);
+                        if (config == null)
+                            continue;
+                        foreach (ObjectColumn col in config)
                         {
                             if (col.Export)
                             {

@@ -42,7 +42,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
 
             XlateParameter resultConfig = new XlateParameter()
             {
-                OutputFormat = Settings.Default.OutputExcelFile ? ExcelOutputFormat.Xlsx : ExcelOutputFormat.Csv,
+                OutputFormat = Settings.Default.OutputExcelFile ? ExcelOutputFormat.Xlsx : ExcelOutputFormat.CSV,
 
                 CsvDelimiter = (char)Settings.Default.CsvDelimiter,
                 CsvAddNL2EOF = Settings.Default.CsvAddNL2EOF,

@@ -64,24 +64,24 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
         private void btnConfigOutput_Click(object sender, EventArgs e)
         {
             // btn271Cols matches no branch and keeps this value.
-            var std = Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X279; // default is 271
+            var std = Calvirix.Edi.Bin.HIPAA_STD.X5010_271; // default is 271
             try
             {
                 if (sender == btn834Cols)
                 {
-                    std = Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X220; // 834
+                    std = Calvirix.Edi.Bin.HIPAA_STD.X5010_834; // 834
                 }
                 else if (sender == btn835Cols)
                 {
-                    std = Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X221; // 835
+                    std = Calvirix.Edi.Bin.HIPAA_STD.X5010_835; // 835
                 }
                 else if (sender == btn837PCols)
                 {
-                    std = Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X222; // 837 Professional
+                    std = Calvirix.Edi.Bin.HIPAA_STD.X5010_837P; // 837 Professional
                 }
                 else if (sender == btn837ICols)
                 {
-                    std = Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X223; // 837 Institutional
+                    std = Calvirix.Edi.Bin.HIPAA_STD.X5010_837I; // 837 Institutional
                 }
                 GetUserConfig(std);
             }
@@ -98,19 +98,19 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
             var title = "  to Excel Columns Configuration";
             switch(std)
             {
-                case Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X220:
+                case Calvirix.Edi.Bin.HIPAA_STD.X5010_834:
                     title = "HIPAA 834" + title;
                     break;
-                case Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X221:
+                case Calvirix.Edi.Bin.HIPAA_STD.X5010_835:
                     title = "HIPAA 835" + title;
                     break;
-                case Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X222:
+                case Calvirix.Edi.Bin.HIPAA_STD.X5010_837P:
                     title = "HIPAA 837 Professional" + title;
                     break;
-                case Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X223:
+                case Calvirix.Edi.Bin.HIPAA_STD.X5010_837I:
                     title = "HIPAA 837 Institutional" + title;
                     break;
-                case Calvirix.Edi.Bin.HIPAA_STD.HIPAA_005010X279:
+                case Calvirix.Edi.Bin.HIPAA_STD.X5010_271:
                     title = "HIPAA 271 Eligibility" + title;
                     break;
             }

@@ -25,8 +25,8 @@ namespace Calvirix.Hipaa.App.HipaaExport.Hipaa835R3
                 {
                     // Both the earlier 835 release and the 5010 release are accepted; anything
                     // else throws.
-                    if (gs.Hipaa_Std != HIPAA_STD.HIPAA_835_X091A1 &&
-                       gs.Hipaa_Std != HIPAA_STD.HIPAA_835_R3_5010)
+                    if (gs.Hipaa_Std != HIPAA_STD.X4010_835 &&
+                       gs.Hipaa_Std != HIPAA_STD.X5010_835)
                         throw new Exception("Functional group is not an 835." + gs.Hipaa_Std.ToString());
 
                     foreach (CST st in gs)

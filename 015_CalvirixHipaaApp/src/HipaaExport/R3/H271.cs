@@ -136,7 +136,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.R3
         static HipaaSheet Convert271(List<C271> c271s, XlateParameter xp)
         {
             HipaaTable t = new HipaaTable(2, 1, "HIPAA 271 Data");
-            t.ColFormats = AllColumns();
+            t.ColFormats = new List<ObjectColumn>(AllColumns());
 
             int rowGroup = 0;
             foreach (C271 c271 in c271s)

@@ -256,7 +256,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.R3
         {
             int nGroup = 0;
             HipaaTable ht = new HipaaTable(2, 1, "Claim Payments Data");
-            ht.ColFormats = _Columns;
+            ht.ColFormats = new List<ObjectColumn>(_Columns);
             foreach (var c835 in c835s)
             {
                 foreach (ClaimPmtGroup group in c835.ClaimPmtGroups)

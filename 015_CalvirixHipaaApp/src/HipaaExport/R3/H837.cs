@@ -26,10 +26,12 @@ namespace Calvirix.Hipaa.App.HipaaExport.R3
             H837 builder = null;
             switch (edi.HipaaStd)
             {
-                case HIPAA_STD.H837P:
+                case HIPAA_STD.X4010_837P:
+                case HIPAA_STD.X5010_837P:
                     builder = new H837P();
                     break;
-                case HIPAA_STD.H837I:
+                case HIPAA_STD.X4010_837I:
+                case HIPAA_STD.X5010_837I:
                     builder = new H837I();
                     break;
                 default:

@@ -28,7 +28,7 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers.CYVIREL
         static List<string> ServiceCols = new List<string>() {"Service Line #", "Proc Code", "Modifiers", "Claimed", "Allowed", "Total Adjustment", "Paid", "Svc Start", "Svc End", "Revenue Code", "Unit Paid", "Remark Code"};
         public HipaaSheet ClaimPayment(List<C835> c835s, bool DuplicateRow, Max835Count mc)
         {
-            var table = new HipaaTable(Hipaa.Data.Csv.ChartType.Bubble, 1, "Claim Payments Data");
+            var table = new HipaaTable(2, 1, "Claim Payments Data");
             
             foreach (var c835 in c835s)
             {

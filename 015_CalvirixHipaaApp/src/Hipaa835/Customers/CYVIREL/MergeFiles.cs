@@ -7,7 +7,6 @@ using Calvirix.Hipaa.App.Def;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.Data.H835;
 using Calvirix.Util;
-using Calvirix.Hipaa.App.Def.HipaaData;
 
 namespace Calvirix.Hipaa.App.Hipaa835.Customers.CYVIREL
 {
@@ -27,7 +26,7 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers.CYVIREL
             try
             {
                 Calvirix.Edi.Bin.CEdiFile edi;
-                err = ParserAsync.ParseSync(file, out edi);
+                err = Parser.Parse(file, out edi);
                 if (!String.IsNullOrEmpty(err))
                     throw new Exception(err);
                 if (edi == null)
@@ -54,7 +53,7 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers.CYVIREL
                 if (_mc == null)
                     _mc = Max835Count.CountAdjustments(_Hipaa835s);
                 Calvirix.Edi.Bin.CEdiFile edi;
-                err = ParserAsync.ParseSync(infile, out edi);
+                err = Parser.Parse(infile, out edi);
                 if (!String.IsNullOrEmpty(err))
                     throw new Exception(err);
                 if (edi == null)
@@ -85,7 +84,7 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers.CYVIREL
             foreach (var isa in edi835)
                 foreach (var gs in isa)
                 {
-                    if (gs.Hipaa_Std != Edi.Bin.HIPAA_STD.H835 && gs.Hipaa_Std != Edi.Bin.HIPAA_STD.HXIA835)
+                    if (gs.Hipaa_Std != Edi.Bin.HIPAA_STD.X4010_835 && gs.Hipaa_Std != Edi.Bin.HIPAA_STD.X5010_835)
                         throw new Exception("Functional group is not an 835." + gs.Hipaa_Std.ToString());
                     foreach (var st in gs)
                     {

@@ -5,7 +5,6 @@ using Calvirix.Hipaa.App.Def;
 using Calvirix.Hipaa.Data.H837;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.Data.Segment;
-using Calvirix.Hipaa.Data.Loop_2300;
 
 namespace Calvirix.Hipaa.App.Hipaa837.Customers.LANRIVAN
 {

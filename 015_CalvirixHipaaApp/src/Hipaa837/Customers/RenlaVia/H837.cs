@@ -2,9 +2,9 @@ namespace Calvirix.Hipaa.App.Hipaa837.Customers.RenlaVia
 {
     using System;
     using System.Collections.Generic;
-    using Calvirix.Hipaa.App.Def;
-    using Calvirix.Hipaa.Data;
-    using Calvirix.Hipaa.Data.H837;
+    using global::Calvirix.Hipaa.App.Def;
+    using global::Calvirix.Hipaa.Data;
+    using global::Calvirix.Hipaa.Data.H837;
 
     /// <summary>
     /// 837 professional claim file.

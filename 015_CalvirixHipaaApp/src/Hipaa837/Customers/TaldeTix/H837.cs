@@ -1,8 +1,5 @@
-using Calvirix.Edi.Bin.HIPAA5010;
 using Calvirix.Hipaa.App.Def;
-using Calvirix.Hipaa.Common;
 using Calvirix.Hipaa.Data.H837;
-using Calvirix.Hipaa.EdiWrapper.HIPAA5010;
 using Calvirix.Util;
 using System;
 using System.Collections.Generic;
@@ -164,7 +161,7 @@ namespace Calvirix.Hipaa.App.Hipaa837.Customers.TaldeTix
         /// Cell order here is Control No, Total Charge, Patient Resp, Type of Bill, rendering name
         /// and NPI, then ICD slots, matching _ClaimColumns.
         /// </summary>
-        private List<ObjectRow> Claim(Calvirix.Hipaa.Data.H837.Claim claim, MaxCount maxCounts, bool DuplicateRow)
+        private List<ObjectRow> Claim(global::Calvirix.Hipaa.Data.H837.Claim claim, MaxCount maxCounts, bool DuplicateRow)
         {
             ObjectRow dataRow = new ObjectRow();
             dataRow.Add(claim.PatientControlNo);
@@ -196,7 +193,7 @@ namespace Calvirix.Hipaa.App.Hipaa837.Customers.TaldeTix
                 {
                     ObjectRow dataRow = new ObjectRow();
                     dataRow.Add(sl.LineNumber);
-                    Calvirix.Hipaa.Data.ProcedureCode procod = sl.ProcedureCode;
+                    global::Calvirix.Hipaa.Data.ProcedureCode procod = sl.ProcedureCode;
                     dataRow.Add(procod.Qualifier + ":" + procod.Code);
                     dataRow.Add(procod.Modifiers2String());
                     dataRow.Add(sl.NUBC);

@@ -1,8 +1,5 @@
-using Calvirix.Edi.Bin.HIPAA5010;
 using Calvirix.Hipaa.App.Def;
-using Calvirix.Hipaa.Common;
 using Calvirix.Hipaa.Data.H837;
-using Calvirix.Hipaa.EdiWrapper.HIPAA5010;
 using Calvirix.Util;
 using System;
 using System.Collections.Generic;
@@ -172,7 +169,7 @@ namespace Calvirix.Hipaa.App.Hipaa837.Customers.VALNENIX
             return dataRow.AppendChildRows(allClaims, DuplicateRow);
         }
 
-        private List<ObjectRow> Claim(Calvirix.Hipaa.Data.H837.Claim claim, MaxCount maxCounts, bool DuplicateRow)
+        private List<ObjectRow> Claim(global::Calvirix.Hipaa.Data.H837.Claim claim, MaxCount maxCounts, bool DuplicateRow)
         {
             ObjectRow dataRow = new ObjectRow();
             dataRow.Add(claim.PatientControlNo);
@@ -227,7 +224,7 @@ namespace Calvirix.Hipaa.App.Hipaa837.Customers.VALNENIX
                 {
                     ObjectRow dataRow = new ObjectRow();
                     dataRow.Add(sl.LineNumber);
-                    Calvirix.Hipaa.Data.ProcedureCode procod = sl.ProcedureCode;
+                    global::Calvirix.Hipaa.Data.ProcedureCode procod = sl.ProcedureCode;
                     dataRow.Add(procod.Qualifier + ":" + procod.Code);
                     dataRow.Add(procod.Modifiers2String());
                     dataRow.Add(sl.NUBC);

@@ -345,10 +345,10 @@ namespace Calvirix.Hipaa.App.Hipaa837.Customers.Wellness
         private String PI(C837 c837)
         {
             CGS gs = c837.ST.GS;
-            // Only these two standards map to a letter. Any other gives "?".
-            if (gs.Hipaa_Std == HIPAA_STD.Profl_1_1)
+            // 837P and 837I map to a letter. Any other gives "?".
+            if (gs.Hipaa_Std == HIPAA_STD.X4010_837P || gs.Hipaa_Std == HIPAA_STD.X5010_837P)
                 return "P";
-            else if (gs.Hipaa_Std == HIPAA_STD.Inst_1_1)
+            else if (gs.Hipaa_Std == HIPAA_STD.X4010_837I || gs.Hipaa_Std == HIPAA_STD.X5010_837I)
                 return "I";
             else
                 return "?";

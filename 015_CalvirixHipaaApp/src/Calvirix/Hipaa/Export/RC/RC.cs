@@ -81,7 +81,7 @@ namespace Calvirix.Hipaa.Export.RC
 					new ObjectColumn {Name="Allowed",					ColumnType=ObjectType.Double },	//c14
 					new ObjectColumn {Name="Line Adjustments",			ColumnType=ObjectType.String },	//c15
 
-					new ObjectColumn {Name="Remarks",				ColumnType=ObjectType.Double },	//c16
+					new ObjectColumn {Name="Remarks",				ColumnType=ObjectType.String },	//c16
 			};
 
 			// Every row of one claim, parent and children, carries the same group number so the

@@ -76,7 +76,7 @@ namespace Calvirix.Hipaa.Export.RC
                 }
 
                 CEdiFile edi;
-                var err = Hipaa.Data.ParserAsync.Parse(file, out edi);
+                var err = Hipaa.Data.Parser.Parse(file, out edi);
                 if (!string.IsNullOrEmpty(err))
                 {
                     throw new Exception(err);
@@ -88,11 +88,11 @@ namespace Calvirix.Hipaa.Export.RC
                 }
                 switch (edi.HipaaStd)
                 {
-                    case HIPAA_STD._835_4010: case HIPAA_STD._835_5010:
+                    case HIPAA_STD.X4010_835: case HIPAA_STD.X5010_835:
                         _File835s.Add(file);
                         Add835File(edi);
                         break;
-                    case HIPAA_STD._837_4010_Pro: case HIPAA_STD._837_5010_Pro: case HIPAA_STD._837_4010_Inst: case HIPAA_STD._837_5010_Inst:
+                    case HIPAA_STD.X4010_837P: case HIPAA_STD.X5010_837P: case HIPAA_STD.X4010_837I: case HIPAA_STD.X5010_837I:
                         _File837s.Add(file);
                         Add837File(edi);
                         break;
