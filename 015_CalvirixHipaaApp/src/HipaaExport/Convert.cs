@@ -86,11 +86,15 @@ namespace Calvirix.Hipaa.App.HipaaExport
 
                 case HIPAA_STD.X4010_837P:
                 case HIPAA_STD.X5010_837P:
+                    if(p.H837PRev == H837PFormat.Normalized)
+                        book = Export837.Create(edi, p.CombineSTs, p.DuplicateRow);
+                    else
+                        book = ConvertR3(edi, p);
+                    break;
+
                 case HIPAA_STD.X4010_837I:
                 case HIPAA_STD.X5010_837I:
-                    // 837I files also take the 837P format setting here, while the "not supported"
-                    // message reports H837IRev.
-                    if(p.H837PRev == H837PFormat.Normalized)
+                    if(p.H837IRev == H837IFormat.Normalized)
                         book = Export837.Create(edi, p.CombineSTs, p.DuplicateRow);
                     else
                         book = ConvertR3(edi, p);
@@ -221,6 +225,7 @@ namespace Calvirix.Hipaa.App.HipaaExport
 
         #region Others not 834, 835, 837, 271
 
+#if CMS1500 // out of the build until the CMS-1500 helpers C1500 and C1500Claim are there (README)
         public static List<CMS1500Claim> Read837Ps(string infile, bool Async = true)
         {
             string err = null;
@@ -242,6 +247,7 @@ namespace Calvirix.Hipaa.App.HipaaExport
             }
             return cc;
         }
+#endif
 
         #endregion
     }

@@ -39,7 +39,8 @@ namespace Calvirix.Hipaa.App
         VALNENIX,
         VALRITIA,
         VELMERA,
-        Wellness
+        Wellness,
+        禾大
     }
 
     /// <summary>

@@ -76,9 +76,9 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
                     // Lines with fewer than five fields are skipped.
                     if (items.Length >= 5)
                     {
-                        // An unknown type name falls back to otString instead of failing.
+                        // An unknown type name falls back to String instead of failing.
                         if (!System.Enum.TryParse(items[3], out ObjectType colType))
-                            colType = ObjectType.otString;
+                            colType = ObjectType.String;
 
                         // A width that is not a number throws, and the catch below turns the whole
                         // read into null.

@@ -78,7 +78,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.Hipaa835R3
             H835DetailBase converter;
             // Only the CALVIRIX customer has a detail layout; any other customer value throws.
             HipaaCustomer customer = MyCustomer.Company;
-            if (customer == HipaaCustomer.CALVIRIX)
+            if (customer == HipaaCustomer.Calvirix)
                 converter = new Customers.Calvirix835();
             else
                 throw new Exception("Invalid customer");

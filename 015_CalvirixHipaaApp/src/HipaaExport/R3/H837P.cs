@@ -424,18 +424,18 @@ namespace Calvirix.Hipaa.App.HipaaExport.R3
 
             //2330A Other Subscriber Name and Adjudication Info
             //Up to two other insurances
-            trow.AddRow(OtherSubscriber2300(claim, nClmOtherSubInfo: 1));
+            trow.AddRow(OtherSubscriber2300(claim, 1));
             // Each call has to contribute exactly the 18 cells of one "1st OS" or "2nd OS" block,
             // even when that other subscriber is absent. Otherwise the service-line columns after
             // it shift.
-            trow.AddRow(OtherSubscriber2300(claim, nClmOtherSubInfo: 2));
+            trow.AddRow(OtherSubscriber2300(claim, 2));
 
             // Service lines become child rows, so the claim cells either repeat on each line or
             // are left out, depending on DuplicateRow.
             List<ObjectRow> svlinerows = ServiceLines(claim.ServiceLines, DuplicateRow);
 
-            // Passing allowEmpty keeps the claim even when it produces no line cells.
-            return trow.AppendChildRows(svlinerows, allowEmpty: true);
+            // The claim row stands alone when it has no line rows; its cells repeat on each line.
+            return trow.AppendChildRows(svlinerows, true);
         }
 
         /// <summary>
@@ -519,10 +519,10 @@ namespace Calvirix.Hipaa.App.HipaaExport.R3
 
                 //2430 Adjudication Information
                 // Two finalized payers
-                slrow.AddRow(LineAdjudicationInfo2430(line, nLineAdjInfo: 1));
+                slrow.AddRow(LineAdjudicationInfo2430(line, 1));
                 // Each call has to fill exactly the nine cells of one L-1st or L-2nd adjudication
                 // block, because these are the last columns in the list.
-                slrow.AddRow(LineAdjudicationInfo2430(line, nLineAdjInfo: 2));
+                slrow.AddRow(LineAdjudicationInfo2430(line, 2));
 
                 rows.Add(slrow);
             }
