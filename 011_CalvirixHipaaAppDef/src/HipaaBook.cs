@@ -75,11 +75,29 @@ namespace Calvirix.Hipaa.App.Def
 
         /// <summary>
         /// Keeps the columns named in names, in that order (ignoring case; an unknown name gives an
-        /// empty column), and sets the header to titles. The passed lists are not changed.
+        /// empty column), and sets the header to titles. The passed lists are not changed. A typed
+        /// table (ColFormats) gets copies of its formats, titled, so shared format lists stay as they are.
         /// </summary>
         public void Reshape(List<string> names, List<string> titles)
         {
-            List<string> old = Columns ?? new List<string>();
+            if (ColFormats != null)
+            {
+                List<ObjectColumn> formats = new List<ObjectColumn>();
+                for (int k = 0; k < names.Count; k++)
+                {
+                    ObjectColumn c = ColFormats.Find(f => string.Equals(f.Name, names[k], StringComparison.OrdinalIgnoreCase)) ?? new ObjectColumn() { Name = names[k] };
+                    formats.Add(new ObjectColumn() { Name = c.Name, Title = titles[k], Description = c.Description, ColumnType = c.ColumnType, Export = c.Export, WidthInChars = c.WidthInChars, SplitColumns = c.SplitColumns });
+                }
+                Reorder(ColFormats.ConvertAll(f => f.Name), names);
+                ColFormats = formats;
+                return;
+            }
+            Reorder(Columns ?? new List<string>(), names);
+            Columns = new List<string>(titles);
+        }
+
+        private void Reorder(List<string> old, List<string> names)
+        {
             List<int> index = names.ConvertAll(n => old.FindIndex(c => string.Equals(c, n, StringComparison.OrdinalIgnoreCase)));
             foreach (ObjectRow row in Rows)
             {
@@ -87,7 +105,6 @@ namespace Calvirix.Hipaa.App.Def
                 row.Cells.Clear();
                 row.Cells.AddRange(cells);
             }
-            Columns = new List<string>(titles);
         }
     }
 }

@@ -16,7 +16,9 @@ using Calvirix.Hipaa.App.Hipaa835;
 using Calvirix.Hipaa.Data.H834;
 using Calvirix.Hipaa.Data.H835;
 using Calvirix.Hipaa.App.HipaaExport.Config;
+#if CMS1500
 using Calvirix.Hipaa.App.HipaaExport.CMS1500;
+#endif
 using Calvirix.Hipaa.App.HipaaExport.R3;
 
 namespace Calvirix.Hipaa.App.HipaaExport

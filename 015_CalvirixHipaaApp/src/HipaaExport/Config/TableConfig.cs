@@ -73,7 +73,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
             return cols;
         }
 
-        private void Move(int step)
+        private void MoveColumn(int step)
         {
             int i = lstColumns.SelectedIndex;
             int j = i + step;
@@ -87,9 +87,9 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
             lstColumns.SelectedIndex = j;
         }
 
-        private void btnUp_Click(object sender, EventArgs e) { Move(-1); }
+        private void btnUp_Click(object sender, EventArgs e) { MoveColumn(-1); }
 
-        private void btnDown_Click(object sender, EventArgs e) { Move(1); }
+        private void btnDown_Click(object sender, EventArgs e) { MoveColumn(1); }
 
         private void btnDefault_Click(object sender, EventArgs e) { Fill(_config.DefaultColumns); }
 
