@@ -14,10 +14,10 @@ namespace Calvirix.Tests.App
 {
     /// <summary>
     /// 015's conversion as the console joins it: Convert.ToEDI (017 parser, 006 schema) then
-    /// Convert.ToHipaaBook on the example files of data/sef. One collection: the customer, the
-    /// saved settings and the column config files are global.
+    /// Convert.ToHipaaBook on the example files of data/sef. In the schema parser's collection:
+    /// the parser, the customer, the saved settings and the column config files are global.
     /// </summary>
-    [Collection("App")]
+    [Collection("Schema parser")]
     public class ConvertTests
     {
         static XlateParameter Licensed()
@@ -55,12 +55,18 @@ namespace Calvirix.Tests.App
             Assert.Equal(value.ToString(), Cell(t, row, column).ToString());
         }
 
+        /// <summary>
+        /// 277CA goes through the data layer's 277CA reader; with no subscription of its own it is
+        /// always the trial sample.
+        /// </summary>
         [Fact]
         public void R3BookOf277CA()
         {
-            HipaaTable t = Table("277CA.txt", Licensed(), "Alvatra 277");
+            HipaaBook book = HConvert.ToHipaaBook(HConvert.ToEDI(Path.Combine("data", "app", "277CA.txt")), Licensed());
+            HipaaTable t = book.WorkSheets[0].Tables[0];
             Assert.Equal("Payer", t.Columns[0]);
-            Assert.Equal("SUNRISE HEALTH PLAN", t.Rows[0].Cells[0]);
+            Assert.Equal(new object[] { "MARY ROE", "W987654321", "PCN10002" }, t.Rows[0].Cells.Skip(4).Take(3));
+            Assert.Equal("Trial Version", t.Rows[1].Cells[0]);
         }
 
         /// <summary>

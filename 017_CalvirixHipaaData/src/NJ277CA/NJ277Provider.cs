@@ -25,7 +25,7 @@ namespace Calvirix.Hipaa.Data.NJ277CA {
                 new StateRule() {StateAction = HLst, SegmentID = "HL", Required=true, Max=1, 
                     Key="19", nDE = 3},
                 new StateRule() {StateAction = NM1st, SegmentID = "NM1", Required=true, Max=1, 
-                    Key="1P", nDE=1},
+                    Key="85", nDE=1},
 
             };
         }
