@@ -155,25 +155,34 @@ namespace Calvirix.Tests.App
         }
 
         /// <summary>
-        /// The dialog opens under Xvfb; its Save stores the choice that the next GetXP reads.
+        /// The dialog opens under Xvfb; its Save stores the choices (CSV, and a semicolon from the
+        /// CSV options dialog) that the next GetXP reads.
         /// </summary>
         [Fact]
         public void OutputConfigSavesWhatGetXPReads()
         {
-            bool excel = new HipaaOuputConfig().OutputExcelFile;
+            var saved = new HipaaOuputConfig();
             try
             {
                 Configure(f =>
                 {
+                    if (f.Name == "CsvOptions")
+                    {
+                        Field<ComboBox>(f, "cboDelimiter").SelectedIndex = 2;
+                        Field<Button>(f, "btnOK").PerformClick();
+                        return;
+                    }
                     Field<RadioButton>(f, "radCSV").Checked = true;
+                    Field<Button>(f, "btnCsvMore").PerformClick();
                     Field<Button>(f, "btnSave").PerformClick();
                 });
-                Assert.Equal(ExcelOutputFormat.CSV, HConvert.GetXP().OutputFormat);
+                XlateParameter p = HConvert.GetXP();
+                Assert.Equal(ExcelOutputFormat.CSV, p.OutputFormat);
+                Assert.Equal(';', p.CsvDelimiter);
             }
             finally
             {
-                var config = new HipaaOuputConfig { OutputExcelFile = excel };
-                config.Write();
+                saved.Write();
             }
         }
 
@@ -195,7 +204,7 @@ namespace Calvirix.Tests.App
             try { HConvert.Configure(); } finally { Application.Idle -= idle; }
         }
 
-        static T Field<T>(Form f, string name)
+        static T Field<T>(Control f, string name)
         {
             return (T)f.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
         }
