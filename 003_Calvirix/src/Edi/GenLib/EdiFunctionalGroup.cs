@@ -13,7 +13,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    public static StringBuilder Create(Hipaa837PConfiguration config)
+    public static StringBuilder Create(HipaaConfiguration config)
     {
       var group = new StringBuilder();
       // GS, the transaction, then GE; GE counts the transactions it closes, so anything appended
@@ -29,7 +29,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    private static string GS(Hipaa837PConfiguration config)
+    private static string GS(HipaaConfiguration config)
     {
       var gs = new SegmentGS()
       {
@@ -39,7 +39,7 @@ namespace Calvirix.Edi.GenLib
         DE_3 = config.GsApplicationReceiverCode,
         DE_4 = config.Now,
         DE_5 = config.Now,
-        DE_6 = config.ExchangeControlNumber,
+        DE_6 = config.GsFunctionalGroupControlNumber, // GS06 must equal GE02
         DE_7 = config.GsAgencyCode,
         DE_8 = config.GsVersionCode,
       };
@@ -52,7 +52,7 @@ namespace Calvirix.Edi.GenLib
     /// </summary>
     /// <param name="config"></param>
     /// <returns></returns>
-    private static string GE(Hipaa837PConfiguration config)
+    private static string GE(HipaaConfiguration config)
     {
       var ge = new SegmentGE()
       {
