@@ -14,10 +14,10 @@ namespace Calvirix.Tests.App
 {
     /// <summary>
     /// 015's conversion as the console joins it: Convert.ToEDI (017 parser, 006 schema) then
-    /// Convert.ToHipaaBook on the example files of data/sef. One collection: the customer, the
-    /// saved settings and the column config files are global.
+    /// Convert.ToHipaaBook on the example files of data/sef. In the schema parser's collection:
+    /// the parser, the customer, the saved settings and the column config files are global.
     /// </summary>
-    [Collection("App")]
+    [Collection("Schema parser")]
     public class ConvertTests
     {
         static XlateParameter Licensed()
@@ -55,12 +55,18 @@ namespace Calvirix.Tests.App
             Assert.Equal(value.ToString(), Cell(t, row, column).ToString());
         }
 
+        /// <summary>
+        /// 277CA goes through the data layer's 277CA reader; with no subscription of its own it is
+        /// always the trial sample.
+        /// </summary>
         [Fact]
         public void R3BookOf277CA()
         {
-            HipaaTable t = Table("277CA.txt", Licensed(), "Alvatra 277");
+            HipaaBook book = HConvert.ToHipaaBook(HConvert.ToEDI(Path.Combine("data", "app", "277CA.txt")), Licensed());
+            HipaaTable t = book.WorkSheets[0].Tables[0];
             Assert.Equal("Payer", t.Columns[0]);
-            Assert.Equal("SUNRISE HEALTH PLAN", t.Rows[0].Cells[0]);
+            Assert.Equal(new object[] { "MARY ROE", "W987654321", "PCN10002" }, t.Rows[0].Cells.Skip(4).Take(3));
+            Assert.Equal("Trial Version", t.Rows[1].Cells[0]);
         }
 
         /// <summary>
@@ -149,25 +155,34 @@ namespace Calvirix.Tests.App
         }
 
         /// <summary>
-        /// The dialog opens under Xvfb; its Save stores the choice that the next GetXP reads.
+        /// The dialog opens under Xvfb; its Save stores the choices (CSV, and a semicolon from the
+        /// CSV options dialog) that the next GetXP reads.
         /// </summary>
         [Fact]
         public void OutputConfigSavesWhatGetXPReads()
         {
-            bool excel = new HipaaOuputConfig().OutputExcelFile;
+            var saved = new HipaaOuputConfig();
             try
             {
                 Configure(f =>
                 {
+                    if (f.Name == "CsvOptions")
+                    {
+                        Field<ComboBox>(f, "cboDelimiter").SelectedIndex = 2;
+                        Field<Button>(f, "btnOK").PerformClick();
+                        return;
+                    }
                     Field<RadioButton>(f, "radCSV").Checked = true;
+                    Field<Button>(f, "btnCsvMore").PerformClick();
                     Field<Button>(f, "btnSave").PerformClick();
                 });
-                Assert.Equal(ExcelOutputFormat.CSV, HConvert.GetXP().OutputFormat);
+                XlateParameter p = HConvert.GetXP();
+                Assert.Equal(ExcelOutputFormat.CSV, p.OutputFormat);
+                Assert.Equal(';', p.CsvDelimiter);
             }
             finally
             {
-                var config = new HipaaOuputConfig { OutputExcelFile = excel };
-                config.Write();
+                saved.Write();
             }
         }
 
@@ -189,7 +204,7 @@ namespace Calvirix.Tests.App
             try { HConvert.Configure(); } finally { Application.Idle -= idle; }
         }
 
-        static T Field<T>(Form f, string name)
+        static T Field<T>(Control f, string name)
         {
             return (T)f.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
         }
