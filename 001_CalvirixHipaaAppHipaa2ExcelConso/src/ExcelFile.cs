@@ -14,26 +14,26 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
     /// </summary>
     class ExcelFile
     {
-        public static void Write(CEdiFile edi, HipaaBook book, string outfile, bool ExcelXlsx, bool UseR2Format = false)
+        public static void Write(CEdiFile edi, HipaaBook book, string outfile, XlateParameter p)
         {
+            bool ExcelXlsx = p.OutputFormat != ExcelOutputFormat.CSV;
             // The 835 split applies only to CSV output from a book with more than the
             // control-information sheet.
             if (edi != null && (edi.HipaaStd == HIPAA_STD.X4010_835 || edi.HipaaStd == HIPAA_STD.X5010_835) &&
                 book.WorkSheets.Count > 1 && !ExcelXlsx)
             {   // Write CSV files, one file for each Payment Group
-                Write835Csv(edi, book, outfile);
+                Write835Csv(edi, book, outfile, p);
             }
             else
             {
-                var format = (ExcelXlsx) ? ExcelOutputFormat.Xlsx : ExcelOutputFormat.CSV;
                 var excel = new DxExcelFileAsync(null, default); 
                 // The async writer is run on the thread pool and waited on; a failure surfaces
-                // wrapped in an AggregateException.
-                Task.Run(() => excel.WriteAsync(book, outfile, format)).Wait();
+                // wrapped in an AggregateException. The parameters carry the CSV options.
+                Task.Run(() => excel.WriteAsync(book, outfile, p)).Wait();
             }
         }
 
-        public static void Write835Csv(CEdiFile edi, HipaaBook book, string outfile)
+        public static void Write835Csv(CEdiFile edi, HipaaBook book, string outfile, XlateParameter p)
         {
             // Called before walking the ISA/GS/ST tree below.
             edi.GetSTs();
@@ -43,7 +43,7 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
             HipaaTable header = book.WorkSheets[0]?.Tables[0];
             // Control information goes to outfile itself; the other parts get suffixed names
             // beside it.
-            WriteCsvFile(header, outfile);
+            WriteCsvFile(header, outfile, p);
 
             string folder = Path.GetDirectoryName(outfile);
             string basefn = Path.GetFileNameWithoutExtension(outfile);
@@ -73,7 +73,7 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
                             // ST does not advance the index.
                             HipaaSheet sheet = book.WorkSheets[wsIndex++];
                             string fn = basefn + "-" + transCN + "-Header.csv";
-                            Write835CsvFile(sheet, "Header Information", Path.Combine(folder, fn));
+                            Write835CsvFile(sheet, "Header Information", Path.Combine(folder, fn), p);
 
                             int pgIndex = 1;
                             // Groups without a LineNumber get no file, but each group has its
@@ -85,20 +85,20 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
                                     string pgName = string.Format("{0}-{1}-Group {2}.{3}",
                                             basefn, transCN, pg.LineNumber.Value, "csv");
                                     Write835CsvFile(sheet, string.Format("Payment Group {0}", pgIndex), 
-                                        Path.Combine(folder, pgName));
+                                        Path.Combine(folder, pgName), p);
                                 }
                                 pgIndex++;
                             }
 
                             string adjName = basefn + "-" + transCN + "-Provider Adj.csv";
-                            Write835CsvFile(sheet, "Provider Level Adjustments", Path.Combine(folder, adjName));
+                            Write835CsvFile(sheet, "Provider Level Adjustments", Path.Combine(folder, adjName), p);
                         }
                     } // foreach st
                 }
             } // foreach isa
         }
 
-        static void Write835CsvFile(HipaaSheet sheet, string Title, string outfile)
+        static void Write835CsvFile(HipaaSheet sheet, string Title, string outfile, XlateParameter p)
         {
             // Matches the first table whose title contains Title, ignoring case; with no match
             // nothing is written.
@@ -107,17 +107,17 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
             {
                 if (t.Title?.ToLower().IndexOf(find) >= 0)
                 {
-                    WriteCsvFile(t, outfile);
+                    WriteCsvFile(t, outfile, p);
                     return;
                 }
             }
         }
 
-        static void WriteCsvFile(HipaaTable table, string outfile)
+        static void WriteCsvFile(HipaaTable table, string outfile, XlateParameter p)
         {
             var book = CreateBook(table);
             var excel = new DxExcelFileAsync(null, default);
-            Task.Run(() => excel.WriteAsync(book, outfile, ExcelOutputFormat.CSV)).Wait();
+            Task.Run(() => excel.WriteAsync(book, outfile, p)).Wait();
         }
 
         static HipaaBook CreateBook(HipaaTable table)

@@ -74,7 +74,8 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
                             LogLicense(edi, p);
 
                             HipaaBook book = Convert.ToHipaaBook(edi, p);
-                            ExcelFile.Write(edi, book, io.Outfile, exe.OutputExcel);
+                            p.OutputFormat = exe.OutputExcel ? Def.ExcelOutputFormat.Xlsx : Def.ExcelOutputFormat.CSV;
+                            ExcelFile.Write(edi, book, io.Outfile, p);
                         }
                         catch (Exception ex)
                         {
@@ -216,7 +217,7 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
                             Util.LogLicense(edi, p);
 
                             HipaaBook book = Convert.ToHipaaBook(edi, p);
-                            ExcelFile.Write(edi, book, io.Outfile, exe.OutputExcel, exe.UseR2Format);
+                            ExcelFile.Write(edi, book, io.Outfile, p);
                         }
                         catch (Exception ex)
                         {
@@ -248,6 +249,13 @@ namespace Calvirix.Hipaa.App.Hipaa2ExcelConsole
             q.Export835Header  = p.Output835Header;
             // CSV is always set unless /Excel was given, so this reflects the parsed choice.
             q.OutputFormat     = (p.OutputCSV) ? ExcelOutputFormat.CSV : ExcelOutputFormat.Xlsx;
+            if (p.UseR2Format)
+            {
+                q.H834Rev  = H834Format.Normalized;
+                q.H835Rev  = H835Format.Normalized;
+                q.H837PRev = H837PFormat.Normalized;
+                q.H837IRev = H837IFormat.Normalized;
+            }
 
             return q;
         }

@@ -179,10 +179,8 @@ namespace Calvirix.Tests.Sef
             var claims = Loops(hls.Nodes[3], "2200D");
             Assert.Equal(2, claims.Count);
             Assert.Equal("TRN*2 STC REF*1K DTP*472", Segs(claims[0]));
-            var lines = Loops(claims[0], "2220D");
-            Assert.Equal(2, lines.Count);
-            Assert.Equal("SVC STC REF*FJ DTP*472", Segs(lines[1]));
-            Assert.Empty(Loops(claims[1], "2220D"));
+            Assert.Equal("SVC STC REF*FJ DTP*472", Segs(Loops(claims[0], "2220D").Single()));
+            Assert.Equal("SVC STC REF*FJ DTP*472", Segs(Loops(claims[1], "2220D").Single()));
             Assert.Single(Loops(hls.Nodes[4], "2200D"));
         }
 

@@ -15,7 +15,7 @@ namespace Calvirix.Tests.Util
     public class LicenseTests
     {
         // The refusing licence-server stand-in, on the address the LicenseWebHost setting names.
-        static readonly LicenseServer Server = StartServer();
+        internal static readonly LicenseServer Server = StartServer();
 
         static LicenseServer StartServer()
         {

@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Calvirix.Hipaa.App.DxExcel;
+using Calvirix.Hipaa.App.HipaaExport.Config;
+using Calvirix.Tests.Util;
+using Xunit;
+
+namespace Calvirix.Tests.Console
+{
+    /// <summary>
+    /// HipaaConvert.exe's modes, each run through Program.Main with the switches a user types.
+    /// </summary>
+    [Collection("Schema parser")]
+    public class HipaaConvertTests
+    {
+        static readonly MethodInfo Main = Assembly.Load("HipaaConvert")
+            .GetType("Calvirix.Hipaa.App.Hipaa2ExcelConsole.Program")
+            .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+
+        readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+        string Run(params string[] args)
+        {
+            var output = new StringWriter();
+            TextWriter saved = System.Console.Out;
+            System.Console.SetOut(output);
+            try { Main.Invoke(null, new object[] { args }); }
+            finally { System.Console.SetOut(saved); }
+            return output.ToString();
+        }
+
+        string Copy(string name)
+        {
+            string file = Path.Combine(_dir, name);
+            File.Copy(Path.Combine("data", "sef", name), file);
+            return file;
+        }
+
+        [Theory]
+        [InlineData("/Help", "HipaaConvert.exe /Input=")]
+        [InlineData("/License", "No license found.")]
+        [InlineData("/Bogus", "Invalid parameter:invalid parameter: /Bogus")]
+        [InlineData("/Input=missing.txt", "Invalid parameter:Input file does not exist: missing.txt")]
+        public void PrintsWhatEachSwitchAsks(string args, string expected)
+        {
+            string text = Run(args);
+
+            Assert.Contains(expected, text);
+            if (text.StartsWith("Invalid parameter"))
+                Assert.Contains("type 'HipaaConvert.exe /Help' to show help info.", text);
+        }
+
+        /// <summary>
+        /// Unlicensed, every standard converts in demo mode: the output keeps a trial sample.
+        /// </summary>
+        [Theory]
+        [InlineData("834.txt")]
+        [InlineData("835.txt")]
+        [InlineData("837P.txt")]
+        [InlineData("837I.txt")]
+        [InlineData("271.txt")]
+        [InlineData("277CA.txt")]
+        [InlineData("277STN.txt")]
+        public void ConvertsEachStandardToCsvAndXlsx(string name)
+        {
+            string input = Copy(name);
+            string csv = Path.Combine(_dir, "out.csv"), xlsx = Path.Combine(_dir, "out.xlsx");
+
+            string text = Run("/Input=" + input, "/Output=" + csv, "/Log=" + _dir);
+            Run("/Input=" + input, "/Output=" + xlsx, "/Excel", "/Log=" + _dir);
+
+            Assert.Contains("conversion is for demo only", text);
+            Assert.Contains("Trial Version,Records are removed", File.ReadAllText(csv));
+            Assert.DoesNotContain("Exception", File.ReadAllText(Directory.GetFiles(_dir, "Log-*.txt").Single()));
+            Assert.NotEmpty(DxExcelRead.ReadHipaaBook(xlsx).WorkSheets[0].Tables[0].Rows);
+        }
+
+        [Fact]
+        public void Csv835WithHeaderIsSplitPerTransaction()
+        {
+            string input = Copy("835.txt");
+
+            Run("/Input=" + input, "/Output=" + Path.Combine(_dir, "pay.csv"), "/OutputHeader", "/Log=" + _dir);
+
+            var files = Directory.GetFiles(_dir, "pay*.csv").Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal).ToList();
+            Assert.Equal(new[] { "pay----Group 1.csv", "pay----Header.csv", "pay----Provider Adj.csv", "pay.csv" }, files);
+            Assert.StartsWith("HIPAA 835 Header Information", File.ReadAllText(Path.Combine(_dir, "pay----Header.csv")));
+        }
+
+        [Fact]
+        public void WildcardBatchConvertsAndLogsEveryFile()
+        {
+            Copy("834.txt");
+            Copy("837P.txt");
+            string outDir = Path.Combine(_dir, "out");
+
+            Run("/Input=" + Path.Combine(_dir, "*.txt"), "/Output=" + outDir, "/OverWrite=Yes", "/Log=" + _dir);
+
+            Assert.True(File.Exists(Path.Combine(outDir, "834.csv")));
+            Assert.True(File.Exists(Path.Combine(outDir, "837P.csv")));
+            string log = File.ReadAllText(Directory.GetFiles(_dir, "Log-*.txt").Single());
+            Assert.Contains("Convert " + Path.Combine(_dir, "834.txt"), log);
+            Assert.Contains("Convert " + Path.Combine(_dir, "837P.txt"), log);
+        }
+
+        /// <summary>
+        /// /Config saves a semicolon as CSV delimiter, and the next conversion writes it.
+        /// </summary>
+        [Fact]
+        public void ConfiguredCsvDelimiterReachesTheNextConversion()
+        {
+            var saved = new HipaaOuputConfig();
+            try
+            {
+                Answer(f =>
+                {
+                    if (f.Name == "CsvOptions")
+                    {
+                        Field<ComboBox>(f, "cboDelimiter").SelectedIndex = 2;
+                        Field<Button>(f, "btnOK").PerformClick();
+                        return;
+                    }
+                    Field<Button>(f, "btnCsvMore").PerformClick();
+                    Field<Button>(f, "btnSave").PerformClick();
+                }, "/Config");
+                string csv = Path.Combine(_dir, "out.csv");
+                Run("/Input=" + Copy("834.txt"), "/Output=" + csv, "/Log=" + _dir);
+
+                Assert.StartsWith("Master Policy;Member Name;", File.ReadAllText(csv));
+            }
+            finally
+            {
+                saved.Write();
+            }
+        }
+
+        /// <summary>
+        /// Activation logs on at the licence server (the refusing stand-in) and ends with the
+        /// refusal shown; nothing restarts the program.
+        /// </summary>
+        [Fact]
+        public void ActivationEndsWithTheRefusalShown()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(LicenseTests).TypeHandle);
+            var shown = new List<string>();
+
+            Answer(f =>
+            {
+                var buttons = f.Controls.OfType<Button>().ToList();
+                var boxes = f.Controls.OfType<TextBox>().ToList();
+                if (boxes.Count == 2)
+                {
+                    boxes[0].Text = "a@b.example";
+                    boxes[1].Text = "pwd";
+                }
+                shown.Add(f.Text + ": " + f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f));
+                buttons.First(b => b.Text.Replace("&", "") == "Yes" || b.Text == "OK").PerformClick();
+            }, "/Activate835");
+
+            Assert.Contains(shown, s => s.StartsWith("Warning: ") && s.Contains("License refused"));
+            Assert.Equal("Warning", shown.Last().Split(':')[0]);
+        }
+
+        /// <summary>
+        /// Runs the program, acting on each window that comes up (the top form when the loop goes
+        /// idle).
+        /// </summary>
+        void Answer(Action<Form> act, params string[] args)
+        {
+            var acting = new HashSet<Form>();
+            EventHandler idle = (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault();
+                if (f == null || !f.Visible || !acting.Add(f))
+                    return;
+                try { act(f); } finally { acting.Remove(f); }
+            };
+            Application.Idle += idle;
+            try { Run(args); } finally { Application.Idle -= idle; }
+        }
+
+        static T Field<T>(Control f, string name)
+        {
+            return (T)f.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+        }
+    }
+}
