@@ -192,6 +192,11 @@ namespace Calvirix.Tests.App
         /// </summary>
         static void Configure(Action<Form> act)
         {
+            Answer(act, HConvert.Configure);
+        }
+
+        internal static void Answer(Action<Form> act, Action run)
+        {
             var acting = new System.Collections.Generic.HashSet<Form>();
             EventHandler idle = (s, e) =>
             {
@@ -201,10 +206,10 @@ namespace Calvirix.Tests.App
                 try { act(f); } finally { acting.Remove(f); }
             };
             Application.Idle += idle;
-            try { HConvert.Configure(); } finally { Application.Idle -= idle; }
+            try { run(); } finally { Application.Idle -= idle; }
         }
 
-        static T Field<T>(Control f, string name)
+        internal static T Field<T>(Control f, string name)
         {
             return (T)f.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
         }

@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Calvirix.Hipaa.App.DxExcel;
 using Calvirix.Hipaa.App.HipaaExport.Config;
+using Calvirix.Tests.App;
 using Calvirix.Tests.Util;
 using Xunit;
 
@@ -166,27 +167,11 @@ namespace Calvirix.Tests.Console
             Assert.Equal("Warning", shown.Last().Split(':')[0]);
         }
 
-        /// <summary>
-        /// Runs the program, acting on each window that comes up (the top form when the loop goes
-        /// idle).
-        /// </summary>
         void Answer(Action<Form> act, params string[] args)
         {
-            var acting = new HashSet<Form>();
-            EventHandler idle = (s, e) =>
-            {
-                Form f = Application.OpenForms.Cast<Form>().LastOrDefault();
-                if (f == null || !f.Visible || !acting.Add(f))
-                    return;
-                try { act(f); } finally { acting.Remove(f); }
-            };
-            Application.Idle += idle;
-            try { Run(args); } finally { Application.Idle -= idle; }
+            ConvertTests.Answer(act, () => Run(args));
         }
 
-        static T Field<T>(Control f, string name)
-        {
-            return (T)f.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
-        }
+        static T Field<T>(Control f, string name) => ConvertTests.Field<T>(f, name);
     }
 }
