@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Calvirix.Hipaa.App.Def;
+using Calvirix.Hipaa.Export.RC;
 using Xunit;
 
 namespace Calvirix.Tests.Recon
@@ -14,6 +16,38 @@ namespace Calvirix.Tests.Recon
     public class ReconTests
     {
         const string Folder = "data/recon";
+
+        static string Cell(ObjectRow r, int n) => Convert.ToString(r.Cells[n], System.Globalization.CultureInfo.InvariantCulture);
+
+        [Fact]
+        public void RcExportListsEachClaimLineAsPaidOrUnpaid()
+        {
+            HipaaBook book = RcExport.Create(Folder);
+            var rows = book.WorkSheets.Single().Tables.Single().Rows;
+            // Account No, Matched, Line Ctrl No, Paid
+            Assert.Equal(new[]
+            {
+                "PCN10001 xxx LINE0001 95", "PCN10001 xxx LINE0002 77.5", "PCN10001 --- LINE0004 ",
+                "PCN10003 --- LINE0005 ",
+                "PCN10002 xxx LINE0003 75",
+            }, rows.Select(r => string.Join(" ", Cell(r, 1), Cell(r, 7), Cell(r, 9), Cell(r, 13))));
+            Assert.Equal(17, rows[0].Cells.Count);
+        }
+
+        [Fact]
+        public void RcExport2PairsClaimLinesWithPaymentLines()
+        {
+            HipaaBook book = RcExport2.CreateFromFolder(Folder);
+            var rows = book.WorkSheets.Single().Tables.Single().Rows;
+            // Patient Acc No, 835 Paid Amt, Ln Ctrl No, 835 Ln Ctrl No, 835 line Paid Amt
+            Assert.Equal(new[]
+            {
+                "PCN10001 172.5 LINE0001 LINE0001 95", "PCN10001 172.5 LINE0002 LINE0002 77.5", "PCN10001 172.5 LINE0004  ",
+                "PCN10003  LINE0005  ",
+                "PCN10002 75 LINE0003 LINE0003 75",
+            }, rows.Select(r => string.Join(" ", Cell(r, 1), Cell(r, 7), Cell(r, 13), Cell(r, 14), Cell(r, 15))));
+            Assert.All(rows, r => Assert.Equal(RcExport2.AllColumns().Count, r.Cells.Count));
+        }
 
         [Fact]
         public void ReconReadsClaimsAndPaymentLines()
@@ -47,5 +81,28 @@ namespace Calvirix.Tests.Recon
             }
         }
 
+        [Fact]
+        public void Cms1500FieldsOfProfessionalClaims()
+        {
+            var claims = Calvirix.Hipaa.App.HipaaExport.Convert.Read837Ps(Path.Combine(Folder, "837P.txt"));
+            Assert.Equal(new[] { "PCN10001", "PCN10003", "PCN10002" }, claims.Select(c => c.ControlNumber));
+
+            var f = claims[0].GetFormField();
+            var expected = new Dictionary<string, string>
+            {
+                ["1a"] = "W123456789", ["6"] = "Self", ["3Sex"] = "M", ["11"] = "GRP5500",
+                ["14Month"] = "10", ["14Date"] = "25", ["14Year"] = "2026", ["14Qualifier"] = "431",
+                ["21a"] = "J069", ["21b"] = "R509", ["23"] = "AUTH7788",
+                ["24aFromMonth1"] = "11", ["24aFromDate1"] = "01", ["24b1"] = "11", ["24dCPT1"] = "99213", ["24e1"] = "AB",
+                ["24fDollar1"] = "120", ["24fCent1"] = "00", ["24jNPI1"] = "1987654320", ["24dCPT3"] = "36415",
+                ["25"] = "370123456", ["26"] = "PCN10001", ["27"] = "Yes", ["28Dollar"] = "235", ["28Cent"] = "00",
+                ["20"] = "No", ["33a"] = "1234567893",
+            };
+            Assert.Equal(expected.Select(e => e.Key + "=" + e.Value), expected.Select(e => e.Key + "=" + (f.TryGetValue(e.Key, out var v) ? v : "(missing)")));
+
+            var child = claims[2].GetFormField();
+            Assert.Equal("Child", child["6"]);
+            Assert.Equal("Yes", child["11d"]);
+        }
     }
 }

@@ -16,9 +16,7 @@ using Calvirix.Hipaa.App.Hipaa835;
 using Calvirix.Hipaa.Data.H834;
 using Calvirix.Hipaa.Data.H835;
 using Calvirix.Hipaa.App.HipaaExport.Config;
-#if CMS1500
 using Calvirix.Hipaa.App.HipaaExport.CMS1500;
-#endif
 using Calvirix.Hipaa.App.HipaaExport.R3;
 
 namespace Calvirix.Hipaa.App.HipaaExport
@@ -227,7 +225,6 @@ namespace Calvirix.Hipaa.App.HipaaExport
 
         #region Others not 834, 835, 837, 271
 
-#if CMS1500 // out of the build until the CMS-1500 helpers C1500 and C1500Claim are there (README)
         public static List<CMS1500Claim> Read837Ps(string infile, bool Async = true)
         {
             string err = null;
@@ -249,7 +246,6 @@ namespace Calvirix.Hipaa.App.HipaaExport
             }
             return cc;
         }
-#endif
 
         #endregion
     }
