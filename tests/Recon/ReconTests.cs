@@ -50,6 +50,28 @@ namespace Calvirix.Tests.Recon
         }
 
         [Fact]
+        public void ClaimPaidByTwoRemittancesShowsEachPaymentOnce()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "recon-two-835");
+            Directory.CreateDirectory(dir);
+            try
+            {
+                foreach (string f in Directory.GetFiles(Folder))
+                    File.Copy(f, Path.Combine(dir, Path.GetFileName(f)), true);
+                File.Copy(Path.Combine(Folder, "835.txt"), Path.Combine(dir, "835-second.txt"), true);
+
+                var rows = RcExport.Create(dir).WorkSheets[0].Tables[0].Rows;
+                Assert.Equal("xxx xxx --- xxx xxx --- --- xxx xxx", string.Join(" ", rows.Select(r => Cell(r, 7))));
+                var rows2 = RcExport2.CreateFromFolder(dir).WorkSheets[0].Tables[0].Rows;
+                Assert.Equal("LINE0001 LINE0002 - LINE0001 LINE0002 - - LINE0003 LINE0003", string.Join(" ", rows2.Select(r => r.Cells[14] ?? "-")));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void ReconReadsClaimsAndPaymentLines()
         {
             var claims = Calvirix.Hipaa.App.Recon.RcClaim.Read(Path.Combine(Folder, "837P.txt"));

@@ -128,9 +128,9 @@ namespace Calvirix.Hipaa.Export.RC
 		{
 			List<ObjectRow> lines = new List<ObjectRow>();
 			
-			// Only the first payment's service lines are reconciled; with no payments every claim
-			// line shows as unmatched. A non-null but empty payment list would throw here.
-			List<RcPaySLine> pmts = Claim.RvPayments == null ? new List<RcPaySLine>() : Claim.RvPayments[0].SlinePmts;
+			// The lines of the row's own payment (RcJob.Flatten gives each payment of a claim its own
+			// row) are reconciled; with no payment every claim line shows as unmatched.
+			List<RcPaySLine> pmts = Claim.Payment == null ? new List<RcPaySLine>() : Claim.Payment.SlinePmts;
 			foreach( ServiceLine sl in Claim.Claim.ServiceLines )
 			{
 				ObjectRow row = new ObjectRow();

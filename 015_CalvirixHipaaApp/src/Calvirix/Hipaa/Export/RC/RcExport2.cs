@@ -138,6 +138,10 @@ namespace Calvirix.Hipaa.Export.RC
 				}
 				else
 				{
+					// RcJob.Flatten repeats the claim once per payment; its first copy writes the
+					// blocks of all of them.
+					if( claim.Payment != null && claim.Payment != claim.RvPayments[0] )
+						continue;
 					// Every payment of the claim produces its own block, all sharing the claim's
 					// group number.
 					foreach( RcPay p in claim.RvPayments )
