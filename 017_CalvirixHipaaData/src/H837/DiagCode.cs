@@ -12,6 +12,7 @@ namespace Calvirix.Hipaa.Data.H837
         public string Qualifier { get; set; }
         public string Code { get; set; }
         public string DateTimeFormatQualifier { get; set; }
+        public string DateTimeValue { get; set; }
         public EdiDate EdiDate { get; set; }
         public decimal? Amount { get; set; }
         public DiagCode() { }
@@ -25,7 +26,8 @@ namespace Calvirix.Hipaa.Data.H837
             Qualifier = Component(components, 0);
             Code = Component(components, 1);
             DateTimeFormatQualifier = Component(components, 2);
-            EdiDate = new EdiDate(DateTimeFormatQualifier, Component(components, 3));
+            DateTimeValue = Component(components, 3);
+            EdiDate = new EdiDate(DateTimeFormatQualifier, DateTimeValue);
             decimal amount;
             if (decimal.TryParse(Component(components, 4), out amount)) Amount = amount;
         }

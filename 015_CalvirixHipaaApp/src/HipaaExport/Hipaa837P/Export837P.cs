@@ -19,11 +19,11 @@ namespace Calvirix.Hipaa.App.HipaaExport.Hipaa837P
             var customer = MyCustomer.Company;
             switch(customer)
             {
-                case HipaaCustomer.Default:
+                case HipaaCustomer.General:
                     {
                         switch (p.H837Rev)
                         {
-                            case H837Format.Feb_2012:
+                            case H837Format.R2_0:
                                 {
                                     calvirixExport = new Calvirix837P();
                                     break;
