@@ -410,7 +410,7 @@ namespace Calvirix.Hipaa.App.Excel
                     case CellFormat.String :
                         break;
                     case CellFormat.Money :
-                        sheet.Cells[firstDataRow, col, firstDataRow + rowCount, col].Style.Numberformat.Format = "$0.00;[Red] $-0.00;0.00;\"Error:\"@";
+                        sheet.Cells[firstDataRow, col, firstDataRow + rowCount - 1, col].Style.Numberformat.Format = "$0.00;[Red] $-0.00;0.00;\"Error:\"@";
                         break;
                     case CellFormat.Date :
                         sheet.Cells[firstDataRow, col, firstDataRow + rowCount - 1, col].Style.Numberformat.Format = "MM/dd/yyyy";

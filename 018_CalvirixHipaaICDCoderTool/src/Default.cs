@@ -29,8 +29,8 @@ namespace Calvirix.Hipaa.ICDCoderTool
 
         /// <summary>
         /// Checks every list file and stores its full path in the user settings. It throws on the
-        /// first missing file before Save runs, so no paths are persisted; settings assigned
-        /// earlier in the call stay changed in memory only.
+        /// first missing file before Save runs; settings assigned earlier in the call stay changed
+        /// in memory until the caller saves them.
         /// </summary>
         public static void setDefaultFiles()
         {

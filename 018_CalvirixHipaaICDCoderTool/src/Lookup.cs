@@ -140,7 +140,7 @@ namespace Calvirix.Hipaa.ICDCoderTool
 		{
 			if ( e.KeyCode == Keys.Return )
 			{
-				search();
+				btnSearch_Click( sender, e );
 			}
 		}
 

@@ -46,10 +46,10 @@ namespace Calvirix.Tests.Console
         [InlineData("/Help", "HipaaConvert.exe /Input=")]
         [InlineData("/License", "No license found.")]
         [InlineData("/Bogus", "Invalid parameter:invalid parameter: /Bogus")]
-        [InlineData("/Input=missing.txt", "Invalid parameter:Input file does not exist: missing.txt")]
+        [InlineData("/Input=missing|file.txt", "Invalid parameter:Input file does not exist: missing file.txt")]
         public void PrintsWhatEachSwitchAsks(string args, string expected)
         {
-            string text = Run(args);
+            string text = Run(args.Split('|'));
 
             Assert.Contains(expected, text);
             if (text.StartsWith("Invalid parameter"))
