@@ -159,9 +159,12 @@ namespace Calvirix.Hipaa.Data
                 || s.Text.StartsWith(text + " ", ic);
         }
 
+        /// <summary>
+        /// Logs a note; no dialog, so a batch conversion never waits on it.
+        /// </summary>
         public static void Info(string message)
         {
-            MessageBox.Show(message, "Information", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            System.Diagnostics.Trace.WriteLine(message, "Information");
         }
 
         /// <summary>

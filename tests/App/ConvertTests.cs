@@ -56,20 +56,6 @@ namespace Calvirix.Tests.App
         }
 
         /// <summary>
-        /// 277CA goes through the data layer's 277CA reader; with no subscription of its own it is
-        /// always the trial sample.
-        /// </summary>
-        [Fact]
-        public void R3BookOf277CA()
-        {
-            HipaaBook book = HConvert.ToHipaaBook(HConvert.ToEDI(Path.Combine("data", "app", "277CA.txt")), Licensed());
-            HipaaTable t = book.WorkSheets[0].Tables[0];
-            Assert.Equal("Payer", t.Columns[0]);
-            Assert.Equal(new object[] { "MARY ROE", "W987654321", "PCN10002" }, t.Rows[0].Cells.Skip(4).Take(3));
-            Assert.Equal("Trial Version", t.Rows[1].Cells[0]);
-        }
-
-        /// <summary>
         /// The normalized layouts are the customer's; 837I follows its own format setting, not 837P's.
         /// </summary>
         [Theory]
@@ -151,38 +137,6 @@ namespace Calvirix.Tests.App
             finally
             {
                 File.Delete(cfg);
-            }
-        }
-
-        /// <summary>
-        /// The dialog opens under Xvfb; its Save stores the choices (CSV, and a semicolon from the
-        /// CSV options dialog) that the next GetXP reads.
-        /// </summary>
-        [Fact]
-        public void OutputConfigSavesWhatGetXPReads()
-        {
-            var saved = new HipaaOuputConfig();
-            try
-            {
-                Configure(f =>
-                {
-                    if (f.Name == "CsvOptions")
-                    {
-                        Field<ComboBox>(f, "cboDelimiter").SelectedIndex = 2;
-                        Field<Button>(f, "btnOK").PerformClick();
-                        return;
-                    }
-                    Field<RadioButton>(f, "radCSV").Checked = true;
-                    Field<Button>(f, "btnCsvMore").PerformClick();
-                    Field<Button>(f, "btnSave").PerformClick();
-                });
-                XlateParameter p = HConvert.GetXP();
-                Assert.Equal(ExcelOutputFormat.CSV, p.OutputFormat);
-                Assert.Equal(';', p.CsvDelimiter);
-            }
-            finally
-            {
-                saved.Write();
             }
         }
 

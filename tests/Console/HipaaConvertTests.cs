@@ -81,6 +81,22 @@ namespace Calvirix.Tests.Console
             Assert.NotEmpty(DxExcelRead.ReadHipaaBook(xlsx).WorkSheets[0].Tables[0].Rows);
         }
 
+        /// <summary>
+        /// /R2 picks the normalized layout (837P: one "Claim Data" table) over the default R3 one.
+        /// </summary>
+        [Fact]
+        public void R2SwitchWritesTheNormalizedLayout()
+        {
+            string input = Copy("837P.txt");
+            string r2 = Path.Combine(_dir, "r2.csv"), r3 = Path.Combine(_dir, "r3.csv");
+
+            Run("/Input=" + input, "/Output=" + r2, "/R2", "/Log=" + _dir);
+            Run("/Input=" + input, "/Output=" + r3, "/Log=" + _dir);
+
+            Assert.StartsWith("Claim Data", File.ReadAllText(r2));
+            Assert.StartsWith("Patient,Dob,Sex,", File.ReadAllText(r3));
+        }
+
         [Fact]
         public void Csv835WithHeaderIsSplitPerTransaction()
         {

@@ -92,7 +92,7 @@ namespace Calvirix.Edi.Bin.Code
             {
                 s += "   ";
             }
-            return s.Length > 6 ? s : s.Substring(0, 6);
+            return s.TrimEnd().Length > 6 ? s.TrimEnd() : s.Substring(0, 6);
         } // format_9_code
     }
 

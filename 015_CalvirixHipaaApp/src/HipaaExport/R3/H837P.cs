@@ -434,7 +434,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.R3
             // are left out, depending on DuplicateRow.
             List<ObjectRow> svlinerows = ServiceLines(claim.ServiceLines, DuplicateRow);
 
-            // The claim row stands alone when it has no line rows; its cells repeat on each line.
+            // Joined with true, so the claim cells appear on every service-line row.
             return trow.AppendChildRows(svlinerows, true);
         }
 

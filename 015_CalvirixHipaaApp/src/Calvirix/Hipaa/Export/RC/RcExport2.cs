@@ -108,7 +108,7 @@ namespace Calvirix.Hipaa.Export.RC
 		{
 			new ObjectColumn { Name="835 Ln Ctrl No",	ColumnType=ObjectType.String,  Description="Service line Control Number" },
 			new ObjectColumn { Name="835 Paid Amt", 		ColumnType=ObjectType.Double,  Description="Line Paid Amount" },
-			new ObjectColumn { Name="835 Line Adjustments",ColumnType=ObjectType.Double, Description="Line level adjustments" },
+			new ObjectColumn { Name="835 Line Adjustments",ColumnType=ObjectType.String, Description="Line level adjustments" },
 			new ObjectColumn { Name="835 Remarks", 		ColumnType=ObjectType.String,  Description="Line Remarks" },
 		};
 
