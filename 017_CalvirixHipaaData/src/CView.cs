@@ -37,7 +37,7 @@ namespace Calvirix.Hipaa.Data
 
         /// <summary>
         /// Joins the codes with ", "; format "d" adds each code's date, "r" its date range, "m"
-        /// its amount; others give the codes alone.
+        /// its amount, "y" its present-on-admission indicator; "s" and others give the codes alone.
         /// </summary>
         public static string Codes2String(List<DiagCode> codes, string format)
         {
@@ -49,6 +49,7 @@ namespace Calvirix.Hipaa.Data
                     case "d": items.Add(string.Format("{0} {1:d}", c.Code, c.EdiDate?.Date)); break;
                     case "r": items.Add(string.Format("{0} {1:d}-{2:d}", c.Code, c.EdiDate?.Date, c.EdiDate?.EndDate)); break;
                     case "m": items.Add(string.Format("{0} {1:C}", c.Code, c.Amount)); break;
+                    case "y": items.Add((c.Code + " " + c.POA).Trim()); break;
                     default: items.Add(c.Code); break;
                 }
             }

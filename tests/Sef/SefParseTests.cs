@@ -69,6 +69,7 @@ namespace Calvirix.Tests.Sef
             Assert.Equal("CLP AMT", Segs(claims[0]));
             Assert.Equal("NM1*QC NM1*82", Segs(Group(claims[0], "Names")));
             Assert.Equal("DTM*232 DTM*233 DTM*050", Segs(Group(claims[0], "Date")));
+            Assert.Equal("REF*1L REF*1B", Segs(Group(claims[0], "Reference")));
             Assert.Equal("NM1*QC NM1*IL", Segs(Group(claims[1], "Names")));
             var lines = Loops(claims[0], "2110");
             Assert.Equal(2, lines.Count);
@@ -175,6 +176,7 @@ namespace Calvirix.Tests.Sef
             CST st = ParseValid(file, std);
             clsNodeD hls = Group(st.DocNode, "Hierarchical Levels");
             Assert.Equal(new[] { "2000A", "2000B", "2000C", "2000D", "2000D" }, hls.Nodes.Cast<clsNodeD>().Select(n => n.DnodeSchema.LoopName));
+            Assert.Equal("TRN*1 DTP*050 DTP*009", Segs(Loops(hls.Nodes[0], "2200A").Single()));
             Assert.Equal("TRN*2 STC QTY*90 QTY*AA AMT*YU AMT*YY", Segs(Loops(hls.Nodes[1], "2200B").Single()));
             var claims = Loops(hls.Nodes[3], "2200D");
             Assert.Equal(2, claims.Count);

@@ -15,11 +15,12 @@ namespace Calvirix.Hipaa.Data.H837
         public string DateTimeValue { get; set; }
         public EdiDate EdiDate { get; set; }
         public decimal? Amount { get; set; }
+        public string POA { get; set; }     //HIxx-9 present on admission
         public DiagCode() { }
 
         /// <summary>
         /// The components of one HI composite (C022): qualifier, code, date format, date or range,
-        /// amount.
+        /// amount, present-on-admission indicator (component 9).
         /// </summary>
         public DiagCode(string[] components)
         {
@@ -30,6 +31,7 @@ namespace Calvirix.Hipaa.Data.H837
             EdiDate = new EdiDate(DateTimeFormatQualifier, DateTimeValue);
             decimal amount;
             if (decimal.TryParse(Component(components, 4), out amount)) Amount = amount;
+            POA = Component(components, 8);
         }
 
         private static string Component(string[] components, int n)
