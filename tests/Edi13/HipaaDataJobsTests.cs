@@ -101,11 +101,12 @@ namespace Calvirix.Tests.Edi13
 
             var rows = export.CSV.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(4, rows.Length);
-            var cells = rows[1].Split(',');
-            Assert.Contains("PCN001", cells);
-            Assert.Contains("S31912A", cells);
-            Assert.Contains("99213", cells);
-            Assert.Contains("PCN002", rows[3].Split(','));
+            Assert.StartsWith("Billing Provider,Subscriber,", rows[0]);
+            var cells = rows.Skip(1).Select(r => r.Split(',')).ToList();
+            Assert.Equal(new[] { "RIVERSIDE CLINIC", "JANE DOE", "W123456789", "JANE DOE" }, cells[0].Take(4));
+            Assert.Equal(new[] { "S31912A", "E1165", "" }, cells[0].Skip(7).Take(3));
+            // Per service line: control number, line number, procedure code.
+            Assert.Equal(new[] { "PCN001 1 99213", "PCN001 2 85025", "PCN002 1 99213" }, cells.Select(c => c[5] + " " + c[23] + " " + c[25]));
         }
     }
 }

@@ -49,8 +49,12 @@ namespace Calvirix.Tests.Edi13
             Assert.Null(merge.Convert(File1, out HipaaBook book));
             HipaaSheet sheet = book.WorkSheets.Single();
             Assert.Equal("Detail", sheet.Name);
-            var rows = sheet.Tables.SelectMany(t => t.Rows).ToList();
-            Assert.Contains(rows, r => r.Cells.Contains("PCN002"));
+            HipaaTable table = sheet.Tables.Single();
+            // One row per service line; the adjustment columns come from all scanned files.
+            string[] cols = { "Patient Control #", "Proc Code", "Adj OA:23", "Adj CO:45" };
+            Assert.All(table.Rows, r => Assert.Equal(table.Columns.Count, r.Cells.Count));
+            Assert.Equal(new[] { "PCN001 HC:99213  50", "PCN002 HC:99213 10 15", "PCN002 HC:85025 10 5" },
+                table.Rows.Select(r => string.Join(" ", cols.Select(c => r.Cells[table.Columns.IndexOf(c)]))));
         }
 
         [Fact]
