@@ -211,16 +211,8 @@ namespace Calvirix.Edi.GenLib
             {
                 return base.Build();
             }
-            var text = new StringBuilder(BHT?.Build() + L1000As?.Build() + L1000Bs?.Build());
-            foreach (var a in L2000As.DataLoops)
-            {
-                text.Append(a.Build());
-                foreach (var b in L2000Bs.DataLoops.Where(b => b.HL.DE_2 == a.HL.DE_1))
-                {
-                    text.Append(b.Build());
-                }
-            }
-            return text.Append(L2000Cs?.Build()).ToString();
+            return BHT?.Build() + L1000As?.Build() + L1000Bs?.Build() +
+                HlOrder.Build(L2000As, L2000Bs, a => a.HL, b => b.HL) + L2000Cs?.Build();
         }
     }
 
@@ -317,16 +309,30 @@ namespace Calvirix.Edi.GenLib
             {
                 return base.Build();
             }
-            var text = new StringBuilder(BHT?.Build() + L1000As?.Build() + L1000Bs?.Build());
-            foreach (var a in L2000As.DataLoops)
+            return BHT?.Build() + L1000As?.Build() + L1000Bs?.Build() +
+                HlOrder.Build(L2000As, L2000Bs, a => a.HL, b => b.HL) + L2000Cs?.Build();
+        }
+    }
+
+    /// <summary>
+    /// Lays out each subscriber level (2000B) right after the billing provider level (2000A) that
+    /// is its HL parent, as the HL tree requires.
+    /// </summary>
+    internal static class HlOrder
+    {
+        public static string Build<TA, TB>(EdiLoops<TA> As, EdiLoops<TB> Bs, Func<TA, SegmentHL> hlA, Func<TB, SegmentHL> hlB)
+            where TA : EdiLoop where TB : EdiLoop
+        {
+            var text = new StringBuilder();
+            foreach (var a in As.DataLoops)
             {
                 text.Append(a.Build());
-                foreach (var b in L2000Bs.DataLoops.Where(b => b.HL.DE_2 == a.HL.DE_1))
+                foreach (var b in Bs.DataLoops.Where(b => hlB(b).DE_2 == hlA(a).DE_1))
                 {
                     text.Append(b.Build());
                 }
             }
-            return text.Append(L2000Cs?.Build()).ToString();
+            return text.ToString();
         }
     }
 }
