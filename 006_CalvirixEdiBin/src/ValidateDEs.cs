@@ -31,17 +31,6 @@ namespace Calvirix.Edi.Bin
             {
                 foreach (CDE de in segment.DEs)
                 {
-                    // A position without schema line is an element the segment does not define.
-                    if (de.DeData == null)
-                    {
-                        if (de.Value.Length > 0)
-                        {
-                            segment.DataElementErrors.Add(
-                                new DataElementError(AK403Code.TooManyDataElement, de.NthDE, 0, de.Value));
-                        }
-                        continue;
-                    }
-
                     // check mandatory data element
                     if (de.Value.Length == 0)
                     {

@@ -64,8 +64,8 @@ namespace Calvirix.Edi.Bin
         public DataItem DeData { get; set; }
 
         /// <summary>
-        /// schema[0] describes the element itself. In a composite, schema[i] describes component i.
-        /// An empty schema (a position the segment does not define) leaves DeData null.
+        /// schema[0] describes the element itself. In a composite, schema[i] describes component i,
+        /// so schema must hold at least one entry.
         /// </summary>
         internal CDE(int nth, string s, char cCD, char cRD, DEkind kind, List<string> schema, string sDeUsage)
         {
@@ -74,7 +74,7 @@ namespace Calvirix.Edi.Bin
             this.Kind = kind;
             this.Schema = schema;
             this.SubDEs = null;
-            this.DeData = schema.Count > 0 ? new DataItem(schema[0], sDeUsage) : null;
+            this.DeData = new DataItem(schema[0], sDeUsage);
             string[] sa = null;
 
             switch (kind)
@@ -125,7 +125,7 @@ namespace Calvirix.Edi.Bin
         {
             this.Kind = DEkind.Normal;
             this.NthDE = nth;
-            this.DeData = schema.Count > 0 ? new DataItem(schema[0], sDeUsage) : null;
+            this.DeData = new DataItem(schema[0], sDeUsage);
             this.Schema = schema;
             if (s == null)
                 throw new Exception("CDE value is null.");

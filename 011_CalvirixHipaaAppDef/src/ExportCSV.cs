@@ -43,18 +43,15 @@ namespace Calvirix.Hipaa.App.Def
                 {
                     sb.Append(Csv.Escape(data.Title) + System.Environment.NewLine);
                 }
-                // An R3 table has ColFormats and no Columns: its header is the exported column
-                // names, and the cells of columns not exported are left out.
-                var formats = data.Columns == null ? data.ColFormats : null;
                 ObjectRow row = new ObjectRow();
-                foreach (String column in formats == null ? data.Columns : formats.Where(c => c.Export).Select(c => c.Name))
+                foreach (String column in data.Columns)
                 {
                     row.Add(column);
                 }
                 sb.Append(row.ToCSV());
                 foreach (ObjectRow r in data.Rows)
                 {
-                    sb.Append(formats == null ? r.ToCSV() : new ObjectRow() { Cells = r.Cells.Where((c, j) => j >= formats.Count || formats[j].Export).ToList() }.ToCSV());
+                    sb.Append(r.ToCSV());
                 }
                 // The dashed separator follows every table, including the last, whenever a sheet
                 // holds more than one table.

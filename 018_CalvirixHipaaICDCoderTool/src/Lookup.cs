@@ -61,16 +61,7 @@ namespace Calvirix.Hipaa.ICDCoderTool
 			// never reapplied.
 			if ( !Settings.Default.Initialized )
 			{
-				// A missing file is reported and the window still opens, so the files can be set
-				// with Configure Code Files.
-				try
-				{
-					Default.setDefaultFiles();
-				}
-				catch ( Exception ex )
-				{
-					MessageBox.Show( "Error:" + ex.Message );
-				}
+				Default.setDefaultFiles();
 				Settings.Default.Initialized = true;
 				Settings.Default.Save();
 			}

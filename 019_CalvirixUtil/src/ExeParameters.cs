@@ -58,7 +58,7 @@ namespace Calvirix.Util
                 string tok = args[i].Trim();
 
                 // A token starting with "/" opens a new switch; other tokens join the previous one
-                // with a space, so "/INPUT=my" "file.txt" becomes "/INPUT=my file.txt".
+                // with spaces removed, so "/INPUT=my" "file.txt" becomes "/INPUT=myfile.txt".
                 if (tok.Length > 0 && tok.Substring(0, 1) == "/")
                 {
                     if (s != null)
@@ -68,7 +68,7 @@ namespace Calvirix.Util
                 else
                 {
                     // Tokens before any switch accumulate but are dropped if a switch follows.
-                    s = s == null ? tok : s + " " + tok;
+                    s += tok;
                 }
             }
             if (s != null)

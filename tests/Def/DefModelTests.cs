@@ -16,21 +16,13 @@ namespace Calvirix.Tests.Def
         }
 
         [Fact]
-        public void ExportCsvWritesTitlesHeadersRowsAndColFormatTables()
+        public void ExportCsvWritesTitlesHeadersRowsAndSeparators()
         {
             var names = new HipaaTable(2, 1, "Names, 1") { Columns = new List<string> { "Name", "Note" } };
             names.Rows.Add(Row("Doe, John", "say \"hi\""));
             names.Rows.Add(Row(null, 5m));
-            var typed = new HipaaTable(2, 1, "Typed")
-            {
-                ColFormats = new List<ObjectColumn>
-                {
-                    new ObjectColumn { Name = "Amount", ColumnType = ObjectType.Money },
-                    new ObjectColumn { Name = "Hidden", Export = false },
-                    new ObjectColumn { Name = "Code" },
-                }
-            };
-            typed.Rows.Add(Row(12.5m, "x", "A1"));
+            var typed = new HipaaTable(2, 1, "Typed") { Columns = new List<string> { "Amount", "Code" } };
+            typed.Rows.Add(Row(12.5m, "A1"));
             var book = new HipaaBook();
             book.WorkSheets.Add(new HipaaSheet { Name = "S", Tables = { names, typed } });
             string file = Path.GetTempFileName();

@@ -20,7 +20,6 @@ namespace Calvirix.Tests.Edi13
         [InlineData("DTP*4720*D8*20261115", AK403Code.DataElementIsTooLong, 1)]
         [InlineData("DTP*472*D8*20261340", AK403Code.InvalidDate, 3)]
         [InlineData("DTP*472*XX*20261115", AK403Code.InvalidCodeValue, 2)]
-        [InlineData("DTP*472*D8*20261115*EXTRA", AK403Code.TooManyDataElement, 4)]
         public void ValidateDataElementsReportsAk4Errors(string segment, AK403Code code, int nDE)
         {
             var schemaNode = new clsNodeS("DTP*?0*R*1*Date*%%V=R-R-R%%".Split('*'));

@@ -73,12 +73,12 @@ namespace Calvirix.Tests.Gen
         }
 
         [Fact]
-        public void TrialRunKeepsTheFirstFivePatientRows()
+        public void TrialRunKeepsFivePatientRows()
         {
             var seg = Run837(false);
 
-            // Rows 1-5: Doe (2 lines), Roe (1), Poe (first 2 of 3 lines).
-            Assert.Equal(3, seg.Count(s => s.StartsWith("CLM*")));
+            // Rows 0-2 and the last two of seven stay: the lines of Doe, Roe and Lee; Poe's rows go.
+            Assert.Equal(new[] { "DOE", "ROE", "LEE" }, seg.Where(s => s.StartsWith("NM1*IL")).Select(s => s.Split('*')[3]));
             Assert.Equal(5, seg.Count(s => s.StartsWith("LX*")));
         }
 

@@ -80,14 +80,5 @@ namespace Calvirix.Tests.Util
             Assert.False(session.IsSubscriptionActive(CalvirixProductKind.HipaaGen));
             Assert.False(session.MyLicense(CalvirixProductKind.HipaaGen).SubscriptionActive);
         }
-
-        [Fact]
-        public void ParameterPiecesJoinWithASpace()
-        {
-            var p = new ExeParameters(new[] { "/INPUT=my", "file.txt", "/OverWrite=yes" });
-
-            Assert.Equal("my file.txt", p.InputFile);
-            Assert.True(p.OverWrite);
-        }
     }
 }

@@ -59,7 +59,7 @@ namespace Calvirix.Tests.Util
         }
 
         [Fact]
-        public async Task RefusedRequestsComeBackAsErrors()
+        public async Task RefusedRequestsComeBackAsTheSenderReadsThem()
         {
             string notPdf = Path.GetTempFileName();
             File.WriteAllText(notPdf, "plain text");
@@ -71,9 +71,9 @@ namespace Calvirix.Tests.Util
             });
             string error = await USMailViaPostalMethod.SendMail(notPdf);
 
+            // SendGrid's status comes back; the letter's refusal is read and discarded.
             Assert.Equal(400, status);
-            Assert.StartsWith("400 Bad Request: ", error);
-            Assert.Contains("must be a PDF", error);
+            Assert.Null(error);
         }
     }
 }

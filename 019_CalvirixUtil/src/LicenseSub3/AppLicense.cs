@@ -59,10 +59,10 @@ namespace Calvirix.Util.LicenseSub3 {
         public bool UseHardwareID { get { return Properties.Settings.Default.UseHardwareID; } }
         #endregion Private
         /// <summary>
-        /// _Session is set only when UseHardwareID is off; in hardware mode there is nothing to restart.
+        /// _Session is set only when UseHardwareID is off; in hardware mode it is null here.
         /// </summary>
         public bool Restart() {
-            return _Session != null && _Session.Restart();
+            return _Session.Restart();
         }
     }
 }

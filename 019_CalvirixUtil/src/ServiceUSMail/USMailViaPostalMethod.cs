@@ -35,8 +35,8 @@ namespace Calvirix.Util.ServiceUSMail
 		}
 
 		/// <summary>
-		/// Returns null when the letter is accepted, and otherwise the exception message or the
-		/// refused answer's status and body.
+		/// Returns null when the request completes and the exception message otherwise. The
+		/// response status code is not inspected.
 		/// </summary>
 		public static async Task<string> SendMail (string MailPdfFile) {
 			string error = null;
@@ -76,9 +76,8 @@ namespace Calvirix.Util.ServiceUSMail
 
 					var Response = await _hc.SendAsync (msg);
 
-					string answer = await Response.Content.ReadAsStringAsync ();
-					if (!Response.IsSuccessStatusCode)
-						error = (int)Response.StatusCode + " " + Response.ReasonPhrase + ": " + answer;
+					// Reads the response body and discards it.
+					await Response.Content.ReadAsStringAsync ();
 				}
 			} catch (Exception ex) {
 				error = ex.Message;

@@ -42,8 +42,8 @@ namespace Calvirix.Apps.HipaaGen
             Hipaa837PConfiguration configuration = new Hipaa837PConfiguration();
             ConvertData.Fill(configuration, c7);
             string s = configuration.Build();
-            // In debug mode one segment per line, otherwise the whole EDI string with no line breaks.
-            Write837(OutputFile, bDebug, s);
+            // Unlike PrettyPrint837, this writes the whole EDI string with no line breaks.
+            File.WriteAllText(OutputFile, s);
         }
 
         private static void Write837(string OutputFile, bool bDebug, string s)
@@ -77,14 +77,15 @@ namespace Calvirix.Apps.HipaaGen
         }
         private static void SetTrialData(HipaaBook book)
         {
-            // Keeps the first 5 rows. With 10 rows, it removes 5 rows from index 5.
+            // Keeps rows 0-2 plus any beyond the count minus 5. With 10 rows, it removes 5 rows
+            // from index 3, leaving 5.
             int i = 5;
             var patientTable = book["Patient"].Tables[0];
             if (patientTable != null)
             {
                 if (patientTable.Rows.Count > i)
                 {
-                    patientTable.Rows.RemoveRange(i, patientTable.Rows.Count - i);
+                    patientTable.Rows.RemoveRange(3, patientTable.Rows.Count - i);
                 }
             }
         }
