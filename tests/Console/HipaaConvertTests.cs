@@ -57,7 +57,9 @@ namespace Calvirix.Tests.Console
         }
 
         /// <summary>
-        /// Unlicensed, every standard converts in demo mode: the output keeps a trial sample.
+        /// Unlicensed, every standard converts in demo mode: the output keeps a trial sample. A 277
+        /// gives one row per claim and service line (trace number, patient control number, line
+        /// number, procedure code), of which demo mode keeps the last half.
         /// </summary>
         [Theory]
         [InlineData("834.txt")]
@@ -65,9 +67,9 @@ namespace Calvirix.Tests.Console
         [InlineData("837P.txt")]
         [InlineData("837I.txt")]
         [InlineData("271.txt")]
-        [InlineData("277CA.txt")]
-        [InlineData("277STN.txt")]
-        public void ConvertsEachStandardToCsvAndXlsx(string name)
+        [InlineData("277CA.txt", "PCN10002,,0,")]
+        [InlineData("277STN.txt", "PCN10002,ACCT10002,0,", "PCN10004,ACCT10004,1,99214")]
+        public void ConvertsEachStandardToCsvAndXlsx(string name, params string[] rows)
         {
             string input = Copy(name);
             string csv = Path.Combine(_dir, "out.csv"), xlsx = Path.Combine(_dir, "out.xlsx");
@@ -79,6 +81,13 @@ namespace Calvirix.Tests.Console
             Assert.Contains("Trial Version,Records are removed", File.ReadAllText(csv));
             Assert.DoesNotContain("Exception", File.ReadAllText(Directory.GetFiles(_dir, "Log-*.txt").Single()));
             Assert.NotEmpty(DxExcelRead.ReadHipaaBook(xlsx).WorkSheets[0].Tables[0].Rows);
+            if (rows.Length > 0)
+            {
+                string[] lines = File.ReadAllLines(csv), head = lines[1].Split(',');
+                int[] at = new[] { "Trace Number", "Patient Ctrl No", "Line #", "Proc Code" }.Select(c => Array.IndexOf(head, c)).ToArray();
+                Assert.Equal(rows, lines.Skip(2).Take(rows.Length).Select(l => string.Join(",", at.Select(i => l.Split(',')[i]))));
+                Assert.StartsWith("Trial Version", lines[2 + rows.Length]);
+            }
         }
 
         /// <summary>

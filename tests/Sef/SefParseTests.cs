@@ -169,9 +169,9 @@ namespace Calvirix.Tests.Sef
         }
 
         [Theory]
-        [InlineData("277CA.txt", HIPAA_STD.X5010_277CA)]
-        [InlineData("277STN.txt", HIPAA_STD.X5010_277STN)]
-        public void Parses277ClaimStatusPerPatient(string file, HIPAA_STD std)
+        [InlineData("277CA.txt", HIPAA_STD.X5010_277CA, "TRN*2 STC REF*1K DTP*472", 1)]
+        [InlineData("277STN.txt", HIPAA_STD.X5010_277STN, "TRN*2 STC REF*1K REF*EJ DTP*472", 2)]
+        public void Parses277ClaimStatusPerPatient(string file, HIPAA_STD std, string claim, int lastPatientClaims)
         {
             CST st = ParseValid(file, std);
             clsNodeD hls = Group(st.DocNode, "Hierarchical Levels");
@@ -180,10 +180,10 @@ namespace Calvirix.Tests.Sef
             Assert.Equal("TRN*2 STC QTY*90 QTY*AA AMT*YU AMT*YY", Segs(Loops(hls.Nodes[1], "2200B").Single()));
             var claims = Loops(hls.Nodes[3], "2200D");
             Assert.Equal(2, claims.Count);
-            Assert.Equal("TRN*2 STC REF*1K DTP*472", Segs(claims[0]));
+            Assert.Equal(claim, Segs(claims[0]));
             Assert.Equal("SVC STC REF*FJ DTP*472", Segs(Loops(claims[0], "2220D").Single()));
             Assert.Equal("SVC STC REF*FJ DTP*472", Segs(Loops(claims[1], "2220D").Single()));
-            Assert.Single(Loops(hls.Nodes[4], "2200D"));
+            Assert.Equal(lastPatientClaims, Loops(hls.Nodes[4], "2200D").Count);
         }
 
         [Fact]

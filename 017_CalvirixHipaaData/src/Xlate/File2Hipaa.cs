@@ -16,5 +16,14 @@ namespace Calvirix.Hipaa.Data.Xlate
             return Calvirix.Hipaa.Xlate.H277CA.Export.Execute(f277.H277s);
         }
 
+        /// <summary>
+        /// Reads a 277STN file (provider NM1*1P) with the 277STN reader into the same rows.
+        /// </summary>
+        public static HipaaBook Convert277STN(string file)
+        {
+            var f277 = new H277STN.H277CAFile(file, true);
+            return Calvirix.Hipaa.Xlate.H277CA.Export.Execute(f277.H277s);
+        }
+
     }
 }

@@ -5,8 +5,8 @@ using Calvirix.Hipaa.Data.Xlate;
 namespace Calvirix.Hipaa.App.HipaaExport.R3
 {
     /// <summary>
-    /// 277 replies: the file is read by the data layer's 277CA reader, one row per patient, claim
-    /// and service line. The 277STN file has the same HL structure.
+    /// 277 replies, one row per patient, claim and service line: a 277CA file is read by the data
+    /// layer's 277CA reader, a 277STN file (provider NM1*1P) by its 277STN reader.
     /// </summary>
     class H277CA
     {
@@ -19,7 +19,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.R3
     {
         public static HipaaBook Create(CEdiFile edi, XlateParameter p)
         {
-            return File2Hipaa.Convert(edi.Name);
+            return File2Hipaa.Convert277STN(edi.Name);
         }
     }
 }

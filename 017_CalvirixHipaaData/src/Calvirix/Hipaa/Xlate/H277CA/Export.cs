@@ -9,8 +9,10 @@ namespace Calvirix.Hipaa.Xlate.H277CA
     public static class Export
     {
         // ******************************************************************
+        // Takes the transactions of either 277 reader (NJ277CA or H277STN): their members have
+        // the same names, so they are read at run time.
         internal static HipaaBook Execute(
-            List<NJ277CA> H277s)
+            IEnumerable<dynamic> H277s)
         {
             // prepare flat report style excel sheet
             var table = new HipaaTable(2, 1, "Claim Payments Data");

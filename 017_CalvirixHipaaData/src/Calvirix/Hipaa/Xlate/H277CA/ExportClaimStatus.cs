@@ -16,10 +16,10 @@ namespace Calvirix.Hipaa.Xlate.H277CA
 
         // ******************************************************************
         public static List<ObjectRow> Execute(
-            NJ277Source source, NJ277Receiver receiver,
-            NJ277Provider provider,
-            NJ277Patient patient,
-            NJ277Claim claim)
+            dynamic source, dynamic receiver,
+            dynamic provider,
+            dynamic patient,
+            dynamic claim)
         {
             var row = new ObjectRow();
 

@@ -9,9 +9,9 @@ namespace Calvirix.Hipaa.Xlate.H277CA
     {
         // ******************************************************************
         public static List<ObjectRow> Execute(
-            NJ277Source source, NJ277Receiver receiver,
-            NJ277Provider provider,
-            NJ277Patient patient)
+            dynamic source, dynamic receiver,
+            dynamic provider,
+            dynamic patient)
         {
             var workSheetRows = new List<ObjectRow>();
 

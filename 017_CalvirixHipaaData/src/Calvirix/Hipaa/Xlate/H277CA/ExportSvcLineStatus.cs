@@ -10,7 +10,7 @@ namespace Calvirix.Hipaa.Xlate.H277CA
     {
         // ******************************************************************
         public static List<ObjectRow> Execute(
-            NJ277Claim claim)
+            dynamic claim)
         {
             // More than one service-line status in a claim throws, so each claim yields at most
             // one line row.
