@@ -8,6 +8,7 @@ using Calvirix.Edi.Export.Edi850;
 using Calvirix.Edi.Parser;
 using Calvirix.Edi.Parser.PO850;
 using Calvirix.Hipaa.App.Def;
+using OfficeOpenXml;
 using Xunit;
 
 namespace Calvirix.Tests.PO850
@@ -82,26 +83,36 @@ namespace Calvirix.Tests.PO850
             Assert.NotEqual(2.50m, table.Rows[0].Cells[table.Columns.IndexOf("Unit Price")]);
         }
 
-        [Fact]
-        public void BindsOrdersAndItemsToGridRows()
+        static IEnumerable<object> Column(DataGridView dgv, int col)
         {
-            var pos = Parse(File850);
+            return dgv.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[col].Value);
+        }
 
-            var orders = BindData.getBindPo(pos);
-            var items = BindData.getBindPoItem(pos[0]);
-            using (var form = new Form())
+        [Fact]
+        public void StartShowsOrdersAndSelectedItemsAndSavesMaskedWorkbook()
+        {
+            string book = Path.Combine(Path.GetTempPath(), "po850-" + Guid.NewGuid().ToString("N") + ".xlsx");
+
+            using (var form = new PoForm(new[] { File850 }))
             {
-                var dgv = new DataGridView();
-                form.Controls.Add(dgv);
-                dgv.DataSource = items;
-                BindData.SetDgvPoTiemColumns(dgv);
+                form.Show();
+                Assert.Equal(new object[] { "PO1001", "PO1002" }, Column(form.dgvPo, 0));
+                Assert.Equal(new object[] { new DateTime(2026, 11, 15), null }, Column(form.dgvPo, 1));
+                Assert.Equal(new[] { "Item ID", "Unit Price", "Quantity", "Discription" }, form.dgvItem.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+                Assert.Equal(DataGridViewAutoSizeColumnMode.Fill, form.dgvItem.Columns[3].AutoSizeMode);
+                Assert.Equal(new object[] { "Blue widget large", "Red box" }, Column(form.dgvItem, 3));
 
-                Assert.Equal(new[] { "Item ID", "Unit Price", "Quantity", "Discription" }, dgv.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
-                Assert.Equal(DataGridViewAutoSizeColumnMode.Fill, dgv.Columns[3].AutoSizeMode);
+                form.dgvPo.CurrentCell = form.dgvPo.Rows[1].Cells[0];
+                Assert.Equal(new object[] { "Green cup" }, Column(form.dgvItem, 3));
+
+                form.Save(book);
+                Assert.Equal("PO1001", form.dgvPo.Rows[0].Cells[0].Value);
             }
-            Assert.Null(orders[1].PoDate);
-            Assert.Equal(new DateTime(2026, 11, 15), orders[0].PoDate);
-            Assert.Equal("Red box", items[1].Description);
+            using (var package = new ExcelPackage(new FileInfo(book)))
+            {
+                var sheet = package.Workbook.Worksheets["Detail"];
+                Assert.Equal(new[] { "PO #", "PO1xxx", "PO1xxx", "PO1xxx", "" }, Enumerable.Range(2, 5).Select(r => sheet.Cells[r, 1].Text));
+            }
         }
     }
 }
