@@ -374,6 +374,7 @@ namespace Calvirix.Apps.HipaaGen
                 Settings.Default.ExchangeControlNo = nControl;
                 Settings.Default.Save();
                 this.txtControlNo.Text = nControl.ToString();
+                this.txtProductionOutputFile.Text = ProductionFile(Settings.Default.ProductionFolder);
             }
             catch (Exception ex)
             {
