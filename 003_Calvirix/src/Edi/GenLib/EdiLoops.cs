@@ -41,11 +41,10 @@ namespace Calvirix.Edi.GenLib
     {
       var loopText = new StringBuilder();
 
-      // An empty collection still emits a placeholder "XX" segment that names the loop type; this
-      // adds to the SE segment count.
+      // An empty collection emits no segments and adds nothing to the SE segment count.
       if(DataLoops == null || DataLoops.Count == 0) 
       { 
-        loopText.Append(string.Format("XX{0}Test only, Empty loop: {1}{2}", EdiDefinition.The.DataElementDelimiter, typeof(T).FullName, EdiDefinition.The.SegmentDelimiter)); 
+        return string.Empty;
       }
       else
       {
