@@ -290,9 +290,10 @@ namespace Calvirix.Edi.GenLib
         for (int i=0; i < n; i++)
         {
           // Scaling removes the implied decimal point; for example 12.34 with N2 becomes 1234.00,
-          // and decimal.ToString keeps the trailing ".00".
+          // and rounding below drops the trailing ".00".
           d *= 10;
         }
+        d = decimal.Round(d);
       }
       var result = d.ToString();
       if(result.Length < deDef.Min)
