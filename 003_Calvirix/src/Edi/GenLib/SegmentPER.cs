@@ -124,15 +124,15 @@ namespace Calvirix.Edi.GenLib
 
     public SegmentPER(string ID) : this()
     {
-      // Required makes the segment always output; the ID argument is ignored and DE_5 through DE_7
-      // stay null, leaving empty fields between DE_4 and DE_8.
+      // Required makes the segment always output; the ID argument is ignored and DE_7 through DE_9
+      // stay null.
       Required = true;
       DE_1 = "IC";
       DE_2 = "Contact Person";
       DE_3 = "EM";
       DE_4 = "contact@mail.example";
-      DE_8 = "TE";
-      DE_9 = "8005551111";
+      DE_5 = "TE";
+      DE_6 = "8005551111";
     }
   }
 }
