@@ -92,8 +92,8 @@ namespace Calvirix.DxExcelExport
 				File.Delete(OutputExcelFile);
 			}
 
-			// Any format other than CSV, including TabText, is written as Xlsx.
-			IXlExporter exporter = XlExport.CreateExporter((xp.OutputFormat != ExcelOutputFormat.CSV ? XlDocumentFormat.Xlsx : XlDocumentFormat.Csv));
+			// Any format other than CSV and TabText is written as Xlsx.
+			IXlExporter exporter = XlExport.CreateExporter((xp.OutputFormat != ExcelOutputFormat.CSV && xp.OutputFormat != ExcelOutputFormat.TabText ? XlDocumentFormat.Xlsx : XlDocumentFormat.Csv));
 			using (var stream = new FileStream(OutputExcelFile, FileMode.Create, FileAccess.ReadWrite))
 			using (var doc = exporter.CreateDocument(stream))
 			{
@@ -111,6 +111,11 @@ namespace Calvirix.DxExcelExport
             switch (xp.OutputFormat)
             {
                 case ExcelOutputFormat.TabText:
+					DevExpress.XtraExport.Csv.CsvDataAwareExporterOptions tabOpt = doc.Options as DevExpress.XtraExport.Csv.CsvDataAwareExporterOptions;
+					if (tabOpt != null)
+					{
+						tabOpt.ValueSeparator = '\t';
+					}
 					break;
 
 				case ExcelOutputFormat.CSV:
