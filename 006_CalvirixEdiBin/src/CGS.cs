@@ -429,8 +429,8 @@ namespace Calvirix.Edi.Bin
 
         public override string ToString()
         {
-            // Throws IndexOutOfRangeException when the GS has fewer than seven elements.
-            return $"GS type:{GS[1]} Ctrl:{GS[6]}";
+            // Missing GS elements show as empty text.
+            return $"GS type:{FunctionID} Ctrl:{ControlNumber}";
         }
 
         /// <summary>
