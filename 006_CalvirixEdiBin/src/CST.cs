@@ -201,8 +201,8 @@ namespace Calvirix.Edi.Bin
         {
             string[] deST = EdiFile.Segments[First].Split(EdiFile.DeDelimiter);
 
-            // Assumes ST has at least ST01 and ST02; a shorter ST throws IndexOutOfRangeException.
-            return String.Format("ST type:{0} Ctrl:{1}", deST[1], deST[2]);
+            // A missing ST01 or ST02 is shown as empty.
+            return String.Format("ST type:{0} Ctrl:{1}", (deST.Length > 1) ? deST[1] : "", (deST.Length > 2) ? deST[2] : "");
         }
     }
 
