@@ -94,8 +94,9 @@ namespace Calvirix.Edi.Bin.SEF
                         // append the line to the buffer
                         if (buf != null && buf.Length > 0)
                         {
-                            // The buffered text replaces the current line, which was already
-                            // appended to the buffer when it ended in "_".
+                            // The current line completes the buffered text, which then replaces
+                            // the current line.
+                            buf.Append(sLine);
                             sLine = buf.ToString();
                             buf = null;
                         }
