@@ -135,12 +135,18 @@ namespace Calvirix.Edi.Bin.SEF
 
             if (ss.Length > 2)
             {
-                if (!int.TryParse(ss[2], out n))
+                if (ss[2].StartsWith(">"))
+                {
+                    nd.Repeat = int.MaxValue;
+                }
+                else if (!int.TryParse(ss[2], out n))
                 {
                     throw new Exception("Invalid segment repeat count:" + s);
                 }
-
-                nd.Repeat = n;
+                else
+                {
+                    nd.Repeat = n;
+                }
             }
 
             return nd;
