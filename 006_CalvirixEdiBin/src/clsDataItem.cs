@@ -90,7 +90,7 @@ namespace Calvirix.Edi.Bin
                     // component i. Missing parts give "".
                     sa = sDeUsage.Split(':');//"A-S:S:O-S-S"
                     this.Values = new List<string>();
-                    this.Values.AddRange(s.Split(cCD));                    
+                    this.Values.AddRange(this.Value.Split(cCD));                    
                     this.SubDEs = new List<SubDataElement>();
                     // One SubDataElement per schema component, even when the data is shorter.
                     // Example: value "A:B" with 4 schema entries gives components "A", "B" and "".
@@ -107,7 +107,7 @@ namespace Calvirix.Edi.Bin
                     this.Values = new List<string>();
                     // The first repetition stays as Values[0]. Only the later ones become SubDEs,
                     // numbered from 2 and always marked "O" with the element's own schema.
-                    this.Values.AddRange(s.Split(cRD));                    
+                    this.Values.AddRange(this.Value.Split(cRD));                    
                     this.SubDEs = new List<SubDataElement>();
                     for (int i = 1; i < this.Values.Count; i++)
                     {                        
