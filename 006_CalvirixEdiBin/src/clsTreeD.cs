@@ -329,6 +329,7 @@ namespace Calvirix.Edi.Bin
         {
             if (ma[0] != "HL")
                 return Result.NotMatched;
+            if (ma.Length <= 3) return Result.NotMatched; //Short line
             clsNodeS ndHL = (clsNodeS)ndS.FirstNode;
             for (; ndHL != null; ndHL = (clsNodeS)ndHL.NextNode) //==== Find an HL matched based on KEY
             {
