@@ -77,6 +77,7 @@ namespace Calvirix.Edi.Parser
                     if (n != _nLast - _nFirst + 1) Ack.AddNote(AK501Code.Rejected, AK502Code.NumberOfIncludedSegmentsDoesNotMatchActualCount);
                 }
             }
+            else Ack.AddNote(AK501Code.Rejected, AK502Code.NumberOfIncludedSegmentsDoesNotMatchActualCount);
             if (ss.Length > 2)  //2. ST Ctrl number not maching SE ctrl number
             {
                 string e_control = ss[2];
@@ -91,6 +92,7 @@ namespace Calvirix.Edi.Parser
                 // and IEA.
                 if (e_control != ControlNumber) Ack.AddNote(AK501Code.Rejected, AK502Code.TransactionSetControlNumberInHeaderAndTrailerDoNotMatch);
             }
+            else Ack.AddNote(AK501Code.Rejected, AK502Code.MissingOrInvalidTransactionSetControlNumber);
         }
 
         /// <summary>
@@ -151,7 +153,7 @@ namespace Calvirix.Edi.Parser
         public override string ToString()
         {
             string[] ss = this.EdiFile.Segments[_nFirst].Split(this.EdiFile.DeDelimiter);
-            return string.Format("ST type:{0} Ctrl:{1}", ss[1], ss[2]);
+            return string.Format("ST type:{0} Ctrl:{1}", ss.Length > 1 ? ss[1] : "", ss.Length > 2 ? ss[2] : "");
         }
 
 
