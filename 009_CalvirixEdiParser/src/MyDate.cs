@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Calvirix.Edi.Parser
 {
@@ -34,7 +35,7 @@ namespace Calvirix.Edi.Parser
                 default:
                     throw new Exception("Invalid format in MyDate constructor");
             }
-            if (DateTime.TryParse(dString,out d))
+            if (DateTime.TryParse(dString, format == MyDateFormat.EDI ? CultureInfo.InvariantCulture : CultureInfo.CurrentCulture, DateTimeStyles.None, out d))
             {
                 HasValue = true;
                 DateValue = d;
