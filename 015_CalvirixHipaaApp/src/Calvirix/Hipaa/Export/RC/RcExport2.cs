@@ -175,8 +175,8 @@ namespace Calvirix.Hipaa.Export.RC
 			// otherwise claim lines and payment lines are placed side by side by position.
 			if( Need2MatchSvcLine( claim, pmt ) )
 			{
-				// MatchedSvcLineClaimPmt removes matched entries from pmt.SlinePmts, so the
-				// payment's line list is altered by this call.
+				// MatchedSvcLineClaimPmt removes matched entries from a copy of pmt.SlinePmts, so the
+				// payment's line list is left as it is.
 				ObjectSquare sq = GenerateSvcLineRows( MatchedSvcLineClaimPmt( claim.RvSLines, pmt.SlinePmts)  );
 
 				sq.PrefixSquareWithRow( row, true );
@@ -295,11 +295,12 @@ namespace Calvirix.Hipaa.Export.RC
 		/// <summary>
 		/// Returns claim lines in order, each with its first payment line of equal control number,
 		/// then the unmatched payment lines with a null claim side. Matched payment lines are
-		/// removed from pmtLines, so each pays at most one claim line.
+		/// removed from a local copy of pmtLines, so each pays at most one claim line.
 		/// </summary>
 		static List<SvcClaimPmt> MatchedSvcLineClaimPmt(List<RcClaimSLine> clmLines, List<RcPaySLine> pmtLines)
 		{
 			List<SvcClaimPmt> sl = new List<SvcClaimPmt>();
+			pmtLines = new List<RcPaySLine>(pmtLines);
 
 			foreach( RcClaimSLine cld in clmLines )
 			{
