@@ -43,9 +43,9 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
                     }
                     grpCode++;
                 }
-                // A null result from Enrollment reaches AddRange and throws, even though the null
-                // is tested above.
-                table.Rows.AddRange(elrs);
+                // A null result from Enrollment is skipped, so the member adds no rows.
+                if (elrs != null)
+                    table.Rows.AddRange(elrs);
             }
             // The customer hook runs after all rows are added, so formatting can rely on the
             // complete table.
