@@ -164,7 +164,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
 							val = null;
 							break;
 						case 7:     //RelationCode
-							val = 0;
+							val = RelationCode(old.Cells[15]?.ToString());
 							break;
 						case 8:     //FirstName
 							val = old.Cells[1];
@@ -341,7 +341,7 @@ namespace Calvirix.Hipaa.App.Hipaa834.Customers
 		}
 		private string RelationCode(string key)
 		{
-			if (_RelationCode.ContainsKey(key))
+			if (key != null && _RelationCode.ContainsKey(key))
 				return _RelationCode[key];
 			return "??";
 		}
