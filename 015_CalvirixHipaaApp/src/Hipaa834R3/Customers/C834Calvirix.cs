@@ -79,7 +79,7 @@ namespace Calvirix.Hipaa.App.Hipaa834R3.Customers
             var tt2 = ReportCategories(mem);
             // Coverage is duplicated before AddRight so the table from getHealthCoverageColumns is
             // not changed in place.
-            return tt.Duplicate().AddRight(ttDisabilities).AddRight(tt2).PrefixTable(t, true); 
+            return (tt == null ? new OtTable(_ColumnHeathCoverage) : tt.Duplicate()).AddRight(ttDisabilities).AddRight(tt2).PrefixTable(t, true); 
         }
 
         /// <summary>
