@@ -183,13 +183,12 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers
             //  "Modifier 3",
             //  "Modifier 4",
             var pc = sl.AdjudicatedPC;
-            // Only the code read is null-guarded. If AdjudicatedPC is null, the Modifier reads
-            // that follow throw.
+            // The code and Modifier reads are null-guarded. If AdjudicatedPC is null, they give null.
             row.Add(pc?.Code);
-            row.Add(pc.Modifier1);
-            row.Add(pc.Modifier2);
-            row.Add(pc.Modifier3);
-            row.Add(pc.Modifier4);
+            row.Add(pc?.Modifier1);
+            row.Add(pc?.Modifier2);
+            row.Add(pc?.Modifier3);
+            row.Add(pc?.Modifier4);
             //  "Line Charged",
             row.Add(sl.ChargedAmount);
             //  "Line Paid",
