@@ -103,8 +103,8 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers
         {
             List<ObjectRow> rows = new List<ObjectRow>();
             // Each adjustment gets its own row, and the line totals repeat on every row. A service
-            // line with no adjustments adds no rows at all.
-            foreach ( PmtAdjustment adj in sl.Adjustments )
+            // line with no adjustments gets one row with empty adjustment cells.
+            foreach ( PmtAdjustment adj in sl.Adjustments.DefaultIfEmpty() )
             {
                 ObjectRow r = new ObjectRow();
                 r.Add(nLine.ToString());
@@ -129,8 +129,8 @@ namespace Calvirix.Hipaa.App.Hipaa835.Customers
                 string sunit = ( null == sl.PaidUoS) ? "" : sl.PaidUoS.ToString();
                 r.Add(sunit);
                 r.Add(sl.RemarkCodes.ToString());
-                r.Add(adj.GroupCode + ":" + adj.ReasonCode);
-                r.Add(adj.Amount);
+                r.Add(null == adj ? null : adj.GroupCode + ":" + adj.ReasonCode);
+                r.Add(null == adj ? null : (object)adj.Amount);
                 // This always writes nMaxRefs cells to match the REF headers. Missing REFs are
                 // null, and REFs past nMaxRefs are dropped.
                 for (int n = 0; n < nMaxRefs; n++)
