@@ -327,7 +327,7 @@ namespace Calvirix.Hipaa.App.Hipaa837
 				// The prior authorization number is used ahead of the referral number. Null is
 				// written when both are empty.
 				fields.Add("FL63a", getAuthoCode(ub.Claim));
-				fields.Add("FL64a", ub.Claim.PayerClaimControlNo);
+				fields.Add("FL64a", ub.Claim != null ? ub.Claim.PayerClaimControlNo : null);
 			}
 
 			if (ub.otherSub1 != null)
@@ -374,6 +374,8 @@ namespace Calvirix.Hipaa.App.Hipaa837
 			//FL66
 			fields.Add("FL66", ICDVersion(ub.Claim));
 
+			if (ub.Claim != null)
+			{
 			//FL67
 			var dxs = ub.Claim.GetICDs(new string[] { "BK", "ABK" } );
 			string v = (dxs.Count > 0) ? dxs[0].Code : null;
@@ -435,6 +437,7 @@ namespace Calvirix.Hipaa.App.Hipaa837
 				v = (i < dxs.Count) ? getCodeAndDate(dxs[i]) : null;
 				fields.Add("FL74" + i2abc(i), v);
 			}
+			}
 
 			fields.Add("FL75", null);
 
@@ -457,7 +460,7 @@ namespace Calvirix.Hipaa.App.Hipaa837
 			//FL80
 			for (int i = 0; i < 4; i++)
 			{
-				string v2 = (i < ub.Claim.Notes.Codes.Count) ? ub.Claim.Notes.Codes[i].ToString() : null;
+				string v2 = (ub.Claim != null && i < ub.Claim.Notes.Codes.Count) ? ub.Claim.Notes.Codes[i].ToString() : null;
 				fields.Add("FL80" + i2abc(i), v2);
 			}
 
@@ -516,7 +519,7 @@ namespace Calvirix.Hipaa.App.Hipaa837
 		}
 		/// <summary>
 		/// Gives "0" when there are no diagnosis codes. When the first code's qualifier is shorter
-		/// than three characters, it gives "9". Otherwise it gives the qualifier itself.
+		/// than three characters, it gives "9". Otherwise it gives "0".
 		/// </summary>
 		private static string ICDVersion(Claim claim)
 		{
@@ -524,7 +527,7 @@ namespace Calvirix.Hipaa.App.Hipaa837
 			if (claim != null && claim.DiagCodes != null && claim.DiagCodes.Count > 0)
 			{
 				res = claim.DiagCodes[0].Qualifier;
-				if (res.Length < 3) res = "9";
+				res = (res.Length < 3) ? "9" : "0";
 			}
 			return res;
 		}
