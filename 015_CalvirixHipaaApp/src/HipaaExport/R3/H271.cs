@@ -149,7 +149,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.R3
                         {
                             List<ObjectRow> rowsSub;
                             // A subscriber without dependents gets one member block; otherwise
-                            // GetMember runs once per dependent and the blocks are concatenated.
+                            // GetMember runs once, since its block already lists every dependent.
                             if (sub.Dependents.Count == 0)
                             {
                                 rowsSub = GetMember(c271, src, rcv, sub, null);
@@ -161,6 +161,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.R3
                                 {
                                     List<ObjectRow> rowsDep = GetMember(c271, src, rcv, sub, dep);
                                     rowsSub.AddRange(rowsDep);
+                                    break;
                                 }
                             }
                             foreach (ObjectRow row in rowsSub)
