@@ -16,7 +16,7 @@ namespace Calvirix.Hipaa.Data
         public static void Execute(CEdiFile edi)
         {
             //test code
-            if (1 != 0)
+            if (1 == 0)
             {
                 TestData data = new TestData();
                 data.age = 12;
