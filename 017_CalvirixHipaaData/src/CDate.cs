@@ -144,9 +144,8 @@ namespace Calvirix.Hipaa.Data
         private DateTime parse(string s)
         {
             DateTime d;
-            // TryParse uses the current culture on an MM/dd/yyyy string, so results depend on the
-            // machine's date format.
-            if (DateTime.TryParse(setupDate(s), out d))
+            // TryParse reads the MM/dd/yyyy string with the invariant culture.
+            if (DateTime.TryParse(setupDate(s), CultureInfo.InvariantCulture, DateTimeStyles.None, out d))
             {
                 return d;
             }
@@ -224,9 +223,14 @@ namespace Calvirix.Hipaa.Data
             }
             finally
             {
-                // Built in finally, so out-of-range parts such as month 13 throw here despite the
-                // catch.
-                d = new DateTime(nYear, nMonth, nDay, nHour, nMinute, nSecond);
+                // Built in finally; out-of-range parts such as month 13 leave the default value.
+                try
+                {
+                    d = new DateTime(nYear, nMonth, nDay, nHour, nMinute, nSecond);
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                }
             }
 
             return d;
