@@ -33,6 +33,7 @@ namespace Calvirix.Hipaa.Viewer.Alvatra
             // A file with no detected standard is treated as 277.
             if (file.HipaaStd == HIPAA_STD.Unknown) { file.HipaaStd = HIPAA_STD.X5010_277; }
 
+            H277Sources = null;
             foreach (CISA ISA in file)
             {
                 foreach (CGS GS in ISA)
@@ -40,8 +41,8 @@ namespace Calvirix.Hipaa.Viewer.Alvatra
                     foreach (CST ST in GS)
                     {
                         // Parse277ST must run before Parse277Source, because the node constructors
-                        // read the tables it fills. H277Sources is rebuilt on each ST, so only the
-                        // last ST reaches the dump.
+                        // read the tables it fills. Each ST's sources are added to H277Sources, so
+                        // every ST reaches the dump.
                         Parse277ST(ST);
                         Parse277Source();
                     }
@@ -151,7 +152,7 @@ namespace Calvirix.Hipaa.Viewer.Alvatra
                                                             DTP
                         HL 21
             */
-            H277Sources = new List<H277Source>();
+            if (H277Sources == null) { H277Sources = new List<H277Source>(); }
             foreach (var source in HLSources.Values)
             {
                 var h277src = new H277Source(source);
