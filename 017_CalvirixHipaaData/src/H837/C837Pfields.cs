@@ -144,7 +144,7 @@ namespace Calvirix.Hipaa.Data.H837
 					if (sl is ServiceLineP)
 					{
 						ServiceLineP slp = sl as ServiceLineP;
-						d.Add(prefix + "NPI.", slp.RenderingProvider.Name.IdCode.Code);
+						d.Add(prefix + "NPI", slp.RenderingProvider.Name.IdCode.Code);
 					}
 				}
 			}
