@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Calvirix.Edi.Bin;
 using System.Windows.Forms;
 
@@ -24,12 +25,12 @@ namespace Calvirix.Hipaa.Data{
                     decimal d;
                     // Text that does not parse as a decimal, including an empty element, leaves
                     // the value null rather than zero.
-                    if (decimal.TryParse(s, out d))
+                    if (decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out d))
                         Amount = d;
                     else
                         Amount = null;
                     s = CUtil.GetDE(ndCAS, n + 2);
-                    if (decimal.TryParse(s, out d))
+                    if (decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out d))
                         Quantity = d;
                     else
                         Quantity = null;
