@@ -58,11 +58,6 @@ namespace Calvirix.Hipaa.Data.Statistics
                 new ObjectColumn()  {Name="Total Amount", ColumnType=ObjectType.Decimal, Description = "TBD"}
             };
 
-        /// <summary>
-        /// This table is shared as a static field. CollectHipaaTable replaces its Rows on every
-        /// call, so concurrent callers overwrite each other's results.
-        /// </summary>
-        private static HipaaTable _table = new HipaaTable(0, 0, "Adjustment Statistics") { ColFormats = _Columns };
   
 
         /// <summary>
@@ -163,8 +158,9 @@ namespace Calvirix.Hipaa.Data.Statistics
 
         public static HipaaTable CollectHipaaTable(List<C835> c835s)
         {
-            _table.Rows = AdjustmentsValues(c835s);
-            return _table;
+            HipaaTable table = new HipaaTable(0, 0, "Adjustment Statistics") { ColFormats = _Columns };
+            table.Rows = AdjustmentsValues(c835s);
+            return table;
         }
 
         public static List<ObjectRow> AdjustmentsValues(List<C835> c835s)
