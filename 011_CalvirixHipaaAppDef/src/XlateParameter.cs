@@ -24,7 +24,7 @@ namespace Calvirix.Hipaa.App.Def
     }
 
     /// <summary>
-    /// Any format other than CSV is written as an xlsx workbook.
+    /// Any format other than CSV and TabText is written as an xlsx workbook.
     /// </summary>
     public enum ExcelOutputFormat
     {

@@ -108,7 +108,7 @@ namespace Calvirix.Hipaa.App.DxExcel
 
 			// This overload also applies the CSV separator and trailing newline options from the
 			// parameter object.
-			var fileType = xp.OutputFormat == ExcelOutputFormat.CSV ? XlDocumentFormat.Csv : XlDocumentFormat.Xlsx;
+			var fileType = xp.OutputFormat == ExcelOutputFormat.CSV || xp.OutputFormat == ExcelOutputFormat.TabText ? XlDocumentFormat.Csv : XlDocumentFormat.Xlsx;
 			IXlExporter exporter = XlExport.CreateExporter(fileType);
 
 			using (FileStream stream = new FileStream(OutputExcelFile,
@@ -129,6 +129,11 @@ namespace Calvirix.Hipaa.App.DxExcel
 		{
 			switch (xp.OutputFormat)
 			{
+				case ExcelOutputFormat.TabText:
+					var tabOptions = doc.Options as CsvDataAwareExporterOptions;
+					if (tabOptions != null)
+						tabOptions.ValueSeparator = '\t';
+					break;
 				case ExcelOutputFormat.CSV:
 					// The CSV exporter's options are expected to be CsvDataAwareExporterOptions;
 					// anything else aborts the export.
