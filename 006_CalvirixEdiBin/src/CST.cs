@@ -78,6 +78,8 @@ namespace Calvirix.Edi.Bin
                     }
                 }
             }
+            else
+                Ack.AddNote(AK501Code.Rejected, AK502Code.NumberOfIncludedSegmentsDoesNotMatchActualCount);
             if (deSE.Length > 2)
             {
                 string controlno = deSE[2];
@@ -94,6 +96,8 @@ namespace Calvirix.Edi.Bin
                         Ack.AddNote(AK501Code.Rejected, AK502Code.TransactionSetControlNumberInHeaderAndTrailerDoNotMatch);
                 }
             }
+            else
+                Ack.AddNote(AK501Code.Rejected, AK502Code.MissingOrInvalidTransactionSetControlNumber);
         }
 
         public CEdiFile EdiFile { get; private set; }
