@@ -1,5 +1,6 @@
 using Calvirix.Edi.Bin;
 using System.Collections.Generic;
+using System.Globalization;
 using Calvirix.Hipaa.Data;
 
 namespace Calvirix.Hipaa.Data.Segment
@@ -77,14 +78,14 @@ namespace Calvirix.Hipaa.Data.Segment
                 {
                     decimal amount;
                     // A missing or unparsable amount or quantity becomes null, not zero; parsing
-                    // uses the current culture.
-                    if (decimal.TryParse(CUtil.GetDE(ndCAS, n + 1), out amount))
+                    // uses the invariant culture.
+                    if (decimal.TryParse(CUtil.GetDE(ndCAS, n + 1), NumberStyles.Number, CultureInfo.InvariantCulture, out amount))
                         adj.Amount = amount;
                     else
                         adj.Amount = null;
 
                     double quantity;
-                    if (double.TryParse(CUtil.GetDE(ndCAS, n + 2), out quantity))
+                    if (double.TryParse(CUtil.GetDE(ndCAS, n + 2), NumberStyles.Float, CultureInfo.InvariantCulture, out quantity))
                         adj.Quantity = quantity;
                     else
                         adj.Quantity = null;
