@@ -39,7 +39,7 @@ namespace Calvirix.Hipaa.Data.H277STN
 			{
 				new StateRule() { StateAction = TRNst, SegmentID = "TRN", Required = true, Max = 1 },
 				new StateRule() { StateAction = STCst, SegmentID = "STC", Required = true, Max = 999 },
-				new StateRule() { StateAction = REFst, SegmentID = "REF", Required = false, Max = 2},
+				new StateRule() { StateAction = REFst, SegmentID = "REF", Required = false, Max = 999},
 				new StateRule() { StateAction = DTPst, SegmentID = "DTP", Required = true, Max = 2},
 				new StateRule() { StateAction = SvcLineClaimStatusst, SegmentID = "SVC", Required = true, Max = 1},
 				new StateRule() { StateAction = SvcLineClaimStatusLoopst },
