@@ -286,8 +286,8 @@ namespace Calvirix.Edi.Parser
 
         public override string ToString()
         {
-            // Throws IndexOutOfRange if GS has fewer than seven parts.
-            return string.Format("GS type:{0} Ctrl:{1}", GS[1], GS[6]);
+            // Missing GS elements show as empty text.
+            return string.Format("GS type:{0} Ctrl:{1}", FunctionID, ControlNumber);
         }
 
         private HIPAA_STD STtype()
