@@ -440,8 +440,8 @@ namespace Calvirix.Hipaa.Data.H837
 		}
 
 		/// <summary>
-		/// Returns "0" when there are no codes, the first qualifier when it is three or more
-		/// characters long, and otherwise "9".
+		/// Returns "0" when there are no codes or the first qualifier is three or more characters
+		/// long, and otherwise "9".
 		/// </summary>
 		public string ICDVersion()
 		{
@@ -449,7 +449,7 @@ namespace Calvirix.Hipaa.Data.H837
 			if (DiagCodes != null && DiagCodes.Count > 0)
 			{
 				icdVersion = DiagCodes[0].Qualifier;
-				if (icdVersion.Length < 3) icdVersion = "9";
+				icdVersion = (icdVersion.Length < 3) ? "9" : "0";
 			}
 			return icdVersion;
 		}
