@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Calvirix.Edi.Bin;
 using Calvirix.Hipaa.App;
@@ -53,6 +54,31 @@ namespace Calvirix.Tests.App
             Assert.Null(t.Columns);
             Assert.Equal(rows, t.Rows.Count);
             Assert.Equal(value.ToString(), Cell(t, row, column).ToString());
+        }
+
+        /// <summary>
+        /// An edited copy of an example file: a subscriber whose block already lists every
+        /// dependent comes once with two dependents.
+        /// </summary>
+        [Theory]
+        [InlineData("271.txt", "III*ZZ*11~", "III*ZZ*11~HL*6*4*23*0~TRN*2*ELIG1004*9877281234~NM1*03*1*ROE*TOM~DMG*D8*20140101*M~INS*N*19~EB*1*FAM*30~",
+            "HIPAA 271 data", 7, 6, "Member Name", "RICHARD ROE")]
+        public void R3BookOfAnEditedFile(string file, string segments, string replacement, string sheet, int rows, int row, string column, object value)
+        {
+            string text = Regex.Replace(File.ReadAllText(Path.Combine("data", "sef", file)), @"~\s*", "~");
+            Assert.Contains(segments, text);
+            int added = replacement.Count(c => c == '~') - segments.Count(c => c == '~');
+            text = Regex.Replace(text.Replace(segments, replacement), @"SE\*(\d+)\*", m => "SE*" + (int.Parse(m.Groups[1].Value) + added) + "*");
+            string edited = Path.GetTempFileName();
+            File.WriteAllText(edited, text);
+            try
+            {
+                R3BookOfEachStandard(edited, sheet, rows, row, column, value);
+            }
+            finally
+            {
+                File.Delete(edited);
+            }
         }
 
         /// <summary>

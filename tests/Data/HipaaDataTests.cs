@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Calvirix.Edi.Bin;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.Data.H270;
@@ -44,6 +46,26 @@ namespace Calvirix.Tests.Data
             Assert.Equal(new DateTime(2026, 11, 1), claims[0].ServiceStartDate);
             Assert.Equal(new[] { "99213", "85025" }, claims[0].ServiceLinePmts.Select(l => l.AdjudicatedPC.Code));
             Assert.Equal(95m, claims[0].ServiceLinePmts[0].PaymentAmount);
+        }
+
+        /// <summary>
+        /// The same 835 under a culture that writes decimals with a comma: amounts read as written.
+        /// </summary>
+        [Fact]
+        public void Parses835UnderACommaDecimalCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Parses835IntoPaymentsClaimsAndLines();
+                C835 c = (C835)Parse(Data("sef", "835.txt")).GetSTs()[0].HipaaData;
+                Assert.Equal(2.5m, c.ClaimPmtGroups[0].ClaimPmts[0].ServiceLinePmts[1].Adjustments[0].Amount);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -150,6 +172,21 @@ namespace Calvirix.Tests.Data
                 Assert.Equal("0", table.Rows[1].Cells[line]);
             }
             File.Delete(other);
+        }
+
+        /// <summary>
+        /// A claim with its payer, patient and bill type REFs, three in a row, reads like the
+        /// others in both 277 readers.
+        /// </summary>
+        [Fact]
+        public void Reads277ClaimsWithThreeReferences()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, File.ReadAllText(Data("data", "277ca.txt")).Replace("REF*EJ*PCN10001~", "REF*EJ*PCN10001~REF*BLT*131~"));
+            Assert.Equal(2, File2Hipaa.Convert(file).WorkSheets.Single().Tables.Single().Rows.Count);
+            File.WriteAllText(file, File.ReadAllText(Data("sef", "277STN.txt")).Replace("REF*EJ*ACCT10001~", "REF*EJ*ACCT10001~REF*BLT*131~"));
+            Assert.Equal(4, File2Hipaa.Convert277STN(file).WorkSheets.Single().Tables.Single().Rows.Count);
+            File.Delete(file);
         }
 
         [Fact]

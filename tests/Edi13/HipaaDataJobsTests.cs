@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Calvirix.Edi.Bin;
+using Calvirix.Hipaa.App.Def;
 using Calvirix.Hipaa.Data;
 using Calvirix.Hipaa.Data.H835;
 using Calvirix.Hipaa.Data.H837;
@@ -50,7 +51,10 @@ namespace Calvirix.Tests.Edi13
             Assert.Equal(70m, adj["CO:45"].TotalAmount);
             Assert.Equal(50m, adj["CO:45"].MaxAmount);
             Assert.Equal(10m, adj["OA:23"].AverageAmount);
-            Assert.Equal(3, C835StatisticsAdjustments.CollectHipaaTable(c835s).Rows.Count);
+            // Each call gets its own table: a later call leaves an earlier one's rows alone.
+            HipaaTable table = C835StatisticsAdjustments.CollectHipaaTable(c835s);
+            Assert.Empty(C835StatisticsAdjustments.CollectHipaaTable(new List<C835>()).Rows);
+            Assert.Equal(3, table.Rows.Count);
 
             var hcpcs = C835StatisticsHCPCS.Collect(c835s).ToDictionary(h => h.Code);
             Assert.Equal(2, hcpcs["HC:99213"].Count);
