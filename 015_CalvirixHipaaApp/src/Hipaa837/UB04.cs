@@ -53,8 +53,8 @@ namespace Calvirix.Hipaa.App.Hipaa837
 										// Only the first two other subscribers are kept; they fill
 										// row b and row c of FL50-FL64, and any further ones are
 										// dropped.
-										if (ub.Claim != null && ub.Claim.OtherSubscribers.Count > 0) ub.otherSub1 = ((ClaimI)ub.Claim).OtherSubscribers[0];
-										if (ub.Claim != null && ub.Claim.OtherSubscribers.Count > 1) ub.otherSub2 = ((ClaimI)ub.Claim).OtherSubscribers[1];
+										if (ub.Claim != null && ub.Claim.OtherSubscribers.Count > 0) ub.otherSub1 = ub.Claim.OtherSubscribers[0];
+										if (ub.Claim != null && ub.Claim.OtherSubscribers.Count > 1) ub.otherSub2 = ub.Claim.OtherSubscribers[1];
 
 										claims.Add(ub);
 									}

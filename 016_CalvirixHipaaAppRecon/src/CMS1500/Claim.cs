@@ -4,7 +4,6 @@ using Calvirix.Hipaa.Data.H837;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using H837Claim = Calvirix.Hipaa.Data.H837.Claim;
 
 namespace Calvirix.Hipaa.App.Recon.CMS1500
 {
@@ -133,7 +132,7 @@ namespace Calvirix.Hipaa.App.Recon.CMS1500
             #endregion
 
             #region benefit
-            String benefitAssignment = ((H837Claim)cms.Claim)?.BenefitAssignment;
+            String benefitAssignment = cms.Claim?.BenefitAssignment;
             fieldValues.Add("13", benefitAssignment);
             #endregion
 
@@ -223,8 +222,8 @@ namespace Calvirix.Hipaa.App.Recon.CMS1500
 
             #region ICD
             // Diagnosis codes come from these qualifiers, in the order the list returns them.
-            List<DiagCode> icdList = ((H837Claim)cms.Claim).GetICDs(new string[] { "BK", "ABK", "BF", "ABF" });
-            fieldValues.Add("21ICD", ((H837Claim)cms.Claim).ICDVersion());
+            List<DiagCode> icdList = cms.Claim.GetICDs(new string[] { "BK", "ABK", "BF", "ABF" });
+            fieldValues.Add("21ICD", cms.Claim.ICDVersion());
 
             // Laber does not matter.  It come from icd list
             // Labels are A / a for the fisrt row, B / b second and so on
@@ -245,11 +244,11 @@ namespace Calvirix.Hipaa.App.Recon.CMS1500
             #region frequency & prior auth. No
             // The casts assume cms.Claim is always an 837 Claim; any other ClaimP subtype throws
             // InvalidCastException.
-            fieldValues.Add("22NewCode", ((H837Claim)claim).ClaimFrequency);
-            if (!String.IsNullOrEmpty(((H837Claim)claim).PayerClaimControlNo))
-                fieldValues.Add("22OldCode", ((H837Claim)claim).PayerClaimControlNo);
-            if (!String.IsNullOrEmpty(((H837Claim)claim).PriorAuthoNo))
-                fieldValues.Add("23", ((H837Claim)claim).PriorAuthoNo);
+            fieldValues.Add("22NewCode", claim.ClaimFrequency);
+            if (!String.IsNullOrEmpty(claim.PayerClaimControlNo))
+                fieldValues.Add("22OldCode", claim.PayerClaimControlNo);
+            if (!String.IsNullOrEmpty(claim.PriorAuthoNo))
+                fieldValues.Add("23", claim.PriorAuthoNo);
             #endregion
 
             // Service-line fields are filled in between, so the keys it writes must not collide
@@ -271,25 +270,25 @@ namespace Calvirix.Hipaa.App.Recon.CMS1500
             #endregion
 
             #region pat cntrl#
-            fieldValues.Add("26", ((H837Claim)cms.Claim)?.PatientControlNo);
+            fieldValues.Add("26", cms.Claim?.PatientControlNo);
             #endregion
 
             #region accept assigment
             // Anything other than "A", including null, is reported as No.
-            String acceptAssign = ((H837Claim)cms.Claim).ProviderAcceptAssigment == "A" ? "Yes" : "No";
+            String acceptAssign = cms.Claim.ProviderAcceptAssigment == "A" ? "Yes" : "No";
             fieldValues.Add("27", acceptAssign);
             #endregion
 
             #region charge
-            if (((H837Claim)cms.Claim).TotalCharge != null)
+            if (cms.Claim.TotalCharge != null)
             {
-                C1500.ConvertMoney(((H837Claim)cms.Claim).TotalCharge, out String dollar, out String cents);
+                C1500.ConvertMoney(cms.Claim.TotalCharge, out String dollar, out String cents);
                 fieldValues.Add("28Dollar", dollar);
                 fieldValues.Add("28Cent", cents);
             }
-            if (((H837Claim)cms.Claim).PatientAmountPaid != null)
+            if (cms.Claim.PatientAmountPaid != null)
             {
-                C1500.ConvertMoney(((H837Claim)cms.Claim).PatientAmountPaid, out String dollar, out String cents);
+                C1500.ConvertMoney(cms.Claim.PatientAmountPaid, out String dollar, out String cents);
                 fieldValues.Add("29Dollar", dollar);
                 fieldValues.Add("29Cent", cents);
             }
