@@ -124,11 +124,11 @@ namespace Calvirix.Hipaa.Data.H835
             this.RemarkCodes = new QuoteCodes();
             foreach (var node in CUtil.LocateSegments(ndRoot, "LQ"))
             {
-                String code = CUtil.GetDE(node, 1);
-                // LQ segments with an empty code are dropped; the qualifier in element 2 is stored
-                // with each code.
-                if (!String.IsNullOrEmpty(code))
-                    this.RemarkCodes.Add(code, CUtil.GetDE(node, 2));
+                String qualifier = CUtil.GetDE(node, 1);
+                // LQ segments with an empty qualifier are dropped; the qualifier in element 1 is
+                // stored with the remark code in element 2.
+                if (!String.IsNullOrEmpty(qualifier))
+                    this.RemarkCodes.Add(qualifier, CUtil.GetDE(node, 2));
             }
 
         }
