@@ -92,8 +92,8 @@ namespace Calvirix.Edi.Bin
         /// <param name="de">The de.</param>
         private static void validateComonentDE(CSegment segment, CDE de)
         {
-            // A composite with as many values as its schema has components, or more, is reported
-            // as having too many.
+            // Schema[0] describes the element itself, so a composite with as many values as Schema
+            // has entries, or more, has more values than components and is reported as too many.
             if (de.Values.Count >= de.Schema.Count)
             {
                 segment.DataElementErrors.Add(

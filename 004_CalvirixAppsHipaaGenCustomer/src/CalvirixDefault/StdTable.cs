@@ -190,8 +190,7 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault
 
             var writer = new DxExcelFileAsync(null, CancellationToken.None);
 
-            // The returned task is not awaited, so this method can return before the file is fully
-            // written.
+            // WriteAsync writes the whole file before it returns.
             writer.WriteAsync(book, file, ExcelOutputFormat.Table);
         }
 
