@@ -253,6 +253,8 @@ namespace Calvirix.Hipaa.App.DxExcel
 
 			foreach (ObjectRow cols in table.Rows)
 			{
+				// Cancellation is checked on every row, with or without a progress sink.
+				_CancellationToken.ThrowIfCancellationRequested();
 				/* This section is to update progress bar on the UI */
 				if (progress != null)
 				{
@@ -267,9 +269,6 @@ namespace Calvirix.Hipaa.App.DxExcel
 						NextUpdate--;
 						if (NextUpdate == 0)
 						{
-							// Cancellation is checked only at these report points, so it is
-							// noticed within Step rows rather than on every row.
-							_CancellationToken.ThrowIfCancellationRequested();
 							Counter++;
 							// Values stay below 100 here so that 100 is reported only on the final
 							// row.
@@ -406,6 +405,7 @@ namespace Calvirix.Hipaa.App.DxExcel
 
 			for (int i = 0; i < table.Rows.Count; i++)
 			{
+				_CancellationToken.ThrowIfCancellationRequested();
 				/* This section is to update progress bar on the UI */
 				if (progress != null)
 				{
@@ -418,7 +418,6 @@ namespace Calvirix.Hipaa.App.DxExcel
 						NextUpdate--;
 						if (NextUpdate == 0)
 						{
-							_CancellationToken.ThrowIfCancellationRequested();
 							Counter++;
 							if (Counter < 100)
 							{

@@ -102,6 +102,17 @@ namespace Calvirix.Tests.Excel
         }
 
         [Fact]
+        public void CancelledTokenWithoutProgressStopsTheExport()
+        {
+            var table = new HipaaTable(new List<string> { "n" }, Enumerable.Range(0, 300).Select(i => Row(i)).ToList());
+            var formatted = new HipaaTable(0, 0, "") { ColFormats = new List<ObjectColumn> { new ObjectColumn { Name = "n", ColumnType = ObjectType.Int, WidthInChars = 5 } }, Rows = table.Rows };
+            var writer = new DxExcelFileAsync(null, new System.Threading.CancellationToken(true));
+
+            foreach (var t in new[] { table, formatted })
+                Assert.Throws<OperationCanceledException>(() => writer.WriteAsync(Book(Sheet("Rows", t)), TempFile("c.xlsx"), ExcelOutputFormat.Xlsx));
+        }
+
+        [Fact]
         public void EPPlusWriterWritesEachSheetToANumberedFileWithDateAndMoneyColumns()
         {
             HipaaSheet PaymentSheet(string name)
