@@ -110,6 +110,15 @@ namespace Calvirix.Tests.App
         }
 
         [Fact]
+        public void Export837PTakesA5010ProfessionalFile()
+        {
+            XlateParameter p = Licensed();
+            p.H837Rev = H837Format.R2_0;
+            HipaaBook book = Calvirix.Hipaa.App.HipaaExport.Hipaa837P.Export837P.Create(HConvert.ToEDI(Path.Combine("data", "sef", "837P.txt")), p);
+            Assert.Equal("Detail of 1 837s", book.WorkSheets[0].Name);
+        }
+
+        [Fact]
         public void UnlicensedBookIsTrimmed()
         {
             XlateParameter p = Licensed();
@@ -159,6 +168,25 @@ namespace Calvirix.Tests.App
                 HipaaTable t = Table("271.txt", Licensed(), "HIPAA 271 data");
                 Assert.Equal(new[] { "Member ID", "Member Name" }, t.ColFormats.Select(c => c.Name));
                 Assert.Equal(new object[] { "W987654300", "RICHARD ROE" }, t.Rows[3].Cells);
+            }
+            finally
+            {
+                File.Delete(cfg);
+            }
+        }
+
+        [Fact]
+        public void SavedTitleOfAColumnWithoutDescriptionReachesTheTable()
+        {
+            string cfg = Path.Combine(CalvirixApp.LicenseFolder, "X5010-271-R2.txt");
+            Table("271.txt", Licensed(), "HIPAA 271 data");
+            string[] sep = { "--x--" };
+            File.WriteAllLines(cfg, File.ReadAllLines(cfg).Select(l => !l.StartsWith("Member ID--x--") ? l
+                : string.Join(sep[0], l.Split(sep, StringSplitOptions.None).Take(4)) + "--x----x--Subscriber No"));
+            try
+            {
+                HipaaTable t = Table("271.txt", Licensed(), "HIPAA 271 data");
+                Assert.Equal("Subscriber No", t.ColFormats.Single(c => c.Name == "Member ID").Title);
             }
             finally
             {

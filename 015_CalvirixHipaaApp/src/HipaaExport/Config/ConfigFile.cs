@@ -69,9 +69,8 @@ namespace Calvirix.Hipaa.App.HipaaExport.Config
                     if (cleanLine.Length == 0) continue;
                     if (cleanLine.Substring(0, 1) == ";") continue;
 
-                    // The split drops empty entries, so an empty field shifts every later field
-                    // left by one.
-                    string[] items = cleanLine.Split(new string[] { _Delimiter }, System.StringSplitOptions.RemoveEmptyEntries);
+                    // The split keeps empty entries, so an empty Description stays in its place.
+                    string[] items = cleanLine.Split(new string[] { _Delimiter }, System.StringSplitOptions.None);
 
                     // Lines with fewer than five fields are skipped.
                     if (items.Length >= 5)

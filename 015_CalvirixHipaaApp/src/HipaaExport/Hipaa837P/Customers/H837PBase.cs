@@ -22,7 +22,7 @@ namespace Calvirix.Hipaa.App.HipaaExport.Hipaa837P.Customers
                 {
                     // A single group with another standard stops the export, even if other groups
                     // would pass.
-                    if (G.Hipaa_Std != HIPAA_STD.X4010_837P) 
+                    if (G.Hipaa_Std != HIPAA_STD.X5010_837P) 
                         throw new Exception("Functional group is not a 5010 837 Professional." + G.Hipaa_Std.ToString());
                     foreach (var S in G)  //// Transaction Level
                     {
