@@ -145,6 +145,24 @@ namespace Calvirix.Tests.Data
         }
 
         /// <summary>
+        /// Each source and receiver shows its own payer and provider.
+        /// </summary>
+        [Fact]
+        public void Parses271WithTwoSourcesAndTwoReceivers()
+        {
+            string file = Path.GetTempFileName();
+            string text = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Data("sef", "271.txt")), @"~\s*", "~");
+            string added = "HL*9*1*21*1~NM1*1P*2*LAKE CLINIC*****XX*1111111112~HL*10*9*22*0~NM1*IL*1*POE*ANN****MI*W1~EB*1*IND*30~"
+                + "HL*11**20*1~NM1*PR*2*NORTH PLAN*****PI*88001~HL*12*11*21*1~NM1*1P*2*HILL CLINIC*****XX*2222222224~HL*13*12*22*0~NM1*IL*1*COE*BEN****MI*W2~EB*1*IND*30~";
+            File.WriteAllText(file, System.Text.RegularExpressions.Regex.Replace(text, @"SE\*(\d+)\*",
+                m => added + "SE*" + (int.Parse(m.Groups[1].Value) + 12) + "*"));
+            C271 c = Model<C271>(file);
+            Assert.Equal(new[] { "SUNRISE HEALTH PLAN", "NORTH PLAN" }, c.InfoSources.Select(s => s.BenefitPayer.Name.Last));
+            Assert.Equal(new[] { "VALLEY FAMILY CLINIC", "LAKE CLINIC", "HILL CLINIC" }, c.InfoSources.SelectMany(s => s.InfoReceivers).Select(r => r.Provider.Name.Last));
+            File.Delete(file);
+        }
+
+        /// <summary>
         /// One row per claim (and service line) with as many cells as the header names; the same
         /// file written with other delimiters gives the same rows.
         /// </summary>
@@ -187,6 +205,30 @@ namespace Calvirix.Tests.Data
             File.WriteAllText(file, File.ReadAllText(Data("sef", "277STN.txt")).Replace("REF*EJ*ACCT10001~", "REF*EJ*ACCT10001~REF*BLT*131~"));
             Assert.Equal(4, File2Hipaa.Convert277STN(file).WorkSheets.Single().Tables.Single().Rows.Count);
             File.Delete(file);
+        }
+
+        [Fact]
+        public void Converts277CAClaimWithTwoServiceLinesIntoARowEach()
+        {
+            string file = Path.GetTempFileName();
+            string text = System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Data("data", "277ca.txt")), @"~\s*", "~");
+            Assert.Contains("DTP*472*D8*20261101~HL*5", text);
+            File.WriteAllText(file, text.Replace("DTP*472*D8*20261101~HL*5", "DTP*472*D8*20261101~SVC*HC:85025*100*0*0300***1~STC*A7:453*20261201*U~REF*FJ*LINE0002~HL*5"));
+            var table = File2Hipaa.Convert(file).WorkSheets.Single().Tables.Single();
+            int line = table.Columns.IndexOf("Line #");
+            Assert.Equal(new object[] { "1", "2", "0" }, table.Rows.Select(r => r.Cells[line]));
+            Assert.Equal("85025", table.Rows[1].Cells[line + 2]);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void Reads277ClaimTraceNumbers()
+        {
+            string csv = Path.GetTempFileName();
+            Calvirix.Hipaa.Viewer.Alvatra.H277.ParseFile(Data("sef", "277STN.txt"), csv);
+            var sub = Calvirix.Hipaa.Viewer.Alvatra.H277.H277Sources.Single().Receivers.Single().Providers.Single().Subs[0];
+            Assert.Equal(new[] { "PCN10001", "PCN10003" }, sub.ClaimStatus.Select(c => c.TxnTraceNo));
+            File.Delete(csv);
         }
 
         [Fact]

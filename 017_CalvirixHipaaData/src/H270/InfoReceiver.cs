@@ -25,8 +25,8 @@ namespace Calvirix.Hipaa.Data.H270
         // Create an info receiver
         public InfoReceiver(CST st, CHL hlInfoReceiver)
         {
-            // 2100B Loop
-            clsNodeD ndLoop2100B = CUtil.FindNode(st.DocNode, "Loop 2100B");
+            // 2100B Loop of this receiver's own HL
+            clsNodeD ndLoop2100B = CUtil.FindNode(hlInfoReceiver.DocNode, "Loop 2100B");
             if (ndLoop2100B != null)
             {
                 Provider = USProvider.Create(ndLoop2100B);

@@ -13,9 +13,8 @@ namespace Calvirix.Hipaa.Data.H270
 
         public InfoSource(CHL source, CST st)
         {
-            // The payer is read from the set's root, so several sources would all show the same
-            // first 2100A payer.
-            this.BenefitPayer = USPayer.Parse(st.DocNode, "Loop 2100A");
+            // The payer is read from this source's own HL.
+            this.BenefitPayer = USPayer.Parse(source.DocNode, "Loop 2100A");
 
             InfoReceivers = new List<InfoReceiver>();
             foreach (var hl in st.HLXs.Values)

@@ -65,6 +65,7 @@ namespace Calvirix.Hipaa.Viewer.Alvatra
                         {
                             throw new Exception("Expecting TRN segment:" + s.Value);
                         }
+                        TxnTraceNo = s.DEs.Length > 2 ? s.DEs[2] : null;
                         n = 1;
                         break;
                     case 1:

@@ -12,13 +12,7 @@ namespace Calvirix.Hipaa.Xlate.H277CA
         public static List<ObjectRow> Execute(
             dynamic claim)
         {
-            // More than one service-line status in a claim throws, so each claim yields at most
-            // one line row.
-            if(claim.SvcLineStatus.Count > 1)
-            {
-                throw new Exception("More than one svc line claim status in one claim:" + claim.SvcLineStatus.Count.ToString());
-            }
-
+            // One row per service-line status, numbered from 1.
             List<ObjectRow> rows = new List<ObjectRow>();
             int lineCount = 0;
             if (claim.SvcLineStatus.Count == 0)
