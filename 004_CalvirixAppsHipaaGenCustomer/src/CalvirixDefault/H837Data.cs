@@ -16,9 +16,9 @@ namespace Calvirix.Apps.HipaaGen.Customer.CalvirixDefault
             data.Receiver = reader.ReadReceiver();
             data.BillingProviders = new Dictionary<string, List<C7Subscriber>>();
             data.Subscribers = reader.ReadSubscribers();
-            // Passing null as the default patient means a reader that dereferences it will fail
-            // here, and Text837ReaderPatient does for every row.
-            data.Patients = reader.ReadPatients(null);
+            // Patients are read after PatientDefault because ReadPatients takes it as input.
+            data.PatientDefault = reader.ReadPatientDefault();
+            data.Patients = reader.ReadPatients(data.PatientDefault);
             data.PayerTable = reader.ReadPayers();
 
             data.ProviderTable = reader.ReadProviders();
